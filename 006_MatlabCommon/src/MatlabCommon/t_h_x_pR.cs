@@ -1,0 +1,20 @@
+namespace MatlabCommon
+{
+    /// <summary>
+    /// Umrechnung der Enthalpie in die Temperatur mit einem Korrekturschritt
+    /// der Stoffwerte ausgehend von 10 °C
+    /// </summary>
+    public static class t_h_x_pR
+    {
+        /// <summary>
+        /// Makes a first guess with properties at 10 °C, then recomputes once with properties at
+        /// that guess.
+        /// </summary>
+        public static double Fkt(double h, double x, double p)
+        {
+            double T1 = (h - hv_t.Fkt(10) * x) / (cp.Fkt(10) + 1.86 * x);
+
+            return (h - hv_t.Fkt(T1) * x) / (cp.Fkt(T1) + 1.86 * x);
+        }
+    }
+}

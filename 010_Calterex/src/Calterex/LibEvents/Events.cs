@@ -1,0 +1,9 @@
+namespace Calterex.LibEvents
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class Events
+    {
+    }
+}

@@ -1,0 +1,728 @@
+using Calterex.LordeRio.defs;
+using System;
+namespace Calterex.LordeRio
+{
+    public partial class Coil : Coil_Interface
+    {
+        private void TwoPhaseFluidSideHeatTransfer(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformationEvaporator totals)
+        {
+            // Nothing inside this loop depends on i except the slot written, so every interval
+            // gets the same coefficient; the property lookups use the saturation pressure
+            // fluid.d.P only.
+            for (int i = 1; i < NrOfIntervals + 1; i++)
+            {
+                double mu = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).mu;
+                double rho = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).rho;
+                double k = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).k;
+                double surfaceTension = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).SurfaceTension;
+                double cp = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).Cp;
+                double h = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).H;
+                double num = mu * cp / k;
+                bool flag = coil.tubeGrooved == null;
+                if (flag)
+                {
+                    coil.tubeGrooved = new defs.GroovedTubes();
+                }
+                double helix = coil.tubeGrooved.helix;
+                double num2 = Math.Acos(coil.tubeGrooved.apexCos) * 180.0 / this.pi;
+                // num3 is taken from the stored inner diameter before the next line recomputes it
+                // from the outer diameter and wall thickness, while num4 and everything after use
+                // the recomputed value. Moving these two lines changes num3.
+                double num3 = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
+                coil.tubeDiameterInternal = coil.tubeDiameterExternal - 2.0 * coil.tubeThickness;
+                double num4 = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
+                double num5 = 0.0;
+                // With zero groove height the root diameter equals the inner diameter, so the half
+                // groove pitch num5 is held at zero instead of being computed from the groove
+                // count.
+                bool flag2 = num4 == coil.tubeDiameterInternal;
+                if (flag2)
+                {
+                    num5 = 0.0;
+                }
+                else
+                {
+                    // Half the groove pitch in mm, taken at the mean of the inner and root
+                    // diameters: (D + d) * 1000 * (pi / grooveCount) / 4.
+                    num5 = (coil.tubeDiameterInternal + num4) * 1000.0 * (this.pi / (double)coil.tubeGrooved.grooveCount) / 4.0;
+                }
+                double num6 = num5 - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0);
+                double num7 = num5 + coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0);
+                // Flow area in mm² from the mean diameter, pi * ((D + d) / 2)² / 4 written as pi *
+                // (D + d)² / 16. For D = 0.009 m and d = 0.0086 m the sum is 17.6 mm, giving about
+                // 60.8 mm².
+                double num8 = this.Power(1000.0, 2) * this.Power(coil.tubeDiameterInternal + num4, 2) * this.pi / 16.0;
+                // Wetted length, in mm, of the grooved part of the perimeter, summed over all
+                // grooves. It also serves as the fin area share in the fin efficiency correction
+                // further down.
+                double num9 = ((2.0 * coil.tubeGrooved.grooveHeight * 1000.0 / Math.Cos(num2 * this.pi / 180.0 / 2.0) + num5) - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0)) * (double)coil.tubeGrooved.grooveCount;
+                double num10 = 0.0;
+                bool flag3 = coil.tubeDiameterInternal == num4;
+                if (flag3)
+                {
+                    num10 = this.pi * coil.tubeDiameterInternal;
+                }
+                else
+                {
+                    num10 = num9 + (double)coil.tubeGrooved.grooveCount * (num5 - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0));
+                }
+                // Hydraulic diameter 4A / P. A and P are in mm units, so dividing by 1000 returns
+                // metres. A smooth tube takes the geometric inner diameter instead.
+                double num11 = 4.0 * num8 / num10 / 1000.0;
+                bool flag4 = coil.tubeGrooved.grooveHeight == 0.0;
+                if (flag4)
+                {
+                    num11 = coil.tubeDiameterInternal;
+                }
+                // Converts mm² to m² and multiplies by the circuit count, so num13 is the mass
+                // flux in kg/(m²·s) over all parallel circuits.
+                double num12 = num8 * (double)coil.circuitCount / this.Power(10.0, 6);
+                double num13 = fluid.mf / num12;
+                double num14 = fluid.o.H - fluid.i.H;
+                // Capillary length sqrt(2σ / (g Δρ)), built from the liquid density rho and the
+                // vapour density fluid.d.rho.
+                double num15 = 2.0 * surfaceTension / (this.GravityConstant * (rho - fluid.d.rho));
+                num15 = this.Power(num15, 0.5);
+                double num16 = 0.511 * num15;
+                double num17 = 0.56 * this.Power(9.81 / num16, 0.5);
+                double num18 = coil.externalAreaTotal / coil.areaRatio;
+                double qflux = coil.Qflux;
+                // The vapour quality is always read from point 15, whatever the interval. The
+                // point array must therefore hold at least 16 entries.
+                double vaporQuality = point[15].vaporQuality;
+                double num19 = vaporQuality;
+                // A zero stored heat flux would zero every qflux power term below, so 1000 W/m² is
+                // used as the starting flux.
+                bool flag5 = qflux == 0.0;
+                if (flag5)
+                {
+                    qflux = 1000.0;
+                }
+                // Wall roughness in metres by material ID. Any ID other than 1, 2 or 6 leaves the
+                // roughness at zero.
+                double num20 = 0.0;
+                bool flag6 = coil.tubeMaterialID == 2;
+                if (flag6)
+                {
+                    num20 = 0.002 * this.Power(10.0, -3);
+                    num20 = 1.5000000000000005E-06;
+                }
+                bool flag7 = coil.tubeMaterialID == 1;
+                if (flag7)
+                {
+                    num20 = 0.04 * this.Power(10.0, -3);
+                }
+                bool flag8 = coil.tubeMaterialID == 6;
+                if (flag8)
+                {
+                    num20 = 0.08 * this.Power(10.0, -3);
+                }
+                bool flag9 = !coil.tubeIsGrooved;
+                if (flag9)
+                {
+                    double num21 = Math.Acos(coil.tubeGrooved.helixCos);
+                    num20 += coil.tubeGrooved.grooveHeight * 1000.0 * this.Power(Math.Acos(coil.tubeGrooved.helixCos), 4);
+                    double num22 = 2.059 * this.Power(k, 0.6) * this.Power(num14, 0.133) * this.Power(num20, 0.133) * this.Power(fluid.d.rho, 0.133);
+                    double num23 = this.Power(this.GravityConstant, 0.2) * this.Power(fluid.r.Tevaporation_K, 0.4) * this.Power(surfaceTension, 0.3) * this.Power(num17, 0.266) * this.Power(num16, 0.399) * this.Power(rho, 0.233);
+                    double num24 = num22 / num23;
+                    // The boiling term is weighted by (1 - quality)^0.1, so it drops to zero at
+                    // quality 1. Max() then keeps whichever of the boiling and convective
+                    // estimates is larger.
+                    double hFluid = 0.9 * this.Power(1.0 - num19, 0.1) * num24 * this.Power(num13, 0.1) * this.Power(qflux, 0.7) / this.Power(num11, 0.5);
+                    double num25 = 0.0115 * k * this.Power(rho, 0.06);
+                    double num26 = this.Power(this.GravityConstant, 0.3) * this.Power(fluid.d.rho, 0.66) * this.Power(mu, 0.575) * this.Power(fluid.d.mu, 0.225);
+                    double num27 = num25 / num26;
+                    double num28 = 0.9 * this.Power(1.0 - num19, 0.1) * num27 * this.Power(num13, 1.4) / this.Power(num11, 0.5);
+                    interval[i - 1].hFluid = Math.Max(num28, hFluid);
+                }
+                bool tubeIsGrooved = coil.tubeIsGrooved;
+                if (tubeIsGrooved)
+                {
+                    // Dimensionless groups for the grooved tube, all based on the pre-recompute
+                    // diameter num3.
+                    double num29 = this.GravityConstant * rho * coil.tubeGrooved.grooveHeight * this.pi * num3 / (8.0 * surfaceTension * (double)coil.tubeGrooved.grooveCount);
+                    double num30 = this.Power(num13, 2) / (this.Power(fluid.d.rho, 2) * this.GravityConstant * num3);
+                    // Area enhancement of the grooved wall over a smooth one, divided by
+                    // cos(helix) to account for the longer helical path.
+                    double num31 = (2.0 * coil.tubeGrooved.grooveHeight * (double)coil.tubeGrooved.grooveCount * (1.0 - Math.Sin(num2 / 2.0 * this.pi / 180.0)) / (this.pi * num3 * Math.Cos(num2 / 2.0 * this.pi / 180.0)) + 1.0) / Math.Cos(helix * this.pi / 180.0);
+                    double num33 = 1.36;
+                    double num34 = 0.36;
+                    double num35 = 0.38;
+                    double num36 = 2.14;
+                    double num37 = -0.15;
+                    double num38 = 0.59;
+                    double num39 = 0.36;
+                    double num40 = this.Power(0.01 / num3, num35);
+                    double num41 = this.Power(0.01 / num3, num38);
+                    double num42 = this.Power(100.0 / num13, num39);
+                    double num43 = 0.023 * this.Power(num13 * num3 / mu, 0.8) * this.Power(num, 0.4) * this.Power(1.0 - num19 + 2.63 * num19 * this.Power(rho / fluid.d.rho, 0.5), 0.8);
+                    double num44 = k / num3 * num43 * this.Power(num31, num36) * this.Power(num29 * num30, num37) * num41 * num42;
+                    // Martinelli-type parameter. A quality of exactly 0 or 1 makes (1 - x) / x
+                    // zero or infinite, so the two-phase points must lie strictly between.
+                    double num45 = this.Power((1.0 - num19) / num19, 0.9) * this.Power(fluid.d.rho / rho, 0.5) * this.Power(mu / fluid.d.mu, 0.1);
+                    double num46 = num33 * this.Power(num45, num34);
+                    double num47 = fluid.MassMolar;
+                    // Reduced pressure. It must stay below 1, because -log10 of it is raised to a
+                    // negative power.
+                    double num48 = fluid.d.P / fluid.r.Pcritical;
+                    double num49 = 55.0 * this.Power(num48, 0.12) * this.Power(-Math.Log10(num48), -0.55) * this.Power(num47, -0.5) * this.Power(qflux, 0.67) * num46 * num40;
+                    // Cube-root superposition of the nucleate term num49 and the convective term
+                    // num44: (a³ + b³)^(1/3).
+                    interval[i - 1].hFluid = this.Power(this.Power(num49, 3) + this.Power(num44, 3), 0.3333333333333333);
+                }
+                // Effective groove fin thickness in metres, weighted three quarters toward the
+                // wider end num7.
+                double num50 = (num7 * 3.0 / 4.0 + num6 / 4.0) / 1000.0;
+                // Fin parameter m·L = L * sqrt(2h / (k_tube * L)). It needs a nonzero tube
+                // conductivity.
+                double num51 = num50 * this.Power(2.0 * interval[i - 1].hFluid / (coil.tubeK * num50), 0.5);
+                double num52 = 1.0;
+                bool flag11 = coil.tubeGrooved.grooveHeight != 0.0;
+                if (flag11)
+                {
+                    // Fin efficiency tanh(mL) / mL. Only the grooved share num9 / num10 of the
+                    // perimeter is derated by it.
+                    num52 = Math.Tanh(num51) / num51;
+                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - num52) * num9 / num10);
+                }
+                else
+                {
+                    // In this branch num52 stays 1, so the coefficient passes through unchanged.
+                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - num52) * num9 / num10);
+                }
+                // Stored as the area ratio over h, which is the refrigerant-side resistance
+                // referred to the outer area.
+                interval[i - 1].alfaFluid = coil.areaRatio / interval[i - 1].hFluid;
+            }
+        }
+        private void EvapTotalValuesAndLMTD(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformation total)
+        {
+            // All totals except kgeTotal are cleared here before the interval sums.
+            total.requiredSurface = 0.0;
+            total.UArea = 0.0;
+            total.q = 0.0;
+            total.qFrost = 0.0;
+            total.mFrost = 0.0;
+            total.qlatent = 0.0;
+            total.qsensible = 0.0;
+            total.condensingFlow = 0.0;
+            total.hAir = 0.0;
+            total.hFluid = 0.0;
+            for (int i = 0; i < NrOfIntervals; i++)
+            {
+                total.q += interval[i].qtotal;
+                total.qlatent += interval[i].qlatent;
+                total.qsensible += interval[i].qsensible;
+                total.qFrost += interval[i].qFrost;
+                total.mFrost += interval[i].mFrost;
+                total.condensingFlow += interval[i].mcondensation;
+                total.hAir += interval[i].hAir;
+                total.hFluid += interval[i].hFluid;
+            }
+            // The inlet fluid temperature seeds the corrected-temperature chain.
+            point[0].TfluidCorrected = point[0].fluid.T;
+            for (int i = 1; i < NrOfIntervals + 1; i++)
+            {
+                double num = point[i - 1].air.T - point[i - 1].fluid.T;
+                double num2 = point[i].air.T - point[i].fluid.T;
+                double num3 = 0.0;
+                // Equal end differences make the log mean 0/0, so its limit, the common
+                // difference, is used instead.
+                bool flag = num == num2;
+                if (flag)
+                {
+                    num3 = num;
+                }
+                else
+                {
+                    // Log mean temperature difference. Both end differences must share the same
+                    // sign and be nonzero, or Math.Log fails.
+                    num3 = (num - num2) / Math.Log(num / num2);
+                }
+                // num4 is the air temperature change and num5 the fluid temperature rise, each
+                // scaled by the air inlet minus fluid outlet difference.
+                double num4 = (point[i - 1].air.T - point[i].air.T) / (point[i - 1].air.T - point[i].fluid.T);
+                double num5 = (point[i].fluid.T - point[i - 1].fluid.T) / (point[i - 1].air.T - point[i].fluid.T);
+                double num6 = 0.0;
+                bool flag2 = point[i - 1].air.T == point[i].air.T;
+                if (flag2)
+                {
+                    num6 = 1.0;
+                }
+                else
+                {
+                    // Clamped at 1e-300 so that Log(1 / num6) below stays finite when the
+                    // correction drives the argument to zero or below.
+                    num6 = Math.Max(1.0 - num5 / num4 * Math.Log(1.0 / (1.0 - num4)), Math.Pow(10.0, -300));
+                }
+                double num7 = 0.0;
+                bool flag3 = point[i - 1].air.T == point[i].air.T;
+                if (flag3)
+                {
+                    num7 = 1.0;
+                }
+                else
+                {
+                    num7 = num5 / Math.Log(1.0 / num6);
+                }
+                // When the fluid temperature changes across the interval, as in superheat, the
+                // corrected difference replaces the plain log mean.
+                bool flag4 = point[i - 1].fluid.T != point[i].fluid.T;
+                if (flag4)
+                {
+                    num3 = num7 * (point[i - 1].air.T - point[i].fluid.T);
+                }
+                // total.dtm ends up holding the last interval's value, not a mean.
+                total.dtm = num3;
+                interval[i - 1].dtmx = num3;
+                // Required area A = Q / (U * ΔT). U and dtmx must be nonzero.
+                interval[i - 1].area = interval[i - 1].qtotal / (interval[i - 1].U * interval[i - 1].dtmx);
+            }
+            for (int i = 0; i < NrOfIntervals; i++)
+            {
+                total.UArea += interval[i].area * interval[i].U;
+                total.requiredSurface += interval[i].area;
+                total.kgeTotal += interval[i].kge;
+            }
+            // Area-weighted mean U. Zero required surface gives NaN.
+            total.U = total.UArea / total.requiredSurface;
+            total.hAir /= (double)NrOfIntervals;
+            total.hFluid /= (double)NrOfIntervals;
+            total.kgeTotal /= total.requiredSurface;
+        }
+        private void SuperHeatingIteration(int IterationCounter, EstimationInformation previousEstimationData, int NrOfIntervals, defs.Coil coil, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, TotalInformationEvaporator total, bool partLoadCalculation)
+        {
+            // Part-load runs allow up to 10 passes with a tolerance of 1e-5; otherwise up to 2
+            // passes with 1e-3.
+            int num = partLoadCalculation ? 10 : 2;
+            for (int i = 0; i < num; i++)
+            {
+                int num2 = NrOfIntervals;
+                RefpropInterpolation.Result result = this.RefpropObject.TemperaturePressure(1, point[0].air.T_K, air.Patmosphere);
+                // The air inlet state is reloaded on each pass, so point 0 always starts from the
+                // inlet conditions.
+                point[0].air.T = air.i.T;
+                double num3 = AirCalculations.Pws(point[0].air.T_K);
+                point[0].air.phi = air.i.phi;
+                point[0].air.w = air.i.w;
+                point[0].air.rho = air.i.rhoMixture;
+                point[0].air.k = air.i.k;
+                point[0].air.mu = air.i.mu;
+                point[0].air.Cp = air.i.Cp;
+                point[0].air.CpVapor = 1.86;
+                point[0].air.Pr = point[0].air.mu * point[0].air.Cp / point[0].air.k;
+                point[0].air.H = air.i.H;
+                point[0].air.vf = air.i.vf;
+                RefpropInterpolation.Result result2 = this.RefpropObject.TemperaturePressure(fluid.ID, point[0].fluid.T_K, fluid.d.P);
+                point[0].fluid.rho = result2.rho;
+                point[0].fluid.Pr = result2.Pr;
+                point[0].fluid.mu = result2.mu;
+                point[0].fluid.k = result2.k;
+                point[0].fluid.Cp = result2.Cp;
+                point[0].fluid.H = result2.H;
+                // The last point is pinned to the saturated vapour properties, because the
+                // superheat zone ends where boiling begins.
+                point[num2].fluid.rho = fluid.d.rho;
+                point[num2].fluid.mu = fluid.d.mu;
+                point[num2].fluid.k = fluid.d.k;
+                point[num2].fluid.H = fluid.d.H;
+                point[num2].fluid.Cp = fluid.d.Cp;
+                point[num2].fluid.Pr = fluid.d.Pr;
+                // The previous kge is captured before the recalculation, so the check below
+                // compares consecutive passes.
+                previousEstimationData.kge = total.SH.kgeTotal;
+                // The step order matters: temperatures, moisture, properties, capacity, both film
+                // coefficients, U, gradient, then totals. Each step reads the previous step's
+                // results.
+                this.StepByStepEvapTemperature(air, point, interval, NrOfIntervals);
+                this.StepByStepMoistureContents(air, point, interval, NrOfIntervals);
+                this.SuperHeatingPointAirAndFluidProperties(air, fluid, point, interval, NrOfIntervals, coil);
+                this.StepByStepCoolerAndEvapCapacity(air, fluid, point, interval, NrOfIntervals);
+                this.StepByStepAirSideHeatTransfer(NrOfIntervals, point, interval, air, coil);
+                this.SuperHeatingFluidSideHeatTransfer(NrOfIntervals, point, interval, air, fluid, coil, total);
+                this.StepByStepOverallHeatTransferCoefficient(NrOfIntervals, point, interval, coil);
+                this.StepByStepCoolingGradientCalculation(NrOfIntervals, point, interval, coil);
+                this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.SH);
+                IterationCounter++;
+                double num4 = partLoadCalculation ? 1E-05 : 0.001;
+                bool flag = Math.Abs(previousEstimationData.kge - total.SH.kgeTotal) < num4;
+                if (flag)
+                {
+                    break;
+                }
+            }
+        }
+        private void TwoPhaseIteration(int iterationCount, int IterationCounter, EstimationInformation previousEstimationData, int NrOfIntervals, defs.Coil coil, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, TotalInformationEvaporator total, bool partLoadCalculation)
+        {
+            int num = partLoadCalculation ? 10 : 2;
+            for (int i = 0; i < num; i++)
+            {
+                previousEstimationData.kge = total.TP.kgeTotal;
+                // The boiling zone's point 0 is the saturated vapour end, with quality 1.
+                point[0].vaporQuality = 1.0;
+                this.StepByStepEvapTemperature(air, point, interval, NrOfIntervals);
+                this.StepByStepMoistureContents(air, point, interval, NrOfIntervals);
+                this.TwoPhaseAirProperties(air, fluid, point, interval, NrOfIntervals, coil);
+                this.StepByStepCoolerAndEvapCapacity(air, fluid, point, interval, NrOfIntervals);
+                this.TwoPhaseFluidProperties(air, fluid, point, interval, NrOfIntervals, coil);
+                this.StepByStepAirSideHeatTransfer(NrOfIntervals, point, interval, air, coil);
+                this.TwoPhaseFluidSideHeatTransfer(NrOfIntervals, point, interval, air, fluid, coil, total);
+                this.StepByStepOverallHeatTransferCoefficient(NrOfIntervals, point, interval, coil);
+                this.StepByStepCoolingGradientCalculation(NrOfIntervals, point, interval, coil);
+                this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.TP);
+                double num2 = partLoadCalculation ? 1E-05 : 0.001;
+                bool flag = Math.Abs(previousEstimationData.kge - total.TP.kgeTotal) < num2;
+                if (flag)
+                {
+                    break;
+                }
+            }
+        }
+        private void StepByStepPredictUnknownConditions(defs.Air air, defs.Fluid fluid, defs.Coil coil, out double airOutletTemperature, out double airShOutletTemperature, out double fluidOutletTemperature, out double fluidMassFlow)
+        {
+            // The first guess assumes half of the maximum air-side capacity. For mf = 2 kg/s, cp =
+            // 1.006 kJ/(kg·K) and a 10 K difference, that is 10.06.
+            double num = 0.5 * air.mf * air.i.Cp * (air.i.T - fluid.i.T);
+            fluidMassFlow = num / (fluid.o.H - fluid.i.H);
+            airOutletTemperature = -num / (air.mf * air.i.Cp) + air.i.T;
+            double num2 = fluid.o.H - fluid.d.H;
+            double num3 = fluid.o.H - fluid.i.H;
+            double num4 = num2 / num3;
+            // The superheat-zone air outlet is interpolated by the superheat share of the
+            // refrigerant enthalpy rise.
+            airShOutletTemperature = air.i.T - (air.i.T - airOutletTemperature) * num4;
+            // The fluid outlet temperature is returned as -1 and is not predicted here.
+            fluidOutletTemperature = -1.0;
+        }
+        private void EvapEstimateAirOutletTemperature(int iterationCount, int NrOfIntervals, double surfaceReserve, PointInformation[] point, defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformationEvaporator totals, EstimationInformation previous, TemperatureControl control, double TemperatureLoss)
+        {
+            int num = NrOfIntervals;
+            bool flag = false;
+            // An air outlet at or below the fluid temperature is impossible for cooling. It is
+            // recorded as the new lower bound, and the guess is moved to a midpoint.
+            bool flag2 = point[num].air.T <= point[num].fluid.T;
+            if (flag2)
+            {
+                flag = true;
+                previous.Tmin = point[num].air.T;
+                bool flag3 = point[num].fluid.T < previous.Tmax;
+                if (flag3)
+                {
+                    point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
+                }
+                else
+                {
+                    point[num].air.T = (previous.Tmin + previous.Tmax) / 2.0;
+                }
+                point[num].fluid.T = fluid.r.Tevaporation;
+            }
+            bool flag4 = !flag;
+            if (flag4)
+            {
+                // A surface reserve beyond ±5 % narrows the bracket: a surplus lowers Tmax, a
+                // shortage raises Tmin.
+                bool flag5 = surfaceReserve > 0.05 && point[num].air.T < previous.Tmax && point[num].air.T > previous.Tmin;
+                if (flag5)
+                {
+                    previous.Tmax = point[num].air.T;
+                }
+                else
+                {
+                    bool flag6 = surfaceReserve < -0.05 && point[num].air.T > previous.Tmin && point[num].air.T < previous.Tmax;
+                    if (flag6)
+                    {
+                        previous.Tmin = point[num].air.T;
+                    }
+                }
+                bool flag7 = false;
+                bool checkForTheoMaxMin = control.CheckForTheoMaxMin;
+                if (checkForTheoMaxMin)
+                {
+                    double num2 = control.MaxT_Theoretical - control.MinT_Theoretical;
+                    // Flags a guess lying within 5 % of the theoretical span of either theoretical
+                    // limit.
+                    control.AirOutTempNearTheoMax = (point[NrOfIntervals].air.T > control.MaxT_Theoretical - num2 * 0.05);
+                    control.AirOutTempNearTheoMin = (point[NrOfIntervals].air.T < control.MinT_Theoretical + num2 * 0.05);
+                    control.PositiveSR = (previous.surfaceReserve > 0.0 && surfaceReserve > 0.0);
+                    control.NegativeSR = (previous.surfaceReserve < 0.0 && surfaceReserve < 0.0);
+                    // With a positive reserve on two consecutive passes near the minimum, the
+                    // guess jumps just above the theoretical minimum. flag7 then skips all later
+                    // adjustments.
+                    bool flag8 = control.AirOutTempNearTheoMin && control.PositiveSR && control.CheckForTheoMaxMin;
+                    if (flag8)
+                    {
+                        previous.T = point[NrOfIntervals].air.T;
+                        bool flag9 = control.MinT_Theoretical > fluid.i.T;
+                        if (flag9)
+                        {
+                            point[NrOfIntervals].air.T = control.MinT_Theoretical + 0.01;
+                        }
+                        else
+                        {
+                            point[NrOfIntervals].air.T = control.MinT_Theoretical + 0.1;
+                        }
+                        flag7 = true;
+                    }
+                    else
+                    {
+                        bool flag10 = control.AirOutTempNearTheoMax && control.NegativeSR && control.CheckForTheoMaxMin;
+                        if (flag10)
+                        {
+                            previous.T = point[NrOfIntervals].air.T;
+                            point[NrOfIntervals].air.T = control.MaxT_Theoretical - 0.1;
+                            flag7 = true;
+                        }
+                    }
+                }
+                bool flag11 = previous.T != point[num].air.T && !flag7;
+                if (flag11)
+                {
+                    // Near convergence (|reserve| ≤ 0.1) with the reserve moving against the
+                    // temperature step, a damped step one third of the way toward Tmax is taken
+                    // instead of the secant step.
+                    bool flag12 = (surfaceReserve <= 0.1 && surfaceReserve >= -0.1) && ((previous.T > point[num].air.T && previous.surfaceReserve < surfaceReserve) || (previous.T < point[num].air.T && previous.surfaceReserve > surfaceReserve));
+                    if (flag12)
+                    {
+                        double t = point[num].air.T;
+                        point[num].air.T = 0.3333333333333333 * previous.Tmax + 0.6666666666666666 * point[num].air.T;
+                        previous.T = t;
+                        bool flag13 = surfaceReserve < 0.0 && t > previous.Tmin;
+                        if (flag13)
+                        {
+                            previous.Tmin = t;
+                        }
+                        else
+                        {
+                            bool flag14 = surfaceReserve > 0.0 && t < previous.Tmax;
+                            if (flag14)
+                            {
+                                previous.Tmax = t;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        double num3 = previous.surfaceReserve - surfaceReserve;
+                        double t = point[num].air.T;
+                        double num4 = previous.T - t;
+                        // Secant step toward zero surface reserve using the last two guesses. It
+                        // needs the two reserves to differ.
+                        point[num].air.T = previous.T - previous.surfaceReserve * num4 / num3;
+                        previous.T = t;
+                    }
+                }
+                else
+                {
+                    bool flag15 = !flag7;
+                    if (flag15)
+                    {
+                        previous.T = point[num].air.T;
+                        // Without a usable previous guess there is no slope, so the guess is
+                        // nudged up by 0.5 K.
+                        point[num].air.T += 0.5;
+                    }
+                }
+                // These guards keep the guess inside the bracket, above the fluid temperature and
+                // below the air inlet temperature.
+                bool flag16 = (point[num].air.T > previous.Tmax || point[num].air.T < previous.Tmin) && !flag7;
+                if (flag16)
+                {
+                    point[num].air.T = (previous.Tmin + previous.Tmax) / 2.0;
+                }
+                bool flag17 = point[num].air.T < point[num].fluid.T && !flag7;
+                if (flag17)
+                {
+                    point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
+                }
+                bool flag18 = (point[num].air.T < point[num].fluid.T || point[num].air.T > point[0].air.T) && !flag7;
+                if (flag18)
+                {
+                    point[num].air.T = (point[0].air.T + point[num].fluid.T) / 2.0;
+                }
+                previous.surfaceReserve = surfaceReserve;
+            }
+            flag = false;
+        }
+
+        private double StepByStepEvapAirSidePressureDrop(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Coil coil, TotalInformationEvaporator totals, bool DryConditions)
+        {
+            double num;
+            double num2;
+            double num3;
+            this.CorrugationFactors(coil, out num, out num2, out num3);
+            // Free-flow ratio is the open fraction between tubes times the open fraction between
+            // fins. For XT = 25 mm, D = 10 mm, fin pitch 3 mm and fin thickness 0.2 mm: 0.6 *
+            // 0.933 ≈ 0.56.
+            double num4 = (coil.XT - coil.tubeDiameterExternal) / coil.XT * ((coil.finDistance - coil.finThickness) / coil.finDistance);
+
+            point[0].air.vf = air.mf * (1.0 + point[0].air.w) / point[0].air.rho;
+            point[0].air.v = point[0].air.vf / coil.faceAreaTotal;
+            double num5 = coil.XT / coil.tubeDiameterExternal;
+            double num6 = coil.XL / coil.tubeDiameterExternal;
+
+            // Initialize variables
+            double k = 0.0;
+            double num7 = 0.0;
+            double num8 = 0.0;
+            double num9 = 0.0;
+            double num10 = 0.0;
+            double num11 = 0.0;
+
+            int v = 1;
+
+            while (v < NrOfIntervals + 1)
+            {
+                double num12 = (point[v].air.T_K + point[v - 1].air.T_K) / 2.0;
+                double num13 = (point[v - 1].air.vf + point[v].air.vf) / 2.0;
+                double num14 = (point[v - 1].PrMix + point[v].PrMix) / 2.0;
+                double num15 = (point[v - 1].air.w + point[v].air.w) / 2.0;
+                double num16 = num12;
+                // Keeps the property lookup for ID 0 just above 0 °C.
+                bool flag4 = num12 < 273.18;
+                if (flag4)
+                {
+                    num16 = 273.5;
+                }
+
+                RefpropInterpolation.Result result3 = this.RefpropObject.TemperaturePhase(0, num16, 1);
+                double cp = result3.Cp;
+                double k2 = result3.k;
+                double mu = result3.mu;
+                double rho = result3.rho;
+
+                // Effective cp is taken as the enthalpy slope over the interval. Equal end
+                // temperatures would divide by zero.
+                double num24 = (point[v - 1].air.H - point[v].air.H) / (point[v - 1].air.T - point[v].air.T);
+                RefpropInterpolation.Result result4 = this.RefpropObject.TemperaturePressure(1, point[v].air.T_K, air.Patmosphere);
+                double num25 = result4.mu;
+                double num26 = result4.rho;
+                double num27 = result4.k;
+
+                bool condensation1 = interval[v - 1].condensation;
+                if (condensation1)
+                {
+                    double num28 = point[v - 1].air.w - point[v].air.w;
+                    // On condensing intervals cp, viscosity, density and conductivity are blended
+                    // toward the condensate values by the moisture removed.
+                    num24 = num24 * (1.0 - num28) + cp * num28;
+                    num25 = num25 * (1.0 - num28) + mu * num28;
+                    double num29 = num28 / rho / ((1.0 - num28) / num26 + num28 / rho);
+                    num26 = (1.0 - num29) * point[v].air.rho + num29 * rho;
+                    double num30 = 1.0;
+                    double num31 = num30 * 0.04 * (1.0 - Math.Exp(-num28 / 0.004));
+                    num27 = num27 * (1.0 - num31) + k2 * num31;
+                }
+
+                num14 = num25 * num24 / num27;
+                point[v - 1].air.v = point[v - 1].air.vf / coil.faceAreaTotal;
+                double num32 = num13 / coil.faceAreaTotal;
+                // The Reynolds number uses the outer tube diameter and the velocity in the minimum
+                // free-flow area.
+                num11 = num32 * num26 * coil.tubeDiameterExternal / (num4 * num25);
+                bool flag6 = coil.tubePattern == TubePattern.inline;
+                if (flag6)
+                {
+                    double num33 = this.Power(1.0 - 0.94 / num6, 0.6);
+                    double num34 = this.Power(num5 - 0.85, 1.3);
+                    double num35 = this.Power(10.0, 0.47 * (num6 / num5 - 1.5));
+                    k = 280.0 * this.pi * (0.75 + this.Power(this.Power(num6, 0.5) - 0.6, 2)) / (this.Power(num5, 1.6) * (4.0 * num5 * num6 - this.pi));
+                    num9 = 0.03 * (num5 - 1.0) * (num6 - 1.0) + (0.22 + 1.2 * (num33 / num34)) * num35;
+                    num7 = k / num11;
+                    num10 = num9 / this.Power(num11, 0.1 * num6 / num5) + 1.0 / (num5 * num5) * (1.0 / (double)coil.rowCount - 0.1);
+                    num8 = num7 + num10 * (1.0 - Math.Exp(-((num11 + 1000.0) / 2000.0)));
+                }
+                else
+                {
+                    k = 280.0 * this.pi * (0.75 + this.Power(this.Power(num6, 0.5) - 0.6, 2)) / (this.Power(num5, 1.6) * (4.0 * num5 * num6 - this.pi));
+                    double num36 = 1.2 / this.Power(num5 - 0.85, 1.08);
+                    double num37 = 0.4 * this.Power(num6 / num5 - 1.0, 3);
+                    double num38 = 0.01 * this.Power(num5 / num6 - 1.0, 3);
+                    num9 = 2.5 + num36 + num37 - num38;
+                    num10 = num9 / this.Power(num11, 0.25) + 1.0 / (num5 * num5) * (1.0 / (double)coil.rowCount - 0.1);
+                    num7 = k / num11;
+                    num8 = num7 + num10 * (1.0 - Math.Exp(-(num11 + 200.0) / 1000.0));
+                }
+                interval[v - 1].dPAirTube = num8 * (double)coil.rowCount * num26 * this.Power(num32, 2) / (num4 * num4 * 2.0);
+                double num39 = 1.8 * (coil.finDistance - coil.finThickness) + 0.1 * coil.tubeDiameterExternal;
+                double num40 = (coil.finDistance - coil.finThickness) / (coil.XT - coil.tubeDiameterExternal);
+                double num41 = 0.84 + 0.66 * Math.Exp(-num40 / 0.33);
+                double num42 = num32 * num39 * num26 / (num25 * num4);
+                double num43 = this.Power(10.0, -3) * 0.078;
+                double num44 = num41 * 64.0 / num42;
+                double num45 = this.Power(2.0 * Math.Log10(num39 / num43) + 1.14, -2.0);
+                double num46 = 0.03;
+                double num47 = 0.03;
+                // Colebrook friction factor by fixed-point iteration from f = 0.03. It stops on a
+                // change below 0.001 or after 100 passes.
+                for (int i = 0; i < 100; i++)
+                {
+                    double num48 = 2.51 / (num42 * this.Power(num46, 0.5)) + num43 / (3.71 * num39);
+                    num46 = this.Power(-2.0 * Math.Log10(num48), -2);
+                    bool flag7 = Math.Abs(num47 - num46) < 0.001;
+                    if (flag7)
+                    {
+                        break;
+                    }
+                    num47 = num46;
+                }
+                // The fin-channel friction takes the largest of the turbulent, laminar 64/Re and
+                // fully rough values.
+                double num49 = Math.Max(num46, num44);
+                double num50 = Math.Max(num49, num45);
+                double num51 = 0.0;
+                bool flag8 = coil.tubePattern == TubePattern.inline;
+                if (flag8)
+                {
+                    num51 = 0.25 + num50 * coil.XL / num39;
+                }
+                else
+                {
+                    num51 = 0.25 + 2.0 / this.Power(3.0, 0.5) * (coil.XL * num50) / num39;
+                }
+                interval[v - 1].dPAirFin = num3 * num51 * (double)coil.rowCount * num26 * (this.Power(num32, 2.0) / (num4 * num4 * 2.0));
+                interval[v - 1].dPair = interval[v - 1].dPAirFin + interval[v - 1].dPAirTube;
+                interval[v - 1].dPAirDry = interval[v - 1].dPair;
+                bool condensation2 = interval[v - 1].condensation;
+                if (condensation2)
+                {
+                    double hairInlet = AirCalculations.H(point[v - 1].air.T_K, point[v - 1].air.w);
+                    double num52 = AirCalculations.H(point[v - 1].air.T_K, point[v].air.w);
+                    double num53 = AirCalculations.H(point[v].air.T_K, point[v].air.w);
+                    double num54 = num52 - num53;
+                    double num55 = hairInlet - num53;
+                    // A wet interval scales the dry drop by (total over sensible enthalpy
+                    // drop)^0.33. The dry value is kept in dPAirDry.
+                    interval[v - 1].dPair = interval[v - 1].dPair * this.Power(num55 / num54, 0.33);
+                }
+                v++;
+            }
+            v = 0;
+            while (v < NrOfIntervals)
+            {
+                // These totals are only added to, so the caller must zero them before each call.
+                totals.dPAirTubeArea += interval[v].dPAirTube * interval[v].area;
+                totals.dPAirFinArea += interval[v].dPAirFin * interval[v].area;
+                totals.dPAirArea += interval[v].dPair * interval[v].area;
+                totals.dPAirDryArea += interval[v].dPAirDry * interval[v].area;
+                v++;
+            }
+            double num56 = totals.dPAirTubeArea / totals.requiredSurface;
+            double num57 = totals.dPAirFinArea / totals.requiredSurface;
+            double num58 = totals.dPAirDryArea / totals.requiredSurface;
+            double num59 = totals.dPAirArea / totals.requiredSurface;
+            bool flag15 = DryConditions;
+            double result;
+            if (flag15)
+            {
+                // Area-weighted mean over the required surface: the dry drop when DryConditions is
+                // set, otherwise the wet-corrected drop.
+                result = totals.dPAirDryArea / totals.requiredSurface;
+            }
+            else
+            {
+                result = totals.dPAirArea / totals.requiredSurface;
+            }
+            return result;
+        }
+    }
+}
