@@ -155,6 +155,7 @@ namespace BrameVan
 			// A property added to this class also needs an assignment in this method; otherwise it
 			// is serialized with its type default (0, false or null).
 			IncludeDropletSeparator = dataOut.IncludeDropletSeparator;
+			IsDropletEliminatorRequired = dataOut.IsDropletEliminatorRequired;
 		}
 	}
 }
