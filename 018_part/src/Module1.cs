@@ -157,8 +157,9 @@ unsafe class Module1
         ObrevelSelection.FAN_INPUT managedInput = new ObrevelSelection.FAN_INPUT();
         ObrevelSelection.FAN_OUTPUT managedOutput = new ObrevelSelection.FAN_OUTPUT();
 
-        // new String(sbyte*) reads up to the terminating zero using the system ANSI code page.
-        managedInput.ItemNumber = new String(*(sbyte**)input);
+        // new String(sbyte*) reads up to the terminating zero using the system ANSI code page. The pointer slot is
+        // 4 bytes wide and ItemVersion follows it, so only those 4 bytes are read as the pointer.
+        managedInput.ItemNumber = new String((sbyte*)*(uint*)input);
         managedInput.ItemVersion = *(int*)((byte*)input + 4);
         managedInput.Airflow = *(double*)((byte*)input + 8);
         managedInput.AirPressure = *(double*)((byte*)input + 16);
@@ -306,7 +307,7 @@ unsafe class Module1
         ObrevelSelection.HRU_OUTPUT managedOutput = new ObrevelSelection.HRU_OUTPUT();
 
         // Parameters...
-        managedInput.ItemNumber = new String(*(sbyte**)input);
+        managedInput.ItemNumber = new String((sbyte*)*(uint*)input);
         // ItemVersion shares the first 8-byte slot with the ItemNumber pointer.
         managedInput.ItemVersion = *(int*)((byte*)input + 4);
         managedInput.AirflowSupply = *(double*)((byte*)input + 8);
