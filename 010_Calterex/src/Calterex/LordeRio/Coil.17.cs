@@ -1,4 +1,3 @@
-using _3dCoil;
 using System;
 
 namespace Calterex.LordeRio

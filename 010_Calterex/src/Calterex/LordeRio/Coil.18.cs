@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Collections.Generic;
-using BaberryDynamics;
-using Svc;
 
 namespace Calterex.LordeRio
 {

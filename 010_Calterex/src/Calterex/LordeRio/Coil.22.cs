@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Data;
-using Svc;
 using Calterex;
 
 namespace Calterex.LordeRio

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Coil;
-using Coil.defs;
-using Coil.defs.Alpha;
-using Coil.defs.Dll;
-using CoilDefinition = Coil.defs.Coil;
+using static Calterex.LordeRio.Coil.defs;
+using CoilDefinition = Calterex.LordeRio.Coil.defs.Coil;
 
 namespace Calterex.LordeRio {
     public partial class Coil : Coil_Interface {

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using global::System.Data;
 using Calterex.LordeRio;
-using Calterex.SellenoRefprop;
-using CTEstimates;
 
 namespace Calterex.LordeRio
 {
@@ -12,15 +10,8 @@ namespace Calterex.LordeRio
     /// 	Interface of the dll
     /// 	All variables used inside the coil declared inside defs are globals
     /// </summary>
-    [ComVisible(true), Guid("CF66CF7B-B72D-4A68-B07E-4409A9F69ED6"), ClassInterface(ClassInterfaceType.None)]
-    public class Coil : Coil_Interface
+    public partial class Coil : Coil_Interface
     {
-        private RefpropInterpolation RefpropObject = new RefpropInterpolation();
-        private double pi
-        {
-            get { return System.Math.PI; }
-        }
-
         private void StepByStepCondenserTotalValues(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval,
             defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformation total)
         {

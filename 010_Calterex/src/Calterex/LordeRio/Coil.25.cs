@@ -1,7 +1,6 @@
 using System;
-using Coil;
-using Coil.defs;
-using Coil.Language;
+using static Calterex.LordeRio.Coil.defs;
+using static Calterex.LordeRio.Coil.Language;
 using System.Linq;
 
 namespace Calterex.LordeRio
@@ -10,7 +9,7 @@ namespace Calterex.LordeRio
 	{
 		private void StepByStepCondenserEstimateAirOutletTemperature(int iterationCount, int NrOfIntervals,
 		                                                             double surfaceReserve,PointInformation[] point, Air air,
-		                                                             Fluid fluid, global::Coil.defs.Coil coil, EstimationInformation previous,
+		                                                             Fluid fluid, defs.Coil coil, EstimationInformation previous,
 		                                                             TemperatureControl control)
 		{
 			#region Checking for new limits
@@ -115,7 +114,7 @@ namespace Calterex.LordeRio
 		
 		private double StepByStepCondenserAirSidePressureDrop(int NrOfIntervals, PointInformation[] point,
 		                                                       IntervalInformation[] interval,
-		                                                       Air air,global::Coil.defs.Coil coil,
+		                                                       Air air,defs.Coil coil,
 		                                                      TotalInformationCondenser total)
 		{
 			#region Geometry correction coefficients
@@ -245,7 +244,7 @@ namespace Calterex.LordeRio
 		private double CondenserFluidSidedPTube(int NrOfIntervals, PointInformation[] point,
 		                                                    IntervalInformation[] interval,
 		                                                    Air air, Fluid fluid,
-		                                                      global::Coil.defs.Coil coil,
+		                                                      defs.Coil coil,
 		                                                    TotalInformationCondenser total)
 		{
 			total.dPTubeArea=0;
@@ -421,7 +420,7 @@ namespace Calterex.LordeRio
 		private double dPTubeCondenserTwoPhase(int NrOfIntervals,Fluid fluid,
 		                                                       Air air,PointInformation[] point2P,
 		                                                       IntervalInformation[] interval2P,
-		                                                       global::Coil.defs.Coil coil,TotalInformationCondenser total)
+		                                                       defs.Coil coil,TotalInformationCondenser total)
 		{
 			double dPFluid=0;
 			// Two-phase drop is evaluated at a fixed mean vapour quality of 0.5.
@@ -498,7 +497,7 @@ namespace Calterex.LordeRio
 			return dPFluid;
 		}
 		
-		private double StepByStepCondenserFluidSidedPManifold(int NrOfIntervals,Fluid fluid, global::Coil.defs.Coil coil)
+		private double StepByStepCondenserFluidSidedPManifold(int NrOfIntervals,Fluid fluid, defs.Coil coil)
 		{
 			double dPFluid;
 			double pTubeInlet=0;

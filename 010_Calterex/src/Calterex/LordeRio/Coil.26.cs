@@ -10,16 +10,6 @@ namespace Calterex.LordeRio
     {
         #region Private Properties
 
-        RefpropInterpolation RefpropObject;
-
-        /// <summary>
-        /// Holds one entry only. Every cache miss overwrites it, so alternating between two fluids
-        /// recomputes every time.
-        /// </summary>
-        LordeRio.Coil.defs.Fluid RefPropCacheCondenser;
-
-        LordeRio.Coil.defs.FluidInOutlet RefPropCacheShunt;
-
         #endregion
 
         #region Refprop Calculation Functions

@@ -154,7 +154,7 @@ namespace Calterex.LordeRio
     /// Loads message texts lazily from embedded resources, one language at a time, and caches them
     /// in static state.
     /// </summary>
-    private class Language
+    internal class Language
     {
       #region AllLanguages and languageinformation class
 
@@ -608,7 +608,7 @@ namespace Calterex.LordeRio
 
     #region Defs Namespace
 
-    private partial class defs
+    internal partial class defs
     {
 
       #region air

@@ -8,11 +8,17 @@ namespace Calterex.LordeRio
 {
     public partial class Coil : Coil_Interface
     {
-        private partial class defs
+        internal partial class defs
         {
             public partial class Coil
             {
                 public Calterex.LordeRio.Coil.Sporlan.Result distributor = null;
+                private double oh, oi, oj, ok, ol, om, oo, op, oq, os, ot, ou, ov, ow, oy, oz, pa, pc, pd, pe, pf, pg, ph, pk, pl, pm, pn, po, pp, ps, pt, pu, pv, pw, px, pz, qa, qb;
+                private int ox, py, qc;
+                private bool pb;
+                private Calterex.LordeRio.Coil.defs.CoilType pj;
+                private defs.FinPattern pq;
+                private C.Coil.TRandETableType pr;
 
 
                 public double surfaceRatio

@@ -1,10 +1,5 @@
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using Svc;
-using Calterex.Ifc;
-using Calterex.Air;
-using Calterex.Fluid;
-using Calterex.Coils.V1.v3_0_9;
 
 namespace Calterex.LordeRio
 {

@@ -93,6 +93,7 @@ namespace Calterex.LordeRio
 
 		public partial class StepByStepFluid
 		{
+			private double wi, wj, wk, wl, wm, wn, wo;
 			public double mu {
 				get { return wi; }
 				set { wi = value; }
@@ -460,9 +461,8 @@ namespace Calterex.LordeRio
 		/// Wraps the distributor maker's service object and turns its reply text into a product
 		/// code, tube diameter and nozzle orifice number.
 		/// </summary>
-		private class Sporlan
+		internal class Sporlan
 		{
-			private Svc.SporlanObject SporlanObject = null;
 			private int Count = 0;
 
 			private void GetProductNameNozzleNumberAndTubeDiameter(Result result)
@@ -690,7 +690,7 @@ namespace Calterex.LordeRio
 		}
 		#endregion
 
-		private enum TRandETableType
+		internal enum TRandETableType
 		{
 			TableF2522 = 1,
 			TableF3228 = 2,

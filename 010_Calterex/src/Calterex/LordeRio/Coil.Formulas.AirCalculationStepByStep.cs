@@ -7,7 +7,7 @@ namespace Calterex.LordeRio
     /// <summary>
     /// Air-side property helpers; every method takes T in Kelvin and returns SI units.
     /// </summary>
-    public static class AirCalculationStepByStep
+    public static partial class AirCalculationStepByStep
     {
       /// <summary>
       /// Fifth-order polynomial in degrees Celsius; the coefficients give kJ/kg, so the result is

@@ -1,4 +1,4 @@
-using Calterex.LordeRio.defs;
+using static Calterex.LordeRio.Coil.defs;
 using System;
 namespace Calterex.LordeRio
 {

@@ -1,5 +1,5 @@
 using System;
-using Calterex.LordeRio.Language;
+using static Calterex.LordeRio.Coil.Language;
 
 namespace Calterex.LordeRio
 {

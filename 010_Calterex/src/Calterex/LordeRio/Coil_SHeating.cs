@@ -1,4 +1,3 @@
-using Svc;
 using System;
 using System.Runtime.InteropServices;
 

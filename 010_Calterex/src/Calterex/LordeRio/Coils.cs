@@ -1,5 +1,4 @@
 using Calterex.LordeRio;
-using IES.CalteRex;
 using System;
 using System.Runtime.InteropServices;
 using SR = System.Resources;
@@ -8,7 +7,7 @@ namespace Calterex.LordeRio
 {
     public partial class Coil : Coil_Interface
     {
-        private partial class defs
+        internal partial class defs
         {
             /// <summary>
             /// One air state, inlet or outlet, for a coil; Air keeps one in i and one in o.
@@ -577,6 +576,9 @@ namespace Calterex.LordeRio
                 /// </summary>
                 public AirInOutlet i = new AirInOutlet();
                 public AirInOutlet o = new AirInOutlet();
+                private double hv, hw, hx, hy, hz, ia, ie, ig, ih, ii, ij;
+                private CalculationMode ib;
+                private int ic;
 
                 /// <summary>
                 /// Testcondition based correction
