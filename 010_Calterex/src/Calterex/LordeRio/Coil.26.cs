@@ -43,7 +43,7 @@ namespace Calterex.LordeRio
 
                 // The dew point is read in the two-phase region at d.T_K. Its pressure becomes the
                 // condensing pressure that the superheated inlet lookup below uses.
-                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, RefpropInterpolation.Phase.TwoPhase); //(T,x=1)
+                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, (int)RefpropInterpolation.Phase.DewPoint); //(T,x=1)
                 fluid.d.rho = Temporary.rho;
                 fluid.d.Cp = Temporary.Cp;
                 fluid.d.k = Temporary.k;
@@ -55,7 +55,7 @@ namespace Calterex.LordeRio
 
                 // The bubble point is read as saturated liquid at b.T_K. Its pressure is used for
                 // the subcooled outlet lookup.
-                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.b.T_K, RefpropInterpolation.Phase.Liquid); //(T,x=0)
+                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.b.T_K, (int)RefpropInterpolation.Phase.BubblePoint); //(T,x=0)
                 fluid.b.rho = Temporary.rho;
                 fluid.b.Cp = Temporary.Cp;
                 fluid.b.k = Temporary.k;
@@ -227,7 +227,7 @@ namespace Calterex.LordeRio
             {
                 RefpropInterpolation.Result Temporary;
 
-                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, RefpropInterpolation.Phase.TwoPhase); //(T,x=1)
+                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, (int)RefpropInterpolation.Phase.DewPoint); //(T,x=1)
                 fluid.d.rho = Temporary.rho;
                 fluid.d.Cp = Temporary.Cp;
                 fluid.d.k = Temporary.k;
@@ -237,7 +237,7 @@ namespace Calterex.LordeRio
                 fluid.d.P = Temporary.P;
                 fluid.d.SurfaceTension = Temporary.SurfaceTension;
 
-                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.b.T_K, RefpropInterpolation.Phase.Liquid); //(T,x=0)
+                Temporary = RefpropObject.TemperaturePhase(fluid.ID, fluid.b.T_K, (int)RefpropInterpolation.Phase.BubblePoint); //(T,x=0)
                 fluid.b.rho = Temporary.rho;
                 fluid.b.Cp = Temporary.Cp;
                 fluid.b.k = Temporary.k;
@@ -397,15 +397,15 @@ namespace Calterex.LordeRio
         {
             fluid.i.T = fluid.r.Tcondensation + fluid.r.Tsuperheating; //Temperature at Compressor Exit, [C]
             fluid.d.T = fluid.r.Tcondensation; //Dew Point Temperature, [C]
-            fluid.d.P = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, RefpropInterpolation.Phase.TwoPhase).P; //Dew Point Pressure, [Pa]
+            fluid.d.P = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, (int)RefpropInterpolation.Phase.DewPoint).P; //Dew Point Pressure, [Pa]
             // The bubble temperature is found at the dew pressure, so for a zeotropic blend the
             // difference from d.T is the temperature glide. For a pure fluid it is about 0.
-            TemperatureGlide_C = RefpropObject.PressurePhase(fluid.ID, fluid.d.P, RefpropInterpolation.Phase.Liquid).T - 273.15; //Bubble Point Temperature, [C]
+            TemperatureGlide_C = RefpropObject.PressurePhase(fluid.ID, fluid.d.P, (int)RefpropInterpolation.Phase.BubblePoint).T - 273.15; //Bubble Point Temperature, [C]
             tempglidediff = fluid.d.T - TemperatureGlide_C; // [C]
             double TempForIncT = fluid.d.T_K + 1;
             // A one-kelvin forward difference of the saturation pressure gives the slope in Pa/K
             // directly, without dividing by the step.
-            dPperKelvin = (RefpropObject.TemperaturePhase(fluid.ID, TempForIncT, RefpropInterpolation.Phase.TwoPhase).P - fluid.d.P); //dP/dT; T=1 Kelvin, [Pa/K]
+            dPperKelvin = (RefpropObject.TemperaturePhase(fluid.ID, TempForIncT, (int)RefpropInterpolation.Phase.DewPoint).P - fluid.d.P); //dP/dT; T=1 Kelvin, [Pa/K]
             // This captures the old bubble temperature before the next line overwrites it.
             tempTemperature = fluid.b.T;
             fluid.b.T = TemperatureGlide_C; //Condensed Water Temperature Assumed by Bubble Point Temperature, [C]
@@ -437,8 +437,8 @@ namespace Calterex.LordeRio
             // temperature, so the zones join without a step.
             point2P[0].fluid.T = pointSH[NrOfIntervals].fluid.T; //Dew Point Temperature, [C]
             fluid.d.T = point2P[0].fluid.T;
-            fluid.d.P = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, RefpropInterpolation.Phase.TwoPhase).P; //Dew Point Pressure, [Pa]
-            TemperatureGlide_C = RefpropObject.PressurePhase(fluid.ID, fluid.d.P, RefpropInterpolation.Phase.Liquid).T - 273.15; //Bubble Point Temperature, [C]
+            fluid.d.P = RefpropObject.TemperaturePhase(fluid.ID, fluid.d.T_K, (int)RefpropInterpolation.Phase.DewPoint).P; //Dew Point Pressure, [Pa]
+            TemperatureGlide_C = RefpropObject.PressurePhase(fluid.ID, fluid.d.P, (int)RefpropInterpolation.Phase.BubblePoint).T - 273.15; //Bubble Point Temperature, [C]
             tempglidediff = fluid.d.T - TemperatureGlide_C;
             // The subcooling loss is subtracted here too, so b.T already includes it before
             // Tsubcooling is applied.

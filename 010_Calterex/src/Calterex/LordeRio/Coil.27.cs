@@ -531,6 +531,16 @@ namespace Calterex.LordeRio
         PasswordIncorrect,
 
         FluidPressureDropTooMuch,
+
+        rr404A,
+        ValidationTypeInteger,
+        ValidationRange,
+        ValidationRangeMax,
+        ValidationListOfValues,
+        AirPressureDropForFinDistance,
+        InvalidIntepolationlowerLimit,
+        InvalidIntepolationupperLimit,
+        error1,
       }
     }
 

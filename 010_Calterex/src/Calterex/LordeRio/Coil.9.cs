@@ -94,7 +94,7 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else
                         {
@@ -102,7 +102,7 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, null);
                         }
                     }
                     else
@@ -122,14 +122,14 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else if (input.ModeFluidFlow == 2)
                         {
                             if (input.ModeLoad == 1)
                                 CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else //--DEBUG: input.ModeFluidFlow > 2
                         {
@@ -162,7 +162,7 @@ namespace Calterex.LordeRio
                         else if (input.ModeLoad == 0)
                         {
                             // -- No partload condition, use regular evaporator SBS.
-                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         // --END REFACTOR
                     }                   
@@ -179,7 +179,7 @@ namespace Calterex.LordeRio
                         }
                         else if (input.ModeLoad == 0)
                         {
-                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                     }
                     else
