@@ -573,6 +573,69 @@ namespace Calterex.LordeRio
 				result.NozzleOrificeMumber = nozzle;
 			}
 
+			// Standard nozzle orifice numbers and distributor tube sizes, smallest first, as the
+			// reply text names them.
+			private static readonly string[] NozzleSizes = { "1/9", "1/6", "1/4", "1/3", "1/2", "3/4", "1", "1-1/2", "2", "2-1/2", "3", "4", "5", "6", "8", "10", "12", "15", "17", "20", "25", "30", "35", "40" };
+			private static readonly string[] TubeSizes = { "3/16", "1/4", "5/16", "3/8" };
+
+			/// <summary>
+			/// Selects an evaporator distributor for the coil: the nozzle for the whole duty and the
+			/// feeder tube for one circuit's duty, and their pressure drops (Pa). A nozzle number is
+			/// its capacity in tons (3.517 kW) at a 33.4 K lift from liquid to evaporating
+			/// temperature; through an orifice the flow grows with the root of the pressure
+			/// difference, so the rating is scaled with the root of the actual lift. A feeder tube
+			/// carries 0.5 ton per 1/4" bore area. The smallest size at or under 100 % loading is
+			/// taken (the largest when none is), and each part's drop grows with its loading
+			/// squared: 150 kPa for the nozzle, 35 kPa per metre of coil height for the tubes. The
+			/// selection is written as the reply text "D&lt;inlet&gt;-&lt;circuits&gt;-&lt;tube&gt;-&lt;nozzle&gt;" and
+			/// read back by GetProductNameNozzleNumberAndTubeDiameter.
+			/// </summary>
+			internal Result GetDistributorProperties(RefpropInterpolation.Fluid fluid, defs.Coil coil, double evaporationTemperature_K,
+				double liquidTemperature_K, double circuitCount, double capacity, double height, string inletSize)
+			{
+				Count++;
+				Result result = new Result();
+				if (ConvertRefpropFluid(fluid) == "")
+				{
+					result.Error = true;
+					result.ErrorDescription = "The refrigerant " + fluid + " is not supported by the distributor selection";
+					return result;
+				}
+				int circuits = Math.Max(1, (int)Math.Floor(circuitCount));
+				double lift = liquidTemperature_K - evaporationTemperature_K;
+				double nozzleTons = capacity / 3517.0 / Math.Sqrt(Math.Max(lift, 1.0) / 33.4);
+				double circuitTons = capacity / 3517.0 / circuits;
+
+				int nozzle = 0;
+				while (nozzle < NozzleSizes.Length - 1 && nozzleTons > SizeValue(NozzleSizes[nozzle])) nozzle++;
+				int tube = 0;
+				while (tube < TubeSizes.Length - 1 && circuitTons > 0.5 * Math.Pow(SizeValue(TubeSizes[tube]) / 0.25, 2)) tube++;
+
+				result.NozzleLoading = nozzleTons / SizeValue(NozzleSizes[nozzle]);
+				result.TubeLoading = circuitTons / (0.5 * Math.Pow(SizeValue(TubeSizes[tube]) / 0.25, 2));
+				result.dPNozzle = 150000.0 * Math.Pow(result.NozzleLoading, 2);
+				result.dPTube = 35000.0 * height * Math.Pow(result.TubeLoading, 2);
+				result.dP = result.dPNozzle + result.dPTube;
+				result.InletDiameter = SizeValue(inletSize);
+				result.SporlanMessage = "D" + inletSize + "-" + circuits + "-" + TubeSizes[tube] + "-" + NozzleSizes[nozzle];
+				GetProductNameNozzleNumberAndTubeDiameter(result);
+				return result;
+			}
+
+			// Reads a size in inches written as "5", "3/8" or "1-1/2".
+			private static double SizeValue(string size)
+			{
+				double value = 0;
+				foreach (string part in size.Split('-'))
+				{
+					string[] fraction = part.Split('/');
+					value += fraction.Length == 2
+						? Convert.ToDouble(fraction[0], System.Globalization.CultureInfo.InvariantCulture) / Convert.ToDouble(fraction[1], System.Globalization.CultureInfo.InvariantCulture)
+						: Convert.ToDouble(part, System.Globalization.CultureInfo.InvariantCulture);
+				}
+				return value;
+			}
+
 			private string ConvertRefpropFluid(RefpropInterpolation.Fluid fluid)
 			{
 				// Maps a library fluid to the refrigerant number text sent to the distributor
