@@ -846,13 +846,11 @@ namespace Calterex.LordeRio.Order
                 coilInputOUT.TubeMaterialID = 2;
             else if (dataIN.TubeMaterial == 2)
                 coilInputOUT.TubeMaterialID = 2;
-            else if (dataIN.TubeMaterial == 6)
-                coilInputOUT.TubeMaterialID = 4;
+            else if (dataIN.TubeMaterial == 4)
+                coilInputOUT.TubeMaterialID = 6;
 
             string GeometryName = "";
             bool GeometryNameIsG = (dataIN.TubeMaterial == 2);
-            if (dataIN.Geometry == 2512)
-                GeometryName += "M 25x12";
             if (dataIN.Geometry == 2512)
                 GeometryName += "M 25x12";
             if (dataIN.Geometry == 2519)
@@ -860,19 +858,19 @@ namespace Calterex.LordeRio.Order
             if (dataIN.Geometry == 2521)
                 GeometryName += "M 25x22";
             if (dataIN.Geometry == 2522)
-                GeometryName += "F 25x23";
+                GeometryName += "F 25x22";
             if (dataIN.Geometry == 2525)
-                GeometryName += "M 25x26";
+                GeometryName += "M 25x25";
             if (dataIN.Geometry == 3228)
-                GeometryName += "F 32x29";
+                GeometryName += "F 32x28";
             if (dataIN.Geometry == 3535)
-                GeometryName += "M 35x36";
+                GeometryName += "M 35x35";
             if (dataIN.Geometry == 3833)
                 GeometryName += "F 38x33";
             if (dataIN.Geometry == 3866)
                 GeometryName += "F 38x66";
             if (dataIN.Geometry == 4035)
-                GeometryName += "M 40x36";
+                GeometryName += "M 40x35";
 
             if (dataIN.TubeDiameter == 12)
                 GeometryName += "-1/2";
@@ -883,7 +881,7 @@ namespace Calterex.LordeRio.Order
             if (dataIN.TubeDiameter == 516)
                 GeometryName += "-5/16";
 
-            if (dataIN.FinType == 0)
+            if (dataIN.FinType == 1)
                 GeometryName += " C";
             if (dataIN.FinType == 2)
                 GeometryName += " F";
