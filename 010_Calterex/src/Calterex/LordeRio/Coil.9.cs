@@ -26,6 +26,10 @@ namespace Calterex.LordeRio
         // END DEBUG
 
         defs.Fluid RefPropCacheEvaporator = new defs.Fluid();               // Dynamic object for Evaporator Fluid Cache
+        /// <summary>
+        /// Holds one entry only. Every cache miss overwrites it, so alternating between two fluids
+        /// recomputes every time.
+        /// </summary>
         defs.Fluid RefPropCacheCondenser = new defs.Fluid();                // Dynamic object for Condenser Fluid Cache
         defs.Coil CoilDatabaseCache = new defs.Coil();              // Dynamic object for the cached coil
         ManifoldPropertiesCache ManifoldCache = new ManifoldPropertiesCache();              // Dynamic object for the cached manifold
