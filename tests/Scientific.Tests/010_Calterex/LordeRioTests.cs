@@ -10,16 +10,27 @@ namespace Scientific.Tests.Calterex
     public class LordeRioLicenceTests
     {
         // Coil's constructor runs VerifyLicense; the licence runtime's stand-in never licenses,
-        // so a host gets the coil's own refusal: LordeRioDLLexpired, error 1012.
+        // so a host gets the coil's own refusal: LordeRioDLLexpired, error 1012, also when a
+        // licence file lies in the working folder.
         [Theory]
-        [InlineData("calculator")]
-        [InlineData("coil")]
-        public void ConstructionIsRefusedWithoutLicence(string what)
+        [InlineData("calculator", false)]
+        [InlineData("coil", false)]
+        [InlineData("coil", true)]
+        public void ConstructionIsRefusedWithoutLicence(string what, bool licenceFile)
         {
-            Exception ex = Assert.ThrowsAny<Exception>(() =>
+            if (licenceFile) System.IO.File.WriteAllText("LordeRioDLL.lic", "not a licence");
+            Exception ex;
+            try
             {
-                if (what == "calculator") new Calculator(); else new Coil();
-            });
+                ex = Assert.ThrowsAny<Exception>(() =>
+                {
+                    if (what == "calculator") new Calculator(); else new Coil();
+                });
+            }
+            finally
+            {
+                if (licenceFile) System.IO.File.Delete("LordeRioDLL.lic");
+            }
             Assert.Equal("CalterexException", ex.GetType().Name);
             Assert.Equal(1012, ex.GetType().GetProperty("ErrorNumber").GetValue(ex));
             Assert.Equal("LordeRioDLLexpired", ex.GetType().GetProperty("Message", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).GetValue(ex).ToString());
