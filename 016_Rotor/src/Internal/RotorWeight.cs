@@ -29,12 +29,12 @@ namespace Rotor.Internal
             // Height comes first, then width, then depth, so a 2000 high, 1000 wide, 350 deep
             // casing prints as 2000x1000x350mm.
             var json = forJson 
-                ? $"{rotorCasingDimension.Hegiht.RoundDoubleToString()}x{rotorCasingDimension.Width.RoundDoubleToString()}x{rotorCasingDimension.Depth.RoundDoubleToString()}mm" 
-                : $" /HBL= {rotorCasingDimension.Hegiht.RoundDoubleToString()}x{rotorCasingDimension.Width.RoundDoubleToString()}x{rotorCasingDimension.Depth.RoundDoubleToString()}mm";
+                ? $"{RotorUtils.RoundDoubleToString(rotorCasingDimension.Hegiht)}x{RotorUtils.RoundDoubleToString(rotorCasingDimension.Width)}x{RotorUtils.RoundDoubleToString(rotorCasingDimension.Depth)}mm" 
+                : $" /HBL= {RotorUtils.RoundDoubleToString(rotorCasingDimension.Hegiht)}x{RotorUtils.RoundDoubleToString(rotorCasingDimension.Width)}x{RotorUtils.RoundDoubleToString(rotorCasingDimension.Depth)}mm";
 
             // The weight is rounded with format "0", so 239.6 kg appears as 240kg after the bar.
             return string.Format(CultureInfo.InvariantCulture, "{0}|{1}kg", 
-            json, rotorTotalWeight.RoundDoubleFormat("0"));
+            json, RotorUtils.RoundDoubleFormat(rotorTotalWeight, "0"));
         }
 
         /// <summary>
