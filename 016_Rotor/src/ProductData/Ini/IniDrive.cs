@@ -25,7 +25,7 @@ namespace Rotor.ProductData.Ini
                 TableNameAfter = IniInst.IniTableName,
                 RowRegex = new Regex(@"([a-zA-Z][a-zA-Z0-9_]*)\s+(\d{3})\s+(\d{4})\s+(\d)\s+(\d{4})\s+(\d{4})\s+(\d{4})\s+(\d{4})\s+(\*|[a-zA-Z_]+)\s+(\d{3}\.\d)\s+(\d{3}\.\d)\s+(\d\.\d{2})\s+(\d{5}\.\d{2})"),
                 HasFixedLength = false,
-                FirstDataRowIndex = 0
+                FirstDataRowIndex = 69
             };
         }
 

@@ -23,7 +23,7 @@ namespace Rotor.ProductData.Ini
                 TableNameAfter = IniRotorPriceUnsegmented.IniTableName,
                 RowRegex = new Regex(@"(\d{2})\s+([a-zA-Z_]+)"),
                 HasFixedLength = false,
-                FirstDataRowIndex = 0
+                FirstDataRowIndex = 8
             };
         }
 

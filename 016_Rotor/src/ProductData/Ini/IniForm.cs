@@ -26,7 +26,7 @@ namespace Rotor.ProductData.Ini
                 TableNameAfter = IniDrive.IniTableName,
                 RowRegex = new Regex(@"([A-Z]{3})\s+(\d{4})\s+(\d\.\d{2})\s+(\d\.\d{2})\s+(\d\.\d{2})"),
                 HasFixedLength = false,
-                FirstDataRowIndex = 0
+                FirstDataRowIndex = 28
             };
         }
 

@@ -24,7 +24,7 @@ namespace Rotor.ProductData.Ini
                 TableNameAfter = IniPurge.IniTableName,
                 RowRegex = new Regex(@"([A-Z]{3})\s+(\d\.\d{2})"),
                 HasFixedLength = false,
-                FirstDataRowIndex = 0
+                FirstDataRowIndex = 11
             };
         }
 

@@ -24,7 +24,7 @@ namespace Rotor.ProductData.Ini
                 TableNameAfter = IniSize.IniTableName,
                 RowRegex = new Regex(@"PU=(\d*(\.\d+)?)\s+(\d\.\d{2})"),
                 HasFixedLength = false,
-                FirstDataRowIndex = 0
+                FirstDataRowIndex = 43
             };
         }
 

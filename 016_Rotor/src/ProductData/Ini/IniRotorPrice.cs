@@ -43,7 +43,7 @@ namespace Rotor.ProductData.Ini
             TableNameAfter = IniRotorPriceSegmented.IniTableName,
             RowRegex = IniRotorPrice.RowRegex,
             HasFixedLength = false,
-            FirstDataRowIndex = 0
+            FirstDataRowIndex = 11
         };
 
         public override ITableRowInformation GetTableRowInformation => TableRowInformation;
@@ -59,7 +59,7 @@ namespace Rotor.ProductData.Ini
             TableNameAfter = IniRotorWeightUnsegmented.IniTableName,
             RowRegex = IniRotorPrice.RowRegex,
             HasFixedLength = false,
-            FirstDataRowIndex = 0
+            FirstDataRowIndex = 11
         };
 
         public override ITableRowInformation GetTableRowInformation => TableRowInformation;
