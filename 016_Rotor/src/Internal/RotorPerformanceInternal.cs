@@ -799,7 +799,7 @@ namespace Rotor.Internal
             else if (faceAirVelocity <= 1.10)
                 efficiencyReductionValue = er.FAV_smaller_1_10_EfficiencyReduction;
             else if (faceAirVelocity <= 1.11)
-                efficiencyReductionValue = -er.FAV_smaller_1_11_EfficiencyReduction;
+                efficiencyReductionValue = er.FAV_smaller_1_11_EfficiencyReduction;
             else if (faceAirVelocity <= 1.12)
                 efficiencyReductionValue = er.FAV_smaller_1_12_EfficiencyReduction;
             else if (faceAirVelocity <= 1.13)

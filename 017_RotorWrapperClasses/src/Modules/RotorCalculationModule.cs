@@ -121,6 +121,7 @@ namespace Rotor.WrapperClasses.Modules
             data.SupplyAirMassFlow = performanceResult.CasePerformance.SupplyAir.MassFlow;
             data.SupplyAirVelocity = performanceResult.CasePerformance.SupplyAir.Velocity;
             data.SupplyAirTemperature = performanceResult.CasePerformance.SupplyAir.Temperature;
+            data.SupplyAirAbsoluteHumidity = performanceResult.CasePerformance.SupplyAir.AbsoluteHumidity;
             data.SupplyAirRelativeHumidity = performanceResult.CasePerformance.SupplyAir.RelativeHumidity;
             data.SupplyAirCondensate = performanceResult.CasePerformance.SupplyAir.Condensate;
             data.SupplyAirTemperatureEfficiency = performanceResult.CasePerformance.SupplyAir.TemperatureEfficiency;
@@ -131,6 +132,7 @@ namespace Rotor.WrapperClasses.Modules
             data.ExhaustAirMassFlow = performanceResult.CasePerformance.ExhaustAir.MassFlow;
             data.ExhaustAirVelocity = performanceResult.CasePerformance.ExhaustAir.Velocity;
             data.ExhaustAirTemperature = performanceResult.CasePerformance.ExhaustAir.Temperature;
+            data.ExhaustAirAbsoluteHumidity = performanceResult.CasePerformance.ExhaustAir.AbsoluteHumidity;
             data.ExhaustAirRelativeHumidity = performanceResult.CasePerformance.ExhaustAir.RelativeHumidity;
             data.ExhaustAirCondensate = performanceResult.CasePerformance.ExhaustAir.Condensate;
             data.ExhaustAirTemperatureEfficiency = performanceResult.CasePerformance.ExhaustAir.TemperatureEfficiency;
