@@ -34,7 +34,7 @@ namespace Examples
                 constructionType = "WGV",
                 driveType = "RHX_M1",
                 assemblyPosition = "HOR",
-                rotorCasingSize = "*",
+                rotorCasingSize = "1200",
                 purgeSectorAngle = 0,
                 casingWidth = "*",
                 casingHeight = "*",
