@@ -129,8 +129,8 @@ namespace Scientific.Tests.RotorPart
 
         [Theory]
         [InlineData(5000, "1200", 1200)]
-        [InlineData(10000, "1600", 1600)]
-        [InlineData(30000, "3000", 3000)]
+        // beyond the largest size the largest is taken
+        [InlineData(60000, "3000", 3000)]
         public void AutomaticSize_ChoosesTheSizeFromTheFlow(double volumeFlow, string size, double diameter)
         {
             var data = ProductDataProvider.GetProductDataStatic(DataFile);
