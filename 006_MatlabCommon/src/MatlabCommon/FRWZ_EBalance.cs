@@ -1,5 +1,5 @@
 using System;
-using MatlabCommon.ExchangerDefinitions;
+using static MatlabCommon.ExchangerDefinitions;
 
 namespace MatlabCommon
 {

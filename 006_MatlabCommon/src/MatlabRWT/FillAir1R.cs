@@ -1,5 +1,5 @@
 using MatlabCommon;
-using MatlabCommon.ExchangerDefinitions;
+using static MatlabCommon.ExchangerDefinitions;
 
 namespace MatlabRWT
 {

@@ -1,6 +1,6 @@
 using System;
 using MatlabCommon;
-using MatlabCommon.ExchangerDefinitions;
+using static MatlabCommon.ExchangerDefinitions;
 
 namespace MatlabRWT
 {

@@ -1,7 +1,7 @@
 using System;
-using CASER;
+using CASER = MatlabCommon.CASER;
 using MatlabCommon;
-using MatlabCommon.ExchangerDefinitions;
+using static MatlabCommon.ExchangerDefinitions;
 
 namespace MatlabRWT
 {
