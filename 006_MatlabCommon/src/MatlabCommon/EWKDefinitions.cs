@@ -210,7 +210,7 @@ namespace MatlabCommon
                 return new MatlabCommon.CASER.CASERDefinitions.PWTResult()
                     {
                         air = {
-                            Vdot_h = this.air.Vdot.GetValues(),
+                            Vdot_h = this.air.Vdot_h.GetValues(),
                             Vdot = this.air.Vdot.GetValues(),
                             mdot = this.air.mdot.GetValues(),
                             T = this.air.T.GetValues(),
@@ -281,15 +281,14 @@ namespace MatlabCommon
                 this.errorcodes = new Errorcodes(rwtResult.errorcodes);
             }
             /// <summary>
-            /// Mirrors GetPWTAsCASERResult but yields the RWT CASER type; Vdot_h is again taken
-            /// from Vdot.
+            /// Mirrors GetPWTAsCASERResult but yields the RWT CASER type.
             /// </summary>
             public MatlabCommon.CASER.CASERDefinitions.RWTResult GetAsRWTCASERResult()
             {
                 return new MatlabCommon.CASER.CASERDefinitions.RWTResult()
                     {
                         air = {
-                            Vdot_h = this.air.Vdot.GetValues(),
+                            Vdot_h = this.air.Vdot_h.GetValues(),
                             Vdot = this.air.Vdot.GetValues(),
                             mdot = this.air.mdot.GetValues(),
                             T = this.air.T.GetValues(),

@@ -23,8 +23,7 @@ namespace MatlabCommon
 
             Res ret;
             ret.x = x + wmass;
-            // Temperature is computed from the old x, not the new ret.x.
-            ret.T = t_h_x_p.Fkt(h, x, p);
+            ret.T = t_h_x_p.Fkt(h, ret.x, p);
             ret.xadd = wmass;
             ret.xnotadd = 0;
             // ff is taken at the input state, not at the result state.

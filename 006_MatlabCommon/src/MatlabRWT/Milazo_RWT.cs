@@ -50,11 +50,11 @@ namespace MatlabRWT
             AIR airin = airIn.Clone();
 
             // When control[6] is 0, mass flows come from hourly volume flows, using density 1.2
-            // scaled by pressure over 101325 Pa; exhaust mass uses Vdot_h[4].
+            // scaled by pressure over 101325 Pa.
             if (control[6] == 0.0)
             {
                 airin.mdot[1] = airin.Vdot_h[1] * 1.2 / 3600.0 * airin.p[1] / 101325.0;
-                airin.mdot[3] = airin.Vdot_h[4] * 1.2 / 3600.0 * airin.p[3] / 101325.0;
+                airin.mdot[3] = airin.Vdot_h[3] * 1.2 / 3600.0 * airin.p[3] / 101325.0;
             }
 
             AIR airout = FillAir1R.Fkt(airin, inflowArea);
@@ -76,10 +76,8 @@ namespace MatlabRWT
                 // In both branches massRatio ends up as supply flux over exhaust flux, not warm
                 // over cold.
                 massRatio = massFluxWarm / massFluxCold;
-                // This divides by inflowArea a second time, so the value is not the same as the
-                // face velocity v set in FillAir1R.
-                velocityCold = massFluxCold / 1.2 / inflowArea;
-                velocityWarm = massFluxWarm / 1.2 / inflowArea;
+                velocityCold = massFluxCold / 1.2;
+                velocityWarm = massFluxWarm / 1.2;
             }
             else
             {
@@ -88,8 +86,8 @@ namespace MatlabRWT
                 massFluxCold = airout.mdot[coldIndex] / inflowArea;
                 massFluxWarm = airout.mdot[warmIndex] / inflowArea;
                 massRatio = massFluxCold / massFluxWarm;
-                velocityCold = massFluxCold / 1.2 / inflowArea;
-                velocityWarm = massFluxWarm / 1.2 / inflowArea;
+                velocityCold = massFluxCold / 1.2;
+                velocityWarm = massFluxWarm / 1.2;
             }
 
             // Merges the physical and Parameter rows into a single list; the curves are read as
