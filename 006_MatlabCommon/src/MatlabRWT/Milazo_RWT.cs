@@ -73,9 +73,8 @@ namespace MatlabRWT
                 warmIndex = 3;
                 massFluxCold = airout.mdot[coldIndex] / inflowArea;
                 massFluxWarm = airout.mdot[warmIndex] / inflowArea;
-                // In both branches massRatio ends up as supply flux over exhaust flux, not warm
-                // over cold.
-                massRatio = massFluxWarm / massFluxCold;
+                // In both branches massRatio is cold flux over warm flux.
+                massRatio = massFluxCold / massFluxWarm;
                 velocityCold = massFluxCold / 1.2;
                 velocityWarm = massFluxWarm / 1.2;
             }
