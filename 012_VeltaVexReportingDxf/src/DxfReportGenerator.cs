@@ -152,12 +152,12 @@ namespace VeltaVex.Reporting.Dxf
                     else
                     {
                         // Later columns start at an equal fraction of the inner width. The Y
-                        // position is raised by the item's height because it is lowered again just
-                        // below before the insert.
+                        // position starts at the top of the inner border, as on a new page, because
+                        // it is lowered by the item's height just below before the insert.
                         lastPosition = GetPagePosition() + new Vector3(
                                 baseFrameInnerExtends.Item1.X + tinyPageColumnCounter *
                                 ((baseFrameInnerExtends.Item2.X - baseFrameInnerExtends.Item1.X) / model.Table.NumberOfColumns),
-                                baseFrameInnerExtends.Item2.Y - dimensions.Y,
+                                baseFrameInnerExtends.Item2.Y,
                                 0);
                     }
                 }
