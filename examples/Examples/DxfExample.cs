@@ -81,13 +81,13 @@ namespace Examples
             throw new FileNotFoundException("DxfExampleTemplates.dxf not found above " + AppDomain.CurrentDomain.BaseDirectory);
         }
 
-        /// <summary>The type of every entity in the ENTITIES section (the entity's group 0 values).</summary>
+        /// <summary>The type of every entity in the ENTITIES section, attributes included (group 0 values).</summary>
         private static string[] EntityKinds(string path)
         {
             var lines = File.ReadAllLines(path);
             var kinds = Enumerable.Range(0, lines.Length / 2).Select(i => (Code: lines[2 * i].Trim(), Value: lines[2 * i + 1].Trim())).ToList();
             var start = kinds.FindIndex(g => g.Code == "2" && g.Value == "ENTITIES");
-            return kinds.Skip(start).TakeWhile(g => g.Value != "ENDSEC").Where(g => g.Code == "0").Select(g => g.Value).ToArray();
+            return kinds.Skip(start).TakeWhile(g => g.Value != "ENDSEC").Where(g => g.Code == "0" && g.Value != "SEQEND").Select(g => g.Value).ToArray();
         }
     }
 }

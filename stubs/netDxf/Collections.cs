@@ -41,7 +41,7 @@ namespace netDxf.Collections
             this.document = document;
         }
 
-        public Block this[string name] =>
+        internal Block this[string name] =>
             items.FirstOrDefault(b => string.Equals(b.Name, name, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>Adds the block with the layers of its entities and the blocks its own inserts use.</summary>

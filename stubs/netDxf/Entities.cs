@@ -20,7 +20,7 @@ namespace netDxf.Entities
 
         internal string DxfName { get; }
 
-        public Layer Layer { get; set; } = new Layer("0");
+        public Layer Layer { get; internal set; } = new Layer("0");
 
         /// <summary>Colour, line type, line weight and the like (AcDbEntity groups) kept as read.</summary>
         internal List<Group> Common { get; set; } = new List<Group>();
@@ -114,8 +114,8 @@ namespace netDxf.Entities
         public string Tag { get; }
         public string Value { get; set; }
         public double Height { get; set; }
-        public Layer Layer { get; set; } = new Layer("0");
-        public TextStyle Style { get; set; }
+        internal Layer Layer { get; set; } = new Layer("0");
+        internal TextStyle Style { get; set; }
         internal Vector3 Position { get; set; }
         internal Vector3 AlignmentPoint { get; set; }
         internal double Rotation { get; set; }
@@ -153,7 +153,7 @@ namespace netDxf.Entities
 
     public class MText : EntityObject
     {
-        public MText() : base("MTEXT")
+        internal MText() : base("MTEXT")
         {
         }
 
@@ -172,7 +172,7 @@ namespace netDxf.Entities
 
     public class Polyline2DVertex
     {
-        public Polyline2DVertex(Vector2 position)
+        internal Polyline2DVertex(Vector2 position)
         {
             Position = position;
         }
@@ -186,7 +186,7 @@ namespace netDxf.Entities
     /// <summary>A light weight polyline (LWPOLYLINE).</summary>
     public class Polyline2D : EntityObject
     {
-        public Polyline2D() : base("LWPOLYLINE")
+        internal Polyline2D() : base("LWPOLYLINE")
         {
         }
 

@@ -29,7 +29,7 @@ namespace netDxf.Tables
 {
     public class Layer : DxfObject
     {
-        public Layer(string name)
+        internal Layer(string name)
         {
             Name = name;
         }
@@ -49,16 +49,16 @@ namespace netDxf.Tables
 
     public class TextStyle : DxfObject
     {
-        public TextStyle(string name, string fontFile)
+        internal TextStyle(string name, string fontFile)
         {
             Name = name;
             FontFile = fontFile;
         }
 
         public string Name { get; }
-        public string FontFile { get; set; }
+        public string FontFile { get; internal set; }
         /// <summary>TrueType family name, kept in the record's ACAD extended data.</summary>
-        public string FontFamilyName { get; set; }
+        public string FontFamilyName { get; internal set; }
         internal string BigFont { get; set; }
         internal double Height { get; set; }
         internal double WidthFactor { get; set; } = 1;
