@@ -1622,7 +1622,7 @@ namespace RecuBox.WrapperClasses.Modules
                     // The float member receives an int-truncated value, so any fraction is
                     // dropped.
                     data.SecondRiskOfFrost = (int)dblOutput[ErrorCode - 1, 92];
-                    data.SecondThermalErpEfficiency = (int)dblOutput[ErrorCode - 1, 93];
+                    data.SecondThermalErpEfficiency = (float)dblOutput[ErrorCode - 1, 93];
                 }
                 // The commercial code comes from column 0 of the same row in the string table. It
                 // is "" if the engine leaves that cell unset.
