@@ -4,10 +4,8 @@
 // with a plain model: NTU-effectiveness (cross-flow plate pack, counter-flow rotor), moist air from the
 // Magnus formula, square-law pressure drops from flows and sizes. It fills row 0 and returns 1, or returns
 // a negative code and fills nothing. The password (psw[0]) is the vendor engine's business: it is neither
-// checked nor made up here. With the address flag psw[1] = "1" the client data and database folder is
-// psw[2], and a folder that does not exist gives -3.
+// checked nor made up here, and neither is the customer path (psw[2]) sent with the address flag psw[1].
 using System;
-using System.IO;
 
 namespace RecuBox
 {
@@ -27,8 +25,6 @@ namespace RecuBox
 
         public int CalcRecuInc(string[] psw, double[] input, ref double[,] output, ref string[,] codCom)
         {
-            if (psw[1] == "1" && !Directory.Exists(psw[2]))
-                return -3;
             bool plate = (int)input[0] == 1;
             int units = Math.Max(1, (int)input[18]);
             double p = input[19] > 0 ? input[19] : 101325;

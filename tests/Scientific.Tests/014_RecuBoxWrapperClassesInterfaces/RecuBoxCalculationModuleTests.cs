@@ -58,26 +58,17 @@ namespace Scientific.Tests.RecuBoxWrapper
             Assert.Equal(-7, data.CondensationOnSupplySide);
         }
 
-        [Theory]
-        [InlineData(1, false, 3000, -3)] // customer path is sent and the engine finds no such folder
-        [InlineData(0, false, 3000, 1)]  // without the address parameter the path is not sent
-        [InlineData(1, true, 3000, 1)]
-        [InlineData(0, false, 0, -1)]    // engine error: no results copied
-        public void Calculate_AddressParameterAndEngineErrors(int address, bool folderExists, float flow, int expected)
+        [Fact]
+        public void Calculate_EngineErrorCopiesNoResults()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "recubox-" + Guid.NewGuid().ToString("N"));
-            if (folderExists) Directory.CreateDirectory(folder);
             var data = Winter(1);
-            data.AdressParameter = address;
-            data.CustomerPathForCliedataAndDatabase = folder;
-            data.SupplyAirFlow = flow;
+            data.SupplyAirFlow = 0;
             data.SupplyOutletAirTemperature = -99;
 
             new RecuBoxCalculationModule().Calculate(data);
 
-            Assert.Equal(expected, data.ErrorCode);
-            Assert.Equal(expected == 1, data.SupplyOutletAirTemperature != -99);
-            if (folderExists) Directory.Delete(folder);
+            Assert.Equal(-1, data.ErrorCode);
+            Assert.Equal(-99, data.SupplyOutletAirTemperature);
         }
     }
 }
