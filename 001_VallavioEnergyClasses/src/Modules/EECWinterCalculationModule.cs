@@ -206,7 +206,7 @@ namespace Vallavio.EnergyClasses.Modules
             data.ResultEECClass = cesspa_class;
         }
 
-        private static double CalculateDeltaPx(double AirVelocity, double InternalStaticPressure, double HRSPressure, double v)
+        internal static double CalculateDeltaPx(double AirVelocity, double InternalStaticPressure, double HRSPressure, double v)
         {
             // With no velocity the term is 0 rather than dividing by zero; at v = 1.4, velocity
             // 2.8, internal 300 and HRS 100 it gives 200 * (1 - 0.5^1.4) = 124.2.
@@ -225,7 +225,7 @@ namespace Vallavio.EnergyClasses.Modules
             return Math.Round(result, 1, MidpointRounding.AwayFromZero);
         }
 
-        private static double CalculateP_ref(double DeltaPx, double DeltaPy, double DeltaPz, double Ng_ref, double TotalStaticPressure, double AirVolumeFlow, double FanPowerInput)
+        internal static double CalculateP_ref(double DeltaPx, double DeltaPy, double DeltaPz, double Ng_ref, double TotalStaticPressure, double AirVolumeFlow, double FanPowerInput)
         {
             double pressurediff = TotalStaticPressure - (DeltaPx + DeltaPy + DeltaPz);
             // A nonpositive available pressure would give zero or a negative log argument below,
@@ -263,7 +263,7 @@ namespace Vallavio.EnergyClasses.Modules
             return Math.Round(eta_fan / 1000.0, 4, MidpointRounding.AwayFromZero);
         }
 
-        private static double FindRoot(Func<double, double> f, double a, double b, double vEpsilon, double xEpsilon)
+        internal static double FindRoot(Func<double, double> f, double a, double b, double vEpsilon, double xEpsilon)
         {
             return FindRootBrent(f, a, b, vEpsilon, xEpsilon);
         }
