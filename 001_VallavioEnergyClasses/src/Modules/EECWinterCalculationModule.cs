@@ -230,7 +230,7 @@ namespace Vallavio.EnergyClasses.Modules
             double pressurediff = TotalStaticPressure - (DeltaPx + DeltaPy + DeltaPz);
             // A nonpositive available pressure would give zero or a negative log argument below,
             // so it is clamped to 0.1 Pa.
-            if (pressurediff < 0)
+            if (pressurediff <= 0)
                 pressurediff = 0.1;
             double eta_pref = 0, olderta_pref;
             // First guess takes the fan efficiency as Ng_ref percent; flow is in m3/h, hence the
