@@ -418,8 +418,8 @@ namespace Torvotor.Blackbox
         /// <summary>
         /// Replaces all current extras with those in a comma-separated key. The key is upper-cased
         /// first, so lower-case input matches the constants that are all capitals. Constants with
-        /// lower-case letters, such as "Handles", "Insul50" and "DuctC00", go to the default branch
-        /// instead of their own case.
+        /// lower-case letters, such as "Handles", "Insul50" and "DuctC00", are given back their own
+        /// case so they meet their own case.
         /// </summary>
         private void SetAccessoryKey(string AccessoryKey)
         {
@@ -429,7 +429,7 @@ namespace Torvotor.Blackbox
                 var ss = AccessoryKey.ToUpper().Split(',');
                 foreach (var s in ss)
                 {
-                    AddAccessory(s);
+                    AddAccessory(Array.Find(new[] { cHandles, cInsulation50, cDuctconnection00, cDuctconnection50 }, c => c.ToUpper() == s) ?? s);
                 }
 
             }

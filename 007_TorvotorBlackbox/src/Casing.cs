@@ -267,7 +267,7 @@ namespace Torvotor.Blackbox
 
             double omSidaSluten;
             if (bClosedSidePanels)
-                omSidaSluten = (Height / 1000d) / (Length / 1000d) * (Depth / 1000d) * 12 * 4;
+                omSidaSluten = (Height / 1000d) * (Length / 1000d) * (Depth / 1000d) * 12 * 4;
             else
                 omSidaSluten = 0;
 

@@ -1467,7 +1467,7 @@ namespace Torvotor.Blackbox
             // Pw' - saturated water vapor pressure
             double Pw1 = modPsychrometrics.fMattningstryck(Ftf(Lufttryck, Temperatur, X));
             // Absolute humidity
-            retval = 0.6222d * Pw1 / (Lufttryck - Pw1) * 1000d;
+            retval = 0.6222d * Pw1 / (Lufttryck * 100.0d - Pw1) * 1000d;
             return retval;
         }
 
@@ -1570,13 +1570,13 @@ namespace Torvotor.Blackbox
             double wsi = 0d;
             // Water vapor
             double xx = xL / 1000.0d;
-            // This is a first guess with no condensation. Only when the enthalpy is below the
-            // dry-air value at that guess does it step down from the dew point and interpolate.
+            // This is a first guess with no condensation. Only when that guess lies below the dew
+            // point (fog) does it step down from the dew point and interpolate.
             double T1 = (hv - 2501.0d * xx) / (modPsychrometrics.fVärmekapacitetLuft(hv - 2501.0d * xx) + 1.86d * xx);
-            double WsA = Ftc(pL, T1, xx);
+            double WsA = Ftc(pL, T1, xL);
             double we0 = 1.01d * T1 + xx * (1.86d * T1 + 2501.0d);
             double entalpi0;
-            if (hv < we0)
+            if (T1 < WsA)
             {
                 T1 = Microsoft.VisualBasic.Conversion.Int(WsA + 1.0d);
                 while (true)

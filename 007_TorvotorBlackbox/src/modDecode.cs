@@ -110,6 +110,66 @@ namespace Torvotor.Blackbox
         }
 
         /// <summary>
+        /// Decodes text written in the 64-symbol charset, four characters to three bytes with the
+        /// same bit order as StringToLong2 (e.g. "QUJD" gives "ABC"). Line breaks, spaces and tabs
+        /// are skipped and the pad "=" ends the data; any other character outside the charset
+        /// gives "-1".
+        /// </summary>
+        public static string Decode(string s)
+        {
+            System.Text.StringBuilder output = new System.Text.StringBuilder();
+            int[] group = new int[4];
+            int count = 0;
+            int idx;
+            for (idx = 1; idx <= Strings.Len(s); idx++)
+            {
+                string c = Strings.Mid(s, idx, 1);
+                if (c == pad)
+                    break;
+                if (c == "\r" || c == "\n" || c == " " || c == "\t")
+                    continue;
+                int buffer = checked(Strings.InStr(charset, c, CompareMethod.Binary) - 1);
+                if (buffer == -1)
+                    return "-1";
+                group[count] = buffer;
+                count++;
+                if (count == 4)
+                {
+                    output.Append(Strings.ChrW(group[0] * 4 + (group[1] / 16)));
+                    output.Append(Strings.ChrW((group[1] % 16) * 16 + (group[2] / 4)));
+                    output.Append(Strings.ChrW((group[2] % 4) * 64 + group[3]));
+                    count = 0;
+                }
+            }
+            // A last group of two or three characters carries one or two more bytes.
+            if (count == 1)
+                return "-1";
+            if (count >= 2)
+                output.Append(Strings.ChrW(group[0] * 4 + (group[1] / 16)));
+            if (count == 3)
+                output.Append(Strings.ChrW((group[1] % 16) * 16 + (group[2] / 4)));
+            return output.ToString();
+        }
+
+        /// <summary>
+        /// The second format starts with six charset characters holding the decoded length (read
+        /// by StringToLong2), followed by the data as Decode reads it. Gives "-1" when the length
+        /// cannot be read or the data is shorter than it says.
+        /// </summary>
+        public static string Decode2(string s)
+        {
+            if (Strings.Len(s) < 6)
+                return "-1";
+            int length = StringToLong2(Strings.Left(s, 6));
+            if (length == -1)
+                return "-1";
+            string data = Decode(Strings.Mid(s, 7));
+            if (data == "-1" || Strings.Len(data) < length)
+                return "-1";
+            return Strings.Left(data, length);
+        }
+
+        /// <summary>
         /// Uses the Visual Basic file number 1, so it must not run while another caller has that
         /// number open. Returns "-1" for an empty, missing or unreadable file; any exception is
         /// swallowed and all open files are closed.
