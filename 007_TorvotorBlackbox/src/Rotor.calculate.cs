@@ -151,29 +151,46 @@ namespace Torvotor.Blackbox
             dXut[0] = dXin[0] + SafeDivide(dFukt, dMassa[0]) * 1000d;
             dXut[1] = dXin[1] - SafeDivide(dFukt, dMassa[1]) * 1000d;
 
-            // Condensation: the side that is cooled holds no more than saturation at its outlet
-            // temperature. The condensate evaporates into the warmed side up to the humidity of
-            // saturation at that side's wet bulb; the rest is free water.
+            // Condensation on the cooled side: as much water condenses as leaves that side
+            // saturated at the temperature its energy balance gives (found by halving). The
+            // condensate evaporates into the warmed side up to the humidity of saturation at that
+            // side's wet bulb; the rest is free water, leaving at the cooled side's temperature.
+            // The warmed side keeps its temperature and the cooled side's temperature comes back
+            // from its enthalpy, with fog when it is over saturation.
             int iKyld = (dTin[0] > dTin[1]) ? 0 : 1;
             int iVärmd = 1 - iKyld;
+            double dXkyld = dXut[iKyld];
+            double dXvärmd = dXut[iVärmd];
+            double dAvdunstMax = Math.Max(0d, Fxf(sLuftTryck, dTut[iVärmd], dXvärmd) - dXvärmd) * dMassa[iVärmd] / 1000d;
             double dKondens = 0d;
             double dAvdunstning = 0d;
-            if (dTut[iKyld] < Ftr(sLuftTryck, 100d, dXut[iKyld]))
+            double dLåg = 0d;
+            double dHög = dXkyld * dMassa[iKyld] / 1000d;
+            int iSteg;
+            for (iSteg = 0; iSteg <= 40; iSteg++)
             {
-                dKondens = (dXut[iKyld] - fAbsFukt(dTut[iKyld], 100d)) * dMassa[iKyld] / 1000d;
-                double dXvåt = Fxf(sLuftTryck, dTut[iVärmd], dXut[iVärmd]);
-                dAvdunstning = Math.Min(dKondens, Math.Max(0d, dXvåt - dXut[iVärmd]) * dMassa[iVärmd] / 1000d);
-                dXut[iKyld] = dXut[iKyld] - SafeDivide(dKondens, dMassa[iKyld]) * 1000d;
-                dXut[iVärmd] = dXut[iVärmd] + SafeDivide(dAvdunstning, dMassa[iVärmd]) * 1000d;
+                dAvdunstning = Math.Min(dKondens, dAvdunstMax);
+                dXut[iKyld] = dXkyld - SafeDivide(dKondens, dMassa[iKyld]) * 1000d;
+                dXut[iVärmd] = dXvärmd + SafeDivide(dAvdunstning, dMassa[iVärmd]) * 1000d;
+                dHut[iVärmd] = modPsychrometrics.fEntalpi(sLuftTryck, dTut[iVärmd], dXut[iVärmd] / 1000d);
+                dHut[iKyld] = dHin[iKyld] + SafeDivide(dMassa[iVärmd] * (dHin[iVärmd] - dHut[iVärmd]) - (dKondens - dAvdunstning) * 4.19d * dTut[iKyld], dMassa[iKyld]);
+                dTut[iKyld] = Fth(sLuftTryck, dHut[iKyld], dXut[iKyld]);
+                bool bÖvermättad = dTut[iKyld] < Ftr(sLuftTryck, 100d, dXut[iKyld]);
+                if ((iSteg == 0 && !bÖvermättad) || iSteg == 40)
+                {
+                    break;
+                }
+                if (bÖvermättad)
+                {
+                    dLåg = dKondens;
+                }
+                else
+                {
+                    dHög = dKondens;
+                }
+                dKondens = (dLåg + dHög) / 2d;
             }
             sKondensvatten = (dKondens - dAvdunstning) * 3600d;
-
-            // Enthalpies: the warmed side from its temperature and humidity, the cooled side from
-            // the energy balance (the free water leaves at the cooled side's temperature), and its
-            // temperature back from the enthalpy, with fog when it comes out over saturation.
-            dHut[iVärmd] = modPsychrometrics.fEntalpi(sLuftTryck, dTut[iVärmd], dXut[iVärmd] / 1000d);
-            dHut[iKyld] = dHin[iKyld] + SafeDivide(dMassa[iVärmd] * (dHin[iVärmd] - dHut[iVärmd]) - (dKondens - dAvdunstning) * 4.19d * dTut[iKyld], dMassa[iKyld]);
-            dTut[iKyld] = Fth(sLuftTryck, dHut[iKyld], dXut[iKyld]);
 
             // Results of the air states.
             sOAAbsFukt = dXin[0];
