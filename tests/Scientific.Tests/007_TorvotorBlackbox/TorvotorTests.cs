@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Torvotor.Blackbox;
 using Xunit;
 
-namespace Scientific.Tests.Torvotor
+namespace Scientific.Tests.TorvotorBlackbox
 {
+    // Inside the namespace, so that Rotor is this part's class and not 016's namespace.
+    using Torvotor.Blackbox;
+
     public class TorvotorTests
     {
         // Sample price file shipped with 007, copied next to Torvotor.Blackbox.dll.
