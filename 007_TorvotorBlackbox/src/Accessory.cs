@@ -419,7 +419,7 @@ namespace Torvotor.Blackbox
         /// Replaces all current extras with those in a comma-separated key. The key is upper-cased
         /// first, so lower-case input matches the constants that are all capitals. Constants with
         /// lower-case letters, such as "Handles", "Insul50" and "DuctC00", are given back their own
-        /// case so they meet their own case.
+        /// spelling so they meet their own case.
         /// </summary>
         private void SetAccessoryKey(string AccessoryKey)
         {
