@@ -154,7 +154,7 @@ namespace Calterex.LordeRio
     /// Loads message texts lazily from embedded resources, one language at a time, and caches them
     /// in static state.
     /// </summary>
-    private class Language
+    internal class Language
     {
       #region AllLanguages and languageinformation class
 
@@ -531,6 +531,16 @@ namespace Calterex.LordeRio
         PasswordIncorrect,
 
         FluidPressureDropTooMuch,
+
+        rr404A,
+        ValidationTypeInteger,
+        ValidationRange,
+        ValidationRangeMax,
+        ValidationListOfValues,
+        AirPressureDropForFinDistance,
+        InvalidIntepolationlowerLimit,
+        InvalidIntepolationupperLimit,
+        error1,
       }
     }
 
@@ -608,7 +618,7 @@ namespace Calterex.LordeRio
 
     #region Defs Namespace
 
-    private partial class defs
+    internal partial class defs
     {
 
       #region air

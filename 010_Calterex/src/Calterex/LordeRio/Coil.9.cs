@@ -26,6 +26,10 @@ namespace Calterex.LordeRio
         // END DEBUG
 
         defs.Fluid RefPropCacheEvaporator = new defs.Fluid();               // Dynamic object for Evaporator Fluid Cache
+        /// <summary>
+        /// Holds one entry only. Every cache miss overwrites it, so alternating between two fluids
+        /// recomputes every time.
+        /// </summary>
         defs.Fluid RefPropCacheCondenser = new defs.Fluid();                // Dynamic object for Condenser Fluid Cache
         defs.Coil CoilDatabaseCache = new defs.Coil();              // Dynamic object for the cached coil
         ManifoldPropertiesCache ManifoldCache = new ManifoldPropertiesCache();              // Dynamic object for the cached manifold
@@ -94,7 +98,7 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else
                         {
@@ -102,7 +106,7 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, null);
                         }
                     }
                     else
@@ -122,14 +126,14 @@ namespace Calterex.LordeRio
                             if (input.ModeLoad == 1)
                                 CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else if (input.ModeFluidFlow == 2)
                         {
                             if (input.ModeLoad == 1)
                                 CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                             else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         else //--DEBUG: input.ModeFluidFlow > 2
                         {
@@ -162,7 +166,7 @@ namespace Calterex.LordeRio
                         else if (input.ModeLoad == 0)
                         {
                             // -- No partload condition, use regular evaporator SBS.
-                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                         // --END REFACTOR
                     }                   
@@ -179,7 +183,7 @@ namespace Calterex.LordeRio
                         }
                         else if (input.ModeLoad == 0)
                         {
-                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil);
+                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                         }
                     }
                     else
