@@ -8,10 +8,10 @@ internal class Module1
 {
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("nativeheap", EntryPoint = "AllocateNativeMemory", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* AllocateNativeMemory(UInt32 p0);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("nativeheap", EntryPoint = "FreeNativeMemory", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern unsafe void FreeNativeMemory(void* p0);
