@@ -338,7 +338,7 @@ namespace Calterex.Selection
                     }
 
                     // Range status Fluid pressure drop
-                    if (product.coilInput.CoilType == CoilType.AL || product.coilInput.CoilType == CoilType.StainlessSteel || product.coilInput.CoilType == CoilType.HollowProfile)
+                    if (product.coilInput.CoilType == Selleno.LordeRio.CoilType.AL || product.coilInput.CoilType == Selleno.LordeRio.CoilType.StainlessSteel || product.coilInput.CoilType == Selleno.LordeRio.CoilType.HollowProfile)
                         rangeStatusProduct.fluidPressureDrop = GetRangeStatus(product.coilOutput.FldPressureDrop, selectionLoopData.FluidPressureDropLimit);
                     else
                     {

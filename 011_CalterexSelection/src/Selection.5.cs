@@ -16,7 +16,7 @@ namespace Calterex.Selection
         /// Throws CalterexException carrying the caller's error number whenever a value is out of
         /// range or not among the allowed values.
         /// </summary>
-        private static class SelectionInputValidator
+        private static partial class SelectionInputValidator
         {
             private static void ValidateParameter(double value, Language.Message message, int LanguageID, string varUnit, bool isDecimal, double minValue, double maxValue, int ErrorNumber)
             {

@@ -70,6 +70,7 @@ namespace Calterex.Selection
 		private enum LoopVariableType
 		{
 			NotApplicable = 0,
+			NotLoop = NotApplicable,
 			RowCount = 1,
 			FinPitch = 2,
 			PassCount = 3,

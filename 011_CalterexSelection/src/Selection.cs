@@ -842,6 +842,8 @@ namespace Calterex.Selection
             private ConfigFileData configFileData = null;
             private LanguageType _Language = LanguageType.English;
             private bool RebuildingControls = false;
+            private int m, n;
+            private LabelAlignmentType o;
 
             /// <summary>
             /// Contains the CustomStringInput as defined in the SelectionInput class.
