@@ -754,7 +754,7 @@ namespace Calterex.Selection
                         break;
                     case VariableCategory.MutualInput:
                         value = logicExpression.variable.propertyInfo.GetValue(data.coilInput);
-                        object value2 = logicExpression.variable.propertyInfo.GetValue(data.coilInput);
+                        object value2 = logicExpression.variable.propertyInfoSecondShared.GetValue(data.priceInput);
                         if (Math.Abs(Convert.ToDouble(value, CultureInfo.InvariantCulture) - Convert.ToDouble(value2, CultureInfo.InvariantCulture)) > 0.0001)
                             return false;
                         break;

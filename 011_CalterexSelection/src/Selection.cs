@@ -101,6 +101,9 @@ namespace Calterex.Selection
             SelectionData selectionData = null;
             try
             {
+                // An Abort stops the selection running when it is called, not every later one.
+                AbortSelectCoils = false;
+
                 // Initialization runs before validation so that selectionData is already set when
                 // validation throws, and the exception handler gets it.
                 selectionData = SelectionDataInitializer.Initialize(selectionInput);
