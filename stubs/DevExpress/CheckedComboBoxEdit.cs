@@ -49,6 +49,11 @@ namespace DevExpress.XtraEditors
 
         public void SetEditValue(object value)
         {
+            ChangeByEditor(() => CheckNamed(value));
+        }
+
+        private void CheckNamed(object value)
+        {
             string[] parts = (value == null ? "" : value.ToString()).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             HashSet<string> names = new HashSet<string>();
             foreach (string part in parts) names.Add(part.Trim());
@@ -61,10 +66,22 @@ namespace DevExpress.XtraEditors
 
         public void CheckAll()
         {
-            properties.Items.Update(() =>
+            ChangeByEditor(() => properties.Items.Update(() =>
             {
                 for (int i = 0; i < properties.Items.Count; i++) properties.Items[i].CheckState = CheckState.Checked;
-            });
+            }));
+        }
+
+        /// <summary>
+        /// Runs a change made through the editor (its value, check all, the drop-down) and raises
+        /// EditValueChanged when the value changed. Checks set on the items by code only update
+        /// the value.
+        /// </summary>
+        private void ChangeByEditor(Action change)
+        {
+            object oldValue = editValue;
+            change();
+            if (!Equals(oldValue, editValue)) EditValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -74,13 +91,8 @@ namespace DevExpress.XtraEditors
         {
             List<string> names = new List<string>();
             foreach (object value in properties.Items.GetCheckedValues()) names.Add(ValueText(value));
-            string newValue = string.Join(Separator, names);
-            text.Text = newValue;
-            if (!Equals(editValue, newValue))
-            {
-                editValue = newValue;
-                EditValueChanged?.Invoke(this, EventArgs.Empty);
-            }
+            editValue = string.Join(Separator, names);
+            text.Text = (string)editValue;
         }
 
         private static string ValueText(object value)
@@ -117,7 +129,7 @@ namespace DevExpress.XtraEditors
                 list.Items.Add(ValueText(properties.Items[i].Value), properties.Items[i].CheckState == CheckState.Checked);
             int rows = Math.Min(Math.Max(properties.DropDownRows, 1), list.Items.Count);
             list.Size = new Size(Width, rows * list.ItemHeight + 4);
-            list.ItemCheck += (s, e) =>
+            list.ItemCheck += (s, e) => ChangeByEditor(() =>
             {
                 bool check = e.NewValue == CheckState.Checked;
                 if (selectAll && e.Index == 0)
@@ -130,7 +142,7 @@ namespace DevExpress.XtraEditors
                 }
                 else
                     properties.Items[e.Index - (selectAll ? 1 : 0)].CheckState = e.NewValue;
-            };
+            });
             ToolStripDropDown popup = new ToolStripDropDown();
             popup.Margin = Padding.Empty;
             popup.Padding = Padding.Empty;

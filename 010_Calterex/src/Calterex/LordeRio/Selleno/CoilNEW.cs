@@ -4,12 +4,20 @@ using System.Globalization;
 namespace Selleno.LordeRio
 {
     /// <summary>
-    /// The coil library as the selection (Calterex.Selection) calls it: Calterex.LordeRio's Coil
-    /// (licence check in the constructor and in Compute) with Compute taking and returning the
-    /// selection's input and output, and the geometry look-ups the selection loop needs.
+    /// The coil library as the selection (Calterex.Selection) calls it: it hands the work to
+    /// Calterex.LordeRio's Coil (licence check in the constructor and in Compute), with Compute
+    /// taking and returning the selection's input and output, and adds the geometry look-ups the
+    /// selection loop needs.
     /// </summary>
-    public class CoilNEW : Calterex.LordeRio.Coil
+    public class CoilNEW
     {
+        private readonly Calterex.LordeRio.Coil coil;
+
+        public CoilNEW()
+        {
+            coil = new Calterex.LordeRio.Coil();
+        }
+
         /// <summary>
         /// Computes the coil with Calterex.LordeRio's Compute and adds the members only the
         /// selection reads.
@@ -17,11 +25,11 @@ namespace Selleno.LordeRio
         public CoilOutputNEW Compute(CoilInputNEW input)
         {
             CoilOutputNEW output = new CoilOutputNEW();
-            Compute(input, output);
+            coil.Compute(input, output);
             if (output.ErrorNumber != 0) return output;
 
-            output.ManifoldMaxVelocityInlet = GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterInlet);
-            output.ManifoldMaxVelocityOutlet = GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterOutlet);
+            output.ManifoldMaxVelocityInlet = Calterex.LordeRio.Coil.GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterInlet);
+            output.ManifoldMaxVelocityOutlet = Calterex.LordeRio.Coil.GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterOutlet);
 
             // The same reserve of 15 mm per tube spacing as the selection's shared TR limit.
             output.TRMaxForSelection = input.TRMaxForSelection;
@@ -37,11 +45,11 @@ namespace Selleno.LordeRio
 
         /// <summary>
         /// Tube count for a finned height HR (mm) of the geometry. The key is the caller's; this
-        /// library's licence is checked by the constructor.
+        /// library's licence is checked by Coil's constructor.
         /// </summary>
         public int GetNumberOfTubes(int geometryID, double HR, string key)
         {
-            return GetTubeCountForHeight(geometryID, HR);
+            return coil.GetTubeCountForHeight(geometryID, HR);
         }
 
         /// <summary>
@@ -49,7 +57,15 @@ namespace Selleno.LordeRio
         /// </summary>
         public double[] GetTRList(CoilInputNEW input, CoilOutputNEW output)
         {
-            return GetTRValues(input, output);
+            return coil.GetTRValues(input, output);
+        }
+
+        /// <summary>
+        /// Expiry date of the coil library's licence.
+        /// </summary>
+        public DateTime GetExpireDate()
+        {
+            return coil.GetExpireDate();
         }
     }
 }

@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Calterex.Selection;
+
+namespace Scientific.Tests.CoilSelection
+{
+    /// <summary>
+    /// Reaches Selection's private steps by reflection, and builds a configuration in memory the
+    /// way ConfigurationFile.LoadConfigFile fills ConfigFileData after its password check (no
+    /// licence file is made).
+    /// </summary>
+    internal static class Sel
+    {
+        private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        /// <summary>A nested type of Selection, e.g. "SelectionLoop+RangeStatusManager".</summary>
+        public static Type T(string path)
+        {
+            Type type = typeof(Selection);
+            foreach (string name in path.Split('+')) type = type.GetNestedType(name, All);
+            return type;
+        }
+
+        public static object New(string path) => Activator.CreateInstance(T(path), true);
+
+        /// <summary>Calls a method on a type (static) or an object, the overload chosen by the arguments.</summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            Type type = target as Type ?? target.GetType();
+            MethodInfo info = type.GetMethods(All).First(m => m.Name == method && m.GetParameters().Length == args.Length
+                && m.GetParameters().Zip(args, (p, a) => a == null || p.ParameterType.IsInstanceOfType(a) || p.ParameterType.IsByRef).All(ok => ok));
+            try
+            {
+                return info.Invoke(target is Type ? null : target, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
+        public static object Get(object target, string member)
+        {
+            Type type = target as Type ?? target.GetType();
+            object instance = target is Type ? null : target;
+            FieldInfo field = type.GetField(member, All);
+            return field != null ? field.GetValue(instance) : type.GetProperty(member, All).GetValue(instance);
+        }
+
+        public static void Set(object target, string member, object value)
+        {
+            Type type = target as Type ?? target.GetType();
+            object instance = target is Type ? null : target;
+            FieldInfo field = type.GetField(member, All);
+            if (field != null) field.SetValue(instance, value); else type.GetProperty(member, All).SetValue(instance, value);
+        }
+
+        public static object Path(object target, string path)
+        {
+            foreach (string member in path.Split('.')) target = Get(target, member);
+            return target;
+        }
+
+        public static int ErrorNumber(Exception ex) => (int)ex.GetType().GetProperty("ErrorNumber").GetValue(ex);
+
+        /// <summary>
+        /// Configuration: string inputs Model (A, B; single select), Material (1 for A; 1 or 3
+        /// for B) and RowCount (2, 3, 4); map logic: TubeMaterialID from Material (phase 1),
+        /// geometry 101 with length 1.2 or 1.5 m for A, geometry 102 with 2 m for B, rows from
+        /// the RowCount input and fin pitches 2.5 and 3 mm (phase 2).
+        /// </summary>
+        public static object LoadConfiguration(int index)
+        {
+            DataTable general = Table("tblGeneral", "tblGeneralDescription", "tblGeneralValue");
+            general.Rows.Add("CompanyName", "Test company");
+            general.Rows.Add("ConfigFileVersion", "7");
+
+            DataTable variables = Table("tblVariables", "Group", "Name", "Index");
+            foreach (string v in new[] { "CI RowCount 0", "CI FinDistance 1", "CI GeometryID 2", "CI TubeMaterialID 3", "MI Length 0",
+                "PI FrameMaterialID 0", "PO Price 0", "CO Capacity 0", "SI Model 0", "SI Material 1", "SI RowCount 2", "SO ProductCode 0" })
+                variables.Rows.Add(v.Split(' '));
+
+            DataTable inputs = Table("tblInputDefinition", "VariablePriority", "VariableType", "SingleSelect", "Comment", "Logic", "LogicPriority", "ValidationRange", "Variable");
+            inputs.Rows.Add(1, 1, true, "enǂCoil model§nlǂSpoelmodel", "", 1, "A§enǂModel A¦B§enǂModel B", "Model");
+            inputs.Rows.Add(2, 2, false, "enǂTube material", "0=A", 1, "1", "Material");
+            inputs.Rows.Add(2, 2, false, "enǂTube material", "0=B", 2, "1¦3", "Material");
+            inputs.Rows.Add(3, 3, false, "enǂRows", "", 1, "2¦3¦4", "RowCount");
+
+            DataTable mapping = Table("tblInputMapping", "PriorityID", "MappingLevelID", "Logic", "MappingExpression", "ParentLogicID");
+            mapping.Rows.Add(1, 1, "", "CI.003§SI.001", 0);
+            mapping.Rows.Add(2, 2, "SI.000=A", "CI.002§101¦MI.000§1.2;1.5", 0);
+            mapping.Rows.Add(3, 2, "SI.000=B", "CI.002§102¦MI.000§2", 0);
+            mapping.Rows.Add(4, 2, "", "CI.000§SI.002¦CI.001§2.5;3", 0);
+
+            DataTable outputs = Table("tblCustomOutput", "Comment", "VariablePriority", "VariableTypeID", "Decimals", "IsVisible", "Logic", "LogicPriority", "Value", "ValueElements", "VariableName");
+
+            object file = New("ConfigurationFile");
+            object data = New("ConfigFileData");
+            Set(data, "generalInformation", Call(file, "LoadConfigFileInfo", general));
+            object collection = Call(file, "LoadVariable", variables);
+            Set(data, "variableCollection", collection);
+            Call(file, "LoadInputDefinitions", inputs, collection);
+            Call(file, "LoadMapLogics", mapping, data);
+            Call(file, "LoadOutputDefinitions", outputs, collection);
+            ((IList)Get(T("ConfigurationFile"), "ConfigFileData"))[index] = data;
+            return data;
+        }
+
+        public static void Unload(int index) => ((IList)Get(T("ConfigurationFile"), "ConfigFileData"))[index] = null;
+
+        private static DataTable Table(string name, params string[] columns)
+        {
+            DataTable table = new DataTable(name);
+            foreach (string column in columns) table.Columns.Add(column);
+            return table;
+        }
+
+        /// <summary>A heater input (water 80/60 °C, air -5 °C, 5000 m³/h) that passes validation.</summary>
+        public static SelectionInput HeaterInput(int configurationIndex) => new SelectionInput
+        {
+            ConfigurationFileIndex = configurationIndex, ErrorThrowException = 1, LanguageID = 1,
+            CoilTypeID = 1, ModeFluidFlow = 2, ModeAtmosphericPressure = 0, AirAtmosphericPressure = 101325,
+            ModeAirFlow = 0, AirVolumetricFlowInlet = 5000, AirTemperatureInlet = -5, ModeAirMoistureInlet = 0, AirHumidityInlet = 80,
+            FldID = 0, FldTemperatureInlet = 80, FldTemperatureOutlet = 60,
+            CustomStringInput = "Model=A,B;Material=1,3;RowCount=2,3"
+        };
+    }
+}
