@@ -39,7 +39,7 @@ namespace Examples
             Selection.Progress += info => Console.WriteLine("Progress: " + info.Status + " " + info.CurrentCalculationIndex + "/" + info.TotalCalculationCount);
             SelectionInput input = new SelectionInput
             {
-                ConfigurationFileIndex = 0, ErrorThrowException = 1, CoilTypeID = 1, ModeFluidFlow = 0,
+                ConfigurationFileIndex = 0, ErrorThrowException = 1, CoilTypeID = 1, ModeFluidFlow = 2,
                 AirTemperatureInlet = -5, AirHumidityInlet = 80, AirVolumetricFlowInlet = 5000,
                 FldID = 1, FldTemperatureInlet = 80, FldTemperatureOutlet = 60,
                 CustomStringInput = "RowCount=2,3;FinPitch=2.5"

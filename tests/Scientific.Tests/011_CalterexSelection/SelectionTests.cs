@@ -297,6 +297,31 @@ namespace Scientific.Tests.CoilSelection
     }
 
     [Collection("Selection")]
+    public class SellenoCoilInterfaceTests
+    {
+        // The selection's coil types live in Calterex.LordeRio: the fin pitch loop writes the
+        // coil's FinDistance (and the price input's), the version is Calterex.LordeRio's, and
+        // CoilNEW stays behind the coil's own licence.
+        [Fact]
+        public void CoilInterfaceIsJoinedToTheCoilLibrary()
+        {
+            object product = Sel.New("ProductData");
+            Sel.Set(product, "coilInput", new CoilInputNEW());
+            Sel.Set(product, "priceInput", new PriceInput());
+            object loop = Sel.New("ProductData+LoopVariables");
+            Sel.Set(loop, "finPitch", new List<double> { 2.1, 3.2 });
+            Sel.Set(product, "loopVariableData", loop);
+            object finPitch = Enum.Parse(Sel.T("LoopVariableType"), "FinPitch");
+            Sel.Call(Sel.T("SelectionLoop"), "SetProductLoopVariable", product, finPitch, 1);
+            Assert.Equal(3.2, ((CoilInputNEW)Sel.Get(product, "coilInput")).FinDistance);
+            Assert.Equal(3.2, ((PriceInput)Sel.Get(product, "priceInput")).FinDistance);
+
+            Assert.Equal(typeof(global::Calterex.LordeRio.Coil).Assembly.GetName().Version, Selection.GetVersionLordeRioDLL());
+            Assert.Equal(1012, Sel.ErrorNumber(Assert.ThrowsAny<Exception>(() => new CoilNEW())));
+        }
+    }
+
+    [Collection("Selection")]
     public class SelectionInputControlTests
     {
         private static Control Input(Control control, string name) => control.Controls[0].Controls["pnl" + name].Controls[name];
