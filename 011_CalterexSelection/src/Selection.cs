@@ -101,6 +101,9 @@ namespace Calterex.Selection
             SelectionData selectionData = null;
             try
             {
+                // An Abort stops the selection running when it is called, not every later one.
+                AbortSelectCoils = false;
+
                 // Initialization runs before validation so that selectionData is already set when
                 // validation throws, and the exception handler gets it.
                 selectionData = SelectionDataInitializer.Initialize(selectionInput);
@@ -842,6 +845,8 @@ namespace Calterex.Selection
             private ConfigFileData configFileData = null;
             private LanguageType _Language = LanguageType.English;
             private bool RebuildingControls = false;
+            private int m, n;
+            private LabelAlignmentType o;
 
             /// <summary>
             /// Contains the CustomStringInput as defined in the SelectionInput class.
