@@ -477,69 +477,7 @@ namespace Calterex.LordeRio
                 // air inlet temperature.
                 ValidateInputs(input, false);
                 VerifyPassword(input.Password == null ? "" : input.Password);
-                DetermineCoilProperties(input, coilData.coil);
-                DetermineAirProperties(input, coilData.air, coilData.coil, false);
-                DetermineFluidProperties(input, coilData.fluid, coilData.coil);
-
-                // A LanguageID of 0 means the default language.
-                int ShuntlanguageID = input.LanguageID == 0 ? Language.GetDefaultLanguageID() : input.LanguageID;
-
-                // Only 1, 2 and 3 are accepted. Anything else fails with error 1000.
-                ValidateParameter(ModeShunt, Language.Message.ValidationModeShunt, ShuntlanguageID, "", new double[] { 1, 2, 3 }, 1000);
-                // The required outlet temperature must be at least 1e-3 K above the air inlet
-                // temperature and at most 200 °C. This keeps the required heat positive and
-                // non-zero for the solvers.
-                ValidateParameter(input.AirTemperatureOutlet, Language.Message.ValidationAirOutletTemperature, ShuntlanguageID, "°C", true, coilData.air.i.T + 1e-3, 200, 1000);
-
-                coilData.air.o.T = input.AirTemperatureOutlet;
-
-                if (ModeShunt == 1 || ModeShunt == 3)
-                {
-                    ShuntHeater3WayAndFlowControl(coilData.air, coilData.fluid, coilData.coil);
-                }
-                else if (ModeShunt == 2)
-                {
-                    // Only the 2-way mode takes the fluid flow as given, so only that mode checks
-                    // it. It must lie between 0.1 and 999 as shown in m³/h.
-                    ValidateParameter(coilData.fluid.mf, Language.Message.ValidationFluidVolumetricFlow, ShuntlanguageID, "m³/h", true, 1e-1, 999, 35);
-                    ShuntHeater2Way(coilData.air, coilData.fluid, coilData.coil);
-                }
-
-                // The fluid pressure drop is computed after the solver, because in modes 1 and 3
-                // the flow is only known after the solve.
-                GetManifoldProperties(coilData.fluid, coilData.coil, coilData.coil);
-                coilData.fluid.dP = dPFluidNonRefrigerants(coilData.fluid.mf, coilData.fluid, coilData.coil, coilData.coil);
-                coilData.coil.weight = CalculateDryWeight(coilData.coil);
-                FinalizeAirProperties(coilData.air, coilData.coil);
-
-                // The dry pressure drop is rerun on a copy with zero inlet humidity and the solved
-                // outlet temperature, so the caller's input is not changed. Any failure there is
-                // reported as error 1019.
-                if (input.ModeCalculateAirPressureDropDry == 1)
-                {
-                    CoilInput Input = input.Copy();
-                    Input.ModeAirMoistureInlet = 0;
-                    Input.AirHumidityInlet = 0;
-                    Input.AirTemperatureOutlet = coilData.air.o.T;
-
-                    try
-                    {
-                        output.AirPressureDropDry = ComputeAirPressureDrop(Input);
-                    }
-                    catch (Exception)
-                    {
-                        throw new CalterexException(Language.Message.AirsidePressureDropErrorAtDry, 1019);
-                    }
-                }
-
-                SetOutputVariables(output, coilData);
-
-                string outputNumber = ""; string outputDesc = "";
-
-                GetWarningMessages(input.LanguageID, coilData.air, coilData.fluid, coilData.coil, null, ref outputNumber, ref outputDesc);
-
-                output.WarningDescription = outputDesc;
-                output.WarningNumber = outputNumber;
+                ComputeShuntChecked(ModeShunt, input, output, coilData);
             }
             catch (Exception e)
             {
@@ -562,6 +500,76 @@ namespace Calterex.LordeRio
                     throw;
 
             }
+        }
+
+        /// <summary>
+        /// The steps ComputeShunt runs once the password is checked.
+        /// </summary>
+        private void ComputeShuntChecked(int ModeShunt, CoilInput input, CoilOutput output, SingleCoilData coilData)
+        {
+            DetermineCoilProperties(input, coilData.coil);
+            DetermineAirProperties(input, coilData.air, coilData.coil, false);
+            DetermineFluidProperties(input, coilData.fluid, coilData.coil);
+
+            // A LanguageID of 0 means the default language.
+            int ShuntlanguageID = input.LanguageID == 0 ? Language.GetDefaultLanguageID() : input.LanguageID;
+
+            // Only 1, 2 and 3 are accepted. Anything else fails with error 1000.
+            ValidateParameter(ModeShunt, Language.Message.ValidationModeShunt, ShuntlanguageID, "", new double[] { 1, 2, 3 }, 1000);
+            // The required outlet temperature must be at least 1e-3 K above the air inlet
+            // temperature and at most 200 °C. This keeps the required heat positive and
+            // non-zero for the solvers.
+            ValidateParameter(input.AirTemperatureOutlet, Language.Message.ValidationAirOutletTemperature, ShuntlanguageID, "°C", true, coilData.air.i.T + 1e-3, 200, 1000);
+
+            coilData.air.o.T = input.AirTemperatureOutlet;
+
+            if (ModeShunt == 1 || ModeShunt == 3)
+            {
+                ShuntHeater3WayAndFlowControl(coilData.air, coilData.fluid, coilData.coil);
+            }
+            else if (ModeShunt == 2)
+            {
+                // Only the 2-way mode takes the fluid flow as given, so only that mode checks
+                // it. It must lie between 0.1 and 999 as shown in m³/h.
+                ValidateParameter(coilData.fluid.mf, Language.Message.ValidationFluidVolumetricFlow, ShuntlanguageID, "m³/h", true, 1e-1, 999, 35);
+                ShuntHeater2Way(coilData.air, coilData.fluid, coilData.coil);
+            }
+
+            // The fluid pressure drop is computed after the solver, because in modes 1 and 3
+            // the flow is only known after the solve.
+            GetManifoldProperties(coilData.fluid, coilData.coil, coilData.coil);
+            coilData.fluid.dP = dPFluidNonRefrigerants(coilData.fluid.mf, coilData.fluid, coilData.coil, coilData.coil);
+            coilData.coil.weight = CalculateDryWeight(coilData.coil);
+            FinalizeAirProperties(coilData.air, coilData.coil);
+
+            // The dry pressure drop is rerun on a copy with zero inlet humidity and the solved
+            // outlet temperature, so the caller's input is not changed. Any failure there is
+            // reported as error 1019.
+            if (input.ModeCalculateAirPressureDropDry == 1)
+            {
+                CoilInput Input = input.Copy();
+                Input.ModeAirMoistureInlet = 0;
+                Input.AirHumidityInlet = 0;
+                Input.AirTemperatureOutlet = coilData.air.o.T;
+
+                try
+                {
+                    output.AirPressureDropDry = ComputeAirPressureDrop(Input);
+                }
+                catch (Exception)
+                {
+                    throw new CalterexException(Language.Message.AirsidePressureDropErrorAtDry, 1019);
+                }
+            }
+
+            SetOutputVariables(output, coilData);
+
+            string outputNumber = ""; string outputDesc = "";
+
+            GetWarningMessages(input.LanguageID, coilData.air, coilData.fluid, coilData.coil, null, ref outputNumber, ref outputDesc);
+
+            output.WarningDescription = outputDesc;
+            output.WarningNumber = outputNumber;
         }
 
         /// <summary>

@@ -56,299 +56,7 @@ namespace Calterex.LordeRio
                 // a non-null value.
                 string password = (input.Password == null)?"":input.Password;
                 int pwd = VerifyPassword(password);
-  
-                Coil.SingleCoilData oneCoil = new SingleCoilData();
-
-                //--Validate all inputs
-                ValidateInputs(input, false);
-
-                //Divide users capacity by multiplicands.      
-                if (input.ManifoldSetCount > 1 && pwd != 1040)
-                {
-                    ComputeManifoldSetsWrapper(input, output); // Calculate multiple coils in one singular Calculation
-                    return;
-                }
-
-                //--Object to store data from previous calculation steps
-                PreviousDataHeaterCooler previousData = new PreviousDataHeaterCooler();
-
-                // Coil properties are set first because the air and fluid property steps both take
-                // the coil object as input.
-                DetermineCoilProperties(input, oneCoil.coil);
-                DetermineAirProperties(input, oneCoil.air, oneCoil.coil, pwd == 1040);
-                DetermineFluidProperties(input, oneCoil.fluid, oneCoil.coil);
-
-                defs.Fan fan = null;
-                // Fan properties and the fan calculation run only when a fan count is given; fan
-                // stays null otherwise and GetWarningMessages receives that null.
-                if(input.FanCount != 0){
-                    fan = new defs.Fan();
-                    DetermineFanProperties(input, fan);
-                    Fan(oneCoil.air, oneCoil.fluid, oneCoil.coil, fan, pwd == 1040, previousData);
-                }
-                
-
-                //--SIMPLE CALCULATIONS
-                if (oneCoil.coil.type == defs.CoilType.Heater)
-                {
-                    if (pwd == 1040)
-                    {                     
-                        if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1 || input.ModeFluidFlow == 2)
-                        {
-                            if (input.ModeLoad == 1)
-                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                            else if (input.ModeLoad == 0)
-                                HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
-                        }
-                        else
-                        {
-                            //--Heater with Fluid Flow
-                            if (input.ModeLoad == 1)
-                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                            else if (input.ModeLoad == 0)
-                                HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, null);
-                        }
-                    }
-                    else
-                    {
-                        if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
-                            HeaterFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
-                        else
-                            HeatingFluidOutletTemperature(oneCoil.air, oneCoil.fluid, oneCoil.coil);
-                    }
-                }
-                else if (oneCoil.coil.type== defs.CoilType.Cooler)
-                {
-                    if (pwd == 1040)
-                    {
-                        if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
-                        {
-                            if (input.ModeLoad == 1)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                            else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
-                        }
-                        else if (input.ModeFluidFlow == 2)
-                        {
-                            if (input.ModeLoad == 1)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                            else if (input.ModeLoad == 0)
-                                CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
-                        }
-                        else //--DEBUG: input.ModeFluidFlow > 2
-                        {
-                            if (input.ModeLoad == 1)
-                                CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet, ref previousData);
-                            else if (input.ModeLoad == 0)
-                                CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null, ref previousData);
-                        }
-                        // --END DEBUG
-                    }
-                    else
-                    {
-                        if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
-                            CoolerFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
-                        else
-                            CoolerFluidOutletTemperature(oneCoil.air, oneCoil.fluid, oneCoil.coil);
-                    }
-
-                }
-                else if (oneCoil.coil.type == defs.CoilType.Evaporator)
-                {
-                    if (pwd == 1040)
-                    {
-                        // --REFACTOR: Calls correct calculation method based on partload status
-                        if (input.ModeLoad == 1)
-                        {
-                            //--Partloads exists, call our special functionality of evaporator sbs
-                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                        }
-                        else if (input.ModeLoad == 0)
-                        {
-                            // -- No partload condition, use regular evaporator SBS.
-                            EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
-                        }
-                        // --END REFACTOR
-                    }                   
-                    else
-                        EvaporatorNoFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil, true);
-                }
-                else if (oneCoil.coil.type == defs.CoilType.Condenser)
-                {
-                    if (pwd == 1040)
-                    {
-                        if (input.ModeLoad == 1)
-                        {
-                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
-                        }
-                        else if (input.ModeLoad == 0)
-                        {
-                            CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
-                        }
-                    }
-                    else
-                        CondenserWithoutFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
-                }
-
-                //--If this error has come, it is supposed to be returned.
-                if (oneCoil.coil.SurfaceReserveErrorType == 1)
-                    throw new CalterexException(Language.Message.CoilSurfaceAreaTooLarge, 2000);
-
-                if (oneCoil.coil.SurfaceReserveErrorType == 2)
-                    throw new CalterexException(Language.Message.CoilSurfaceAreaTooSmall, 2000);
-
-                if (oneCoil.coil.SurfaceReserveErrorType == 3)
-                    throw new CalterexException(Language.Message.CalculationNotConverged, 2000);
-
-                if (oneCoil.coil.SurfaceReserveErrorType == 4)
-                    throw new CalterexException(Language.Message.FluidPressureDropTooMuch,2000);
-
-                //Get ManifoldProperties
-                if (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Cooler)
-                {
-                    //Find The Manifold Properties Considering the fluid velocity in the manifold
-
-                    GetManifoldProperties(oneCoil.fluid, oneCoil.coil, oneCoil.coil);
-                    
-                    // With pwd 1040 the fluid pressure drop from the step-by-step routine is kept
-                    // and not recalculated here.
-                    if (pwd != 1040)
-                        oneCoil.fluid.dP = dPFluidNonRefrigerants(oneCoil.fluid.mf, oneCoil.fluid, oneCoil.coil, oneCoil.coil);
-                }
-                else if (oneCoil.coil.type == defs.CoilType.Evaporator)
-                {
-                    if (pwd != 1040)
-                    {
-                        GetManifoldPropertiesEvaporator(oneCoil.fluid, oneCoil.coil);
-                        oneCoil.fluid.dP = dPFluidEvaporator(oneCoil.coil.distributor.dP, oneCoil.fluid, oneCoil.coil, oneCoil.coil);
-                    }
-                }
-                else if (oneCoil.coil.type == defs.CoilType.Condenser)
-                {
-                    if (pwd != 1040)
-                    {
-                        GetManifoldPropertiesCondenser(oneCoil.fluid, oneCoil.coil);
-                        oneCoil.fluid.dP = dPFluidCondenser(oneCoil.fluid, oneCoil.coil, oneCoil.coil);
-                    }
-                }
-
-                // Dimensions, internal volume and weight depend on the manifold chosen above, so
-                // this must follow the manifold selection.
-                CalculateManifoldDependentDimensions(oneCoil.coil);
-                oneCoil.coil.volumeFluid = CalculateInternalVolume(oneCoil.coil);
-                oneCoil.coil.weight = CalculateDryWeight(oneCoil.coil);
-
-                FinalizeAirProperties(oneCoil.air, oneCoil.coil);
-                // Part-load results are calculated here only for heaters and coolers in normal
-                // mode; the step-by-step routines and the evaporator and condenser paths take the
-                // part-load outlet temperature directly.
-                if (input.ModeLoad == 1 
-                    && (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Cooler)
-                    && pwd != 1040)
-                {
-                    //--Part load
-                    defs.PartLoad Partload = new defs.PartLoad();
-                    Partload.air_o_T = input.PartloadAirTemperatureOutlet;
-                    if (oneCoil.coil.type == defs.CoilType.Heater)
-                    {
-                        PartLoadCalculationsForHeating(oneCoil.air, oneCoil.fluid, oneCoil.coil, Partload);
-                    }
-                    else if (oneCoil.coil.type == defs.CoilType.Cooler)
-                    {
-                        PartLoadCalculationsForCooling(oneCoil.air, oneCoil.fluid, oneCoil.coil, Partload);
-                    }
-
-                    //--Set part load output
-                    output.PartloadAirHumidityOutlet = Partload.air_o_phi;
-                    output.PartLoadAirMoistureContentOutlet = Partload.air_o_w;
-                    output.PartloadFldVelocityTubeLiquid = Partload.fluid_v;
-                    // A value of -1 marks a part-load result as not available and is passed
-                    // through unscaled; other values are converted from per second to per hour,
-                    // for example 0.5 becomes 1800.
-                    output.PartloadFldMassFlow = (Partload.fluid_mf == -1) ? -1 : Partload.fluid_mf * 3600;
-                    output.PartloadCapacity = Partload.Q;
-                    output.PartloadCapacityLatent = Partload.Ql;
-                    output.PartloadCapacitySensible = Partload.Qs;
-                    output.PartloadCapacitySpare = Partload.Qspare;
-                    output.PartloadFldPressureDrop = Partload.fluid_dP;
-                    output.PartloadRowCountTheoretical = Partload.rowCountTheoretical;
-                    output.PartloadSurfaceSpare = Partload.surfaceSpare;
-                    output.PartloadSurfaceTheoretical = Partload.surfaceTheoretical;
-                    output.PartloadFldTemperatureOutlet = Partload.fluid_o_T;
-                    output.PartloadFldVolumetricFlowInlet = (Partload.fluid_vf == -1) ? -1 : Partload.fluid_vf * 3600;
-                    output.PartloadLogMeanTemperatureDifference = Partload.air_LMTD;
-                    output.PartloadHeatTransferCoefficientOverall = Partload.GlobalExchangeCoefficient;
-                }
-                // The dry air pressure drop is only recalculated for coils that can condense;
-                // heaters and condensers keep the air side dry, so the normal pressure drop is
-                // already the dry value.
-                if (input.ModeCalculateAirPressureDropDry == 1)
-                {
-                    if (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Condenser)
-                    {
-                        output.AirPressureDropDry = oneCoil.air.dP;
-                    }
-                    else   
-                    {
-                        // The moisture contents are saved so that the finally block can restore
-                        // them even when the dry calculation throws.
-                        double AirI2_w = oneCoil.air.i.w;
-                        double AirO2_w = oneCoil.air.o.w;
-                        try
-                        {
-                            // Setting the moisture content to zero makes the pressure drop
-                            // routines treat the air as dry without copying the air object.
-                            oneCoil.air.i.w = 0;
-                            oneCoil.air.o.w = 0;
-
-                            if (pwd == 1040)
-                            {
-                                if (oneCoil.coil.type == defs.CoilType.Cooler)
-                                    output.AirPressureDropDry = StepByStepCoolerAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepCoolerDetails.point, oneCoil.coil.stepByStepCoolerDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepCoolerDetails.totalInfo, true);
-                                else if (oneCoil.coil.type == defs.CoilType.Evaporator)
-                                    output.AirPressureDropDry = StepByStepEvapAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepEvapDetails.point, oneCoil.coil.stepByStepEvapDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepEvapDetails.totalInfoEvap, true);
-                                else if (oneCoil.coil.type == defs.CoilType.Heater)
-                                    //--DEBUG: this is never hit!
-                                    output.AirPressureDrop = StepByStepHeaterAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepHeaterDetails.point, oneCoil.coil.stepByStepHeaterDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepHeaterDetails.totalInfo);
-                            }
-                            else
-                                output.AirPressureDropDry = AirdP(oneCoil.air, oneCoil.coil);
-                        }
-                        catch (Exception ex)
-                        {
-                            // Any failure in the dry calculation is reported under error number
-                            // 1019, replacing the original exception.
-                            throw new CalterexException(Language.Message.AirsidePressureDropErrorAtDry, 1019);
-                        }
-                        finally
-                        {
-                            oneCoil.air.i.w = AirI2_w;
-                            oneCoil.air.o.w = AirO2_w;
-                        }
-                    }
-                }
-
-                //--Set other output variables
-                SetOutputVariables(output, oneCoil);
-
-                // In pwd 1040 mode the part-load spare surface shows the calculated surface
-                // reserve, unless a reserve was given as input, which then takes priority.
-                if (pwd == 1040)
-                    //-- Set surface spare properly if passwod is pwd
-                {
-                    output.PartloadSurfaceSpare = oneCoil.coil.surfaceReserve;
-                    if (oneCoil.coil.InputSurfaceReserve != 0)
-                        output.PartloadSurfaceSpare = oneCoil.coil.InputSurfaceReserve;
-                }
-                //Determines the Warning messages based on DLL input data and user input data.
-                string warningNumber = "";
-                string warningDescription = "";
-
-                // Warning numbers and descriptions are returned as strings joined with "|", which
-                // the manifold-set wrapper relies on when it splits and appends to them.
-                GetWarningMessages(input.LanguageID, oneCoil.air, oneCoil.fluid, oneCoil.coil, fan, ref warningNumber, ref warningDescription);
-                output.WarningDescription = warningDescription;
-                output.WarningNumber = warningNumber;
+                ComputeChecked(input, output, pwd);
             }
             catch (Exception ex)
             {
@@ -404,6 +112,305 @@ namespace Calterex.LordeRio
             }
         }
 
+        /// <summary>
+        /// The steps Compute runs once the licence and the password are checked.
+        /// </summary>
+        private void ComputeChecked(CoilInput input, CoilOutput output, int pwd)
+        {
+            Coil.SingleCoilData oneCoil = new SingleCoilData();
+
+            //--Validate all inputs
+            ValidateInputs(input, false);
+
+            //Divide users capacity by multiplicands.      
+            if (input.ManifoldSetCount > 1 && pwd != 1040)
+            {
+                ComputeManifoldSetsWrapper(input, output); // Calculate multiple coils in one singular Calculation
+                return;
+            }
+
+            //--Object to store data from previous calculation steps
+            PreviousDataHeaterCooler previousData = new PreviousDataHeaterCooler();
+
+            // Coil properties are set first because the air and fluid property steps both take
+            // the coil object as input.
+            DetermineCoilProperties(input, oneCoil.coil);
+            DetermineAirProperties(input, oneCoil.air, oneCoil.coil, pwd == 1040);
+            DetermineFluidProperties(input, oneCoil.fluid, oneCoil.coil);
+
+            defs.Fan fan = null;
+            // Fan properties and the fan calculation run only when a fan count is given; fan
+            // stays null otherwise and GetWarningMessages receives that null.
+            if(input.FanCount != 0){
+                fan = new defs.Fan();
+                DetermineFanProperties(input, fan);
+                Fan(oneCoil.air, oneCoil.fluid, oneCoil.coil, fan, pwd == 1040, previousData);
+            }
+            
+
+            //--SIMPLE CALCULATIONS
+            if (oneCoil.coil.type == defs.CoilType.Heater)
+            {
+                if (pwd == 1040)
+                {                     
+                    if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1 || input.ModeFluidFlow == 2)
+                    {
+                        if (input.ModeLoad == 1)
+                            HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                        else if (input.ModeLoad == 0)
+                            HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
+                    }
+                    else
+                    {
+                        //--Heater with Fluid Flow
+                        if (input.ModeLoad == 1)
+                            HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                        else if (input.ModeLoad == 0)
+                            HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, null);
+                    }
+                }
+                else
+                {
+                    if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
+                        HeaterFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                    else
+                        HeatingFluidOutletTemperature(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                }
+            }
+            else if (oneCoil.coil.type== defs.CoilType.Cooler)
+            {
+                if (pwd == 1040)
+                {
+                    if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
+                    {
+                        if (input.ModeLoad == 1)
+                            CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                        else if (input.ModeLoad == 0)
+                            CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
+                    }
+                    else if (input.ModeFluidFlow == 2)
+                    {
+                        if (input.ModeLoad == 1)
+                            CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                        else if (input.ModeLoad == 0)
+                            CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
+                    }
+                    else //--DEBUG: input.ModeFluidFlow > 2
+                    {
+                        if (input.ModeLoad == 1)
+                            CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet, ref previousData);
+                        else if (input.ModeLoad == 0)
+                            CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null, ref previousData);
+                    }
+                    // --END DEBUG
+                }
+                else
+                {
+                    if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
+                        CoolerFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                    else
+                        CoolerFluidOutletTemperature(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+                }
+
+            }
+            else if (oneCoil.coil.type == defs.CoilType.Evaporator)
+            {
+                if (pwd == 1040)
+                {
+                    // --REFACTOR: Calls correct calculation method based on partload status
+                    if (input.ModeLoad == 1)
+                    {
+                        //--Partloads exists, call our special functionality of evaporator sbs
+                        EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                    }
+                    else if (input.ModeLoad == 0)
+                    {
+                        // -- No partload condition, use regular evaporator SBS.
+                        EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
+                    }
+                    // --END REFACTOR
+                }                   
+                else
+                    EvaporatorNoFluidFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil, true);
+            }
+            else if (oneCoil.coil.type == defs.CoilType.Condenser)
+            {
+                if (pwd == 1040)
+                {
+                    if (input.ModeLoad == 1)
+                    {
+                        CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
+                    }
+                    else if (input.ModeLoad == 0)
+                    {
+                        CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
+                    }
+                }
+                else
+                    CondenserWithoutFlow(oneCoil.air, oneCoil.fluid, oneCoil.coil);
+            }
+
+            //--If this error has come, it is supposed to be returned.
+            if (oneCoil.coil.SurfaceReserveErrorType == 1)
+                throw new CalterexException(Language.Message.CoilSurfaceAreaTooLarge, 2000);
+
+            if (oneCoil.coil.SurfaceReserveErrorType == 2)
+                throw new CalterexException(Language.Message.CoilSurfaceAreaTooSmall, 2000);
+
+            if (oneCoil.coil.SurfaceReserveErrorType == 3)
+                throw new CalterexException(Language.Message.CalculationNotConverged, 2000);
+
+            if (oneCoil.coil.SurfaceReserveErrorType == 4)
+                throw new CalterexException(Language.Message.FluidPressureDropTooMuch,2000);
+
+            //Get ManifoldProperties
+            if (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Cooler)
+            {
+                //Find The Manifold Properties Considering the fluid velocity in the manifold
+
+                GetManifoldProperties(oneCoil.fluid, oneCoil.coil, oneCoil.coil);
+                
+                // With pwd 1040 the fluid pressure drop from the step-by-step routine is kept
+                // and not recalculated here.
+                if (pwd != 1040)
+                    oneCoil.fluid.dP = dPFluidNonRefrigerants(oneCoil.fluid.mf, oneCoil.fluid, oneCoil.coil, oneCoil.coil);
+            }
+            else if (oneCoil.coil.type == defs.CoilType.Evaporator)
+            {
+                if (pwd != 1040)
+                {
+                    GetManifoldPropertiesEvaporator(oneCoil.fluid, oneCoil.coil);
+                    oneCoil.fluid.dP = dPFluidEvaporator(oneCoil.coil.distributor.dP, oneCoil.fluid, oneCoil.coil, oneCoil.coil);
+                }
+            }
+            else if (oneCoil.coil.type == defs.CoilType.Condenser)
+            {
+                if (pwd != 1040)
+                {
+                    GetManifoldPropertiesCondenser(oneCoil.fluid, oneCoil.coil);
+                    oneCoil.fluid.dP = dPFluidCondenser(oneCoil.fluid, oneCoil.coil, oneCoil.coil);
+                }
+            }
+
+            // Dimensions, internal volume and weight depend on the manifold chosen above, so
+            // this must follow the manifold selection.
+            CalculateManifoldDependentDimensions(oneCoil.coil);
+            oneCoil.coil.volumeFluid = CalculateInternalVolume(oneCoil.coil);
+            oneCoil.coil.weight = CalculateDryWeight(oneCoil.coil);
+
+            FinalizeAirProperties(oneCoil.air, oneCoil.coil);
+            // Part-load results are calculated here only for heaters and coolers in normal
+            // mode; the step-by-step routines and the evaporator and condenser paths take the
+            // part-load outlet temperature directly.
+            if (input.ModeLoad == 1 
+                && (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Cooler)
+                && pwd != 1040)
+            {
+                //--Part load
+                defs.PartLoad Partload = new defs.PartLoad();
+                Partload.air_o_T = input.PartloadAirTemperatureOutlet;
+                if (oneCoil.coil.type == defs.CoilType.Heater)
+                {
+                    PartLoadCalculationsForHeating(oneCoil.air, oneCoil.fluid, oneCoil.coil, Partload);
+                }
+                else if (oneCoil.coil.type == defs.CoilType.Cooler)
+                {
+                    PartLoadCalculationsForCooling(oneCoil.air, oneCoil.fluid, oneCoil.coil, Partload);
+                }
+
+                //--Set part load output
+                output.PartloadAirHumidityOutlet = Partload.air_o_phi;
+                output.PartLoadAirMoistureContentOutlet = Partload.air_o_w;
+                output.PartloadFldVelocityTubeLiquid = Partload.fluid_v;
+                // A value of -1 marks a part-load result as not available and is passed
+                // through unscaled; other values are converted from per second to per hour,
+                // for example 0.5 becomes 1800.
+                output.PartloadFldMassFlow = (Partload.fluid_mf == -1) ? -1 : Partload.fluid_mf * 3600;
+                output.PartloadCapacity = Partload.Q;
+                output.PartloadCapacityLatent = Partload.Ql;
+                output.PartloadCapacitySensible = Partload.Qs;
+                output.PartloadCapacitySpare = Partload.Qspare;
+                output.PartloadFldPressureDrop = Partload.fluid_dP;
+                output.PartloadRowCountTheoretical = Partload.rowCountTheoretical;
+                output.PartloadSurfaceSpare = Partload.surfaceSpare;
+                output.PartloadSurfaceTheoretical = Partload.surfaceTheoretical;
+                output.PartloadFldTemperatureOutlet = Partload.fluid_o_T;
+                output.PartloadFldVolumetricFlowInlet = (Partload.fluid_vf == -1) ? -1 : Partload.fluid_vf * 3600;
+                output.PartloadLogMeanTemperatureDifference = Partload.air_LMTD;
+                output.PartloadHeatTransferCoefficientOverall = Partload.GlobalExchangeCoefficient;
+            }
+            // The dry air pressure drop is only recalculated for coils that can condense;
+            // heaters and condensers keep the air side dry, so the normal pressure drop is
+            // already the dry value.
+            if (input.ModeCalculateAirPressureDropDry == 1)
+            {
+                if (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Condenser)
+                {
+                    output.AirPressureDropDry = oneCoil.air.dP;
+                }
+                else   
+                {
+                    // The moisture contents are saved so that the finally block can restore
+                    // them even when the dry calculation throws.
+                    double AirI2_w = oneCoil.air.i.w;
+                    double AirO2_w = oneCoil.air.o.w;
+                    try
+                    {
+                        // Setting the moisture content to zero makes the pressure drop
+                        // routines treat the air as dry without copying the air object.
+                        oneCoil.air.i.w = 0;
+                        oneCoil.air.o.w = 0;
+
+                        if (pwd == 1040)
+                        {
+                            if (oneCoil.coil.type == defs.CoilType.Cooler)
+                                output.AirPressureDropDry = StepByStepCoolerAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepCoolerDetails.point, oneCoil.coil.stepByStepCoolerDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepCoolerDetails.totalInfo, true);
+                            else if (oneCoil.coil.type == defs.CoilType.Evaporator)
+                                output.AirPressureDropDry = StepByStepEvapAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepEvapDetails.point, oneCoil.coil.stepByStepEvapDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepEvapDetails.totalInfoEvap, true);
+                            else if (oneCoil.coil.type == defs.CoilType.Heater)
+                                //--DEBUG: this is never hit!
+                                output.AirPressureDrop = StepByStepHeaterAirSidePressureDrop(oneCoil.coil.stepCount, oneCoil.coil.stepByStepHeaterDetails.point, oneCoil.coil.stepByStepHeaterDetails.interval, oneCoil.air, oneCoil.coil, oneCoil.coil.stepByStepHeaterDetails.totalInfo);
+                        }
+                        else
+                            output.AirPressureDropDry = AirdP(oneCoil.air, oneCoil.coil);
+                    }
+                    catch (Exception ex)
+                    {
+                        // Any failure in the dry calculation is reported under error number
+                        // 1019, replacing the original exception.
+                        throw new CalterexException(Language.Message.AirsidePressureDropErrorAtDry, 1019);
+                    }
+                    finally
+                    {
+                        oneCoil.air.i.w = AirI2_w;
+                        oneCoil.air.o.w = AirO2_w;
+                    }
+                }
+            }
+
+            //--Set other output variables
+            SetOutputVariables(output, oneCoil);
+
+            // In pwd 1040 mode the part-load spare surface shows the calculated surface
+            // reserve, unless a reserve was given as input, which then takes priority.
+            if (pwd == 1040)
+                //-- Set surface spare properly if passwod is pwd
+            {
+                output.PartloadSurfaceSpare = oneCoil.coil.surfaceReserve;
+                if (oneCoil.coil.InputSurfaceReserve != 0)
+                    output.PartloadSurfaceSpare = oneCoil.coil.InputSurfaceReserve;
+            }
+            //Determines the Warning messages based on DLL input data and user input data.
+            string warningNumber = "";
+            string warningDescription = "";
+
+            // Warning numbers and descriptions are returned as strings joined with "|", which
+            // the manifold-set wrapper relies on when it splits and appends to them.
+            GetWarningMessages(input.LanguageID, oneCoil.air, oneCoil.fluid, oneCoil.coil, fan, ref warningNumber, ref warningDescription);
+            output.WarningDescription = warningDescription;
+            output.WarningNumber = warningNumber;
+        }
+
         // DEBUG: New function for calculating only the air pressure drop.
         public double ComputeAirPressureDrop(CoilInput input)
         {
@@ -413,34 +420,41 @@ namespace Calterex.LordeRio
                 VerifyLicense();
                 string password = (input.Password == null) ? "" : input.Password;
                 int pwd = VerifyPassword(password);
-
-                Coil.SingleCoilData oneCoil = new SingleCoilData();
-
-                //--Validate all inputs
-                ValidateInputs(input, true);
-
-                DetermineCoilProperties(input, oneCoil.coil);
-                DetermineAirProperties(input, oneCoil.air, oneCoil.coil, false);
-
-                // The outlet humidity is checked only when ModeAirMoistureInlet is 0; with other
-                // modes it is taken as given.
-                if (input.ModeAirMoistureInlet == 0)
-                    ValidateParameter(input.AirHumidityOutlet, Language.Message.ValidationAirOutletRelativeHumidity, input.LanguageID,
-                        "%", true, 0, 100, 29);
-
-                oneCoil.air.o.phi = input.AirHumidityOutlet;
-                oneCoil.air.o.T = input.AirTemperatureOutlet;
-
-                // The outlet moisture content must be set before AirdP, which reads the outlet air
-                // state.
-                oneCoil.air.o.w = AirCalculations.w(oneCoil.air.o.T_K, oneCoil.air.o.phi, oneCoil.air.Patmosphere);
-
-                return AirdP(oneCoil.air, oneCoil.coil);
+                return ComputeAirPressureDropChecked(input);
             }
             catch
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The steps ComputeAirPressureDrop runs once the licence and the password are checked.
+        /// </summary>
+        private double ComputeAirPressureDropChecked(CoilInput input)
+        {
+            Coil.SingleCoilData oneCoil = new SingleCoilData();
+
+            //--Validate all inputs
+            ValidateInputs(input, true);
+
+            DetermineCoilProperties(input, oneCoil.coil);
+            DetermineAirProperties(input, oneCoil.air, oneCoil.coil, false);
+
+            // The outlet humidity is checked only when ModeAirMoistureInlet is 0; with other
+            // modes it is taken as given.
+            if (input.ModeAirMoistureInlet == 0)
+                ValidateParameter(input.AirHumidityOutlet, Language.Message.ValidationAirOutletRelativeHumidity, input.LanguageID,
+                    "%", true, 0, 100, 29);
+
+            oneCoil.air.o.phi = input.AirHumidityOutlet;
+            oneCoil.air.o.T = input.AirTemperatureOutlet;
+
+            // The outlet moisture content must be set before AirdP, which reads the outlet air
+            // state.
+            oneCoil.air.o.w = AirCalculations.w(oneCoil.air.o.T_K, oneCoil.air.o.phi, oneCoil.air.Patmosphere);
+
+            return AirdP(oneCoil.air, oneCoil.coil);
         }
         // END DEBUG
 
