@@ -73,12 +73,56 @@ namespace Scientific.Tests.Calterex
             };
         }
 
-        [Fact]
-        public void Explore()
+        internal static CoilInput Cooler()
         {
-            CoilOutput o = CoilEngine.Compute(Heater());
+            CoilInput i = Heater();
+            i.CoilType = 2; i.RowCount = 4; i.AirTemperatureInlet = 28; i.AirHumidityInlet = 50;
+            i.FldTemperatureInlet = 7; i.FldTemperatureOutlet = 12;
+            return i;
+        }
+
+        internal static CoilInput Evaporator()
+        {
+            CoilInput i = Heater();
+            i.CoilType = 3; i.GeometryID = 52; i.TubeCount = 12; i.RowCount = 4; i.CircuitCount = 6; i.FinDistance = 3; i.FinThickness = 0.15;
+            i.TubeMaterialID = 1; i.TubeThickness = 0.4; i.ManifoldMaterialID = 0;
+            i.AirTemperatureInlet = 25; i.AirHumidityInlet = 50;
+            i.FldID = 7; i.FldTemperatureEvaporation = 2; i.FldTemperatureSuperHeating = 5; i.FldTemperatureCondensation = 35; i.FldTemperatureSubCooling = 2;
+            return i;
+        }
+
+        internal static CoilInput Condenser()
+        {
+            CoilInput i = Evaporator();
+            i.CoilType = 4; i.FldTemperatureCondensation = 40; i.FldTemperatureSuperHeating = 20; i.FldTemperatureSubCooling = 3;
+            return i;
+        }
+
+        [Theory]
+        [InlineData("heater", 1)]
+        [InlineData("heater", 1040)]
+        [InlineData("cooler", 1)]
+        [InlineData("cooler", 1040)]
+        [InlineData("evaporator", 1)]
+        [InlineData("evaporator", 1040)]
+        [InlineData("condenser", 1)]
+        [InlineData("condenser", 1040)]
+        public void Explore(string job, int id)
+        {
+            CoilInput input = job == "heater" ? Heater() : job == "cooler" ? Cooler() : job == "evaporator" ? Evaporator() : Condenser();
+            CoilOutput o;
+            try { o = CoilEngine.Compute(input, id); }
+            catch (Exception ex) when (ex.GetType().Name == "CalterexException")
+            {
+                log.WriteLine("ERR " + CoilEngine.ErrorNumber(ex) + " " + CoilEngine.MessageName(ex) + " " + string.Join(";", (System.Collections.Generic.List<string>)ex.GetType().GetProperty("MessageValues").GetValue(ex) ?? new System.Collections.Generic.List<string>()));
+                throw;
+            }
             foreach (PropertyInfo p in typeof(CoilOutput).GetProperties())
-                log.WriteLine(p.Name + " = " + p.GetValue(o));
+            {
+                object v = p.GetValue(o);
+                if (v is double && (double)v != 0 || v is int && (int)v != 0 || v is string && (string)v != "")
+                    log.WriteLine(p.Name + " = " + v);
+            }
         }
     }
 }
