@@ -1,19 +1,25 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
 using Calterex.LordeRio;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Scientific.Tests.Calterex
 {
     /// <summary>
     /// Reaches the coil engine behind its licence: the constructor's field initialisers run, its
     /// VerifyLicense refuses (the licence runtime's stand-in never licenses), and the database
-    /// load that the constructor runs after the check is run here.
+    /// load that the constructor runs after the check is run here. The jobs then run the private
+    /// steps that Compute, ComputeShunt and ComputeAirPressureDrop run after their checks.
     /// </summary>
     internal static class CoilEngine
     {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
         public static Coil Create()
         {
             Coil coil = (Coil)FormatterServices.GetUninitializedObject(typeof(Coil));
@@ -25,9 +31,10 @@ namespace Scientific.Tests.Calterex
 
         public static object Call(object target, string name, params object[] args)
         {
+            Type type = target as Type ?? target.GetType();
             try
             {
-                return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+                return type.GetMethod(name, Any).Invoke(target is Type ? null : target, args);
             }
             catch (TargetInvocationException ex)
             {
@@ -36,11 +43,21 @@ namespace Scientific.Tests.Calterex
             }
         }
 
-        /// <summary>Compute's steps after VerifyLicense and VerifyPassword, for the customer id they give.</summary>
+        /// <summary>Compute's steps after VerifyLicense and VerifyPassword, for the customer id that VerifyPassword returns.</summary>
         public static CoilOutput Compute(CoilInput input, int customerId = 1)
         {
             CoilOutput output = new CoilOutput();
             Call(Create(), "ComputeChecked", input, output, customerId);
+            return output;
+        }
+
+        /// <summary>ComputeShunt: its input validation, then the steps after VerifyPassword.</summary>
+        public static CoilOutput ComputeShunt(int mode, CoilInput input)
+        {
+            Coil coil = Create();
+            CoilOutput output = new CoilOutput();
+            Call(coil, "ValidateInputs", input, false);
+            Call(coil, "ComputeShuntChecked", mode, input, output, Activator.CreateInstance(typeof(Coil).GetNestedType("SingleCoilData", Any)));
             return output;
         }
 
@@ -53,13 +70,25 @@ namespace Scientific.Tests.Calterex
         {
             return ex.GetType().GetProperty("Message", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).GetValue(ex).ToString();
         }
+
+        public static List<string> MessageValues(Exception ex)
+        {
+            return (List<string>)ex.GetType().GetProperty("MessageValues").GetValue(ex);
+        }
+
+        /// <summary>Coil.Language.GetMessage: the text of a message name in a language.</summary>
+        public static string Text(string message, int languageId)
+        {
+            Type language = typeof(Coil).GetNestedType("Language", Any);
+            return (string)Call(language, "GetMessage", Enum.Parse(language.GetNestedType("Message"), message), languageId);
+        }
     }
 
+    [Collection("Calterex coil database")]
     public class CoilJobTests
     {
-        readonly ITestOutputHelper log;
-        public CoilJobTests(ITestOutputHelper log) { this.log = log; }
-
+        // A 2-row water heater, 1200 mm x 16 tubes of geometry 6 (25 x 21.65 mm, 3/8"), aluminium
+        // fins 2.5 mm, copper tubes; 3000 m³/h of air at -5 °C, water 60/40 °C.
         internal static CoilInput Heater()
         {
             return new CoilInput
@@ -73,6 +102,7 @@ namespace Scientific.Tests.Calterex
             };
         }
 
+        // The same coil with 4 rows as a chilled-water cooler: air 28 °C 50 %, water 7/12 °C.
         internal static CoilInput Cooler()
         {
             CoilInput i = Heater();
@@ -81,6 +111,8 @@ namespace Scientific.Tests.Calterex
             return i;
         }
 
+        // An ammonia coil of geometry 52 (40 x 34.64 mm, 1/2" inner-grooved aluminium tube), 4 rows
+        // of 12 tubes, 6 circuits, fins 3 mm; air 25 °C 50 %.
         internal static CoilInput Evaporator()
         {
             CoilInput i = Heater();
@@ -98,31 +130,309 @@ namespace Scientific.Tests.Calterex
             return i;
         }
 
-        [Theory]
-        [InlineData("heater", 1)]
-        [InlineData("heater", 1040)]
-        [InlineData("cooler", 1)]
-        [InlineData("cooler", 1040)]
-        [InlineData("evaporator", 1)]
-        [InlineData("evaporator", 1040)]
-        [InlineData("condenser", 1)]
-        [InlineData("condenser", 1040)]
-        public void Explore(string job, int id)
+        static double AirMassFlow(CoilOutput o) { return o.AirMassFlowInlet / 3600; }
+
+        static void Near(double expected, double actual, double relative)
         {
-            CoilInput input = job == "heater" ? Heater() : job == "cooler" ? Cooler() : job == "evaporator" ? Evaporator() : Condenser();
-            CoilOutput o;
-            try { o = CoilEngine.Compute(input, id); }
-            catch (Exception ex) when (ex.GetType().Name == "CalterexException")
+            Assert.True(Math.Abs(expected - actual) <= relative * Math.Abs(expected), "expected " + expected + ", got " + actual);
+        }
+
+        // Air and water balances; the water's mass flow (mode 2) or outlet temperature (mode 0) is
+        // computed. 1040 runs the step-by-step heater.
+        [Theory]
+        [InlineData(2, 1)]
+        [InlineData(0, 1)]
+        [InlineData(2, 1040)]
+        public void Heater_BalancesAirAndWater(int fluidMode, int customerId)
+        {
+            CoilInput input = Heater();
+            input.ModeFluidFlow = fluidMode; input.FldMassFlow = 1000;
+            CoilOutput o = CoilEngine.Compute(input, customerId);
+
+            Assert.InRange(o.Capacity, 20000, 40000);
+            Assert.InRange(o.AirTemperatureOutlet, 10, 30);
+            Near(o.Capacity, AirMassFlow(o) * o.AirSpecificHeatInlet * (o.AirTemperatureOutlet - input.AirTemperatureInlet), 0.01);
+            Near(o.Capacity, o.FldMassFlow / 3600 * o.FldSpecificHeatInlet * (60 - o.FldTemperatureOutlet), 0.01);
+            if (fluidMode == 0) Assert.Equal(1000, o.FldMassFlow, 6); else Assert.Equal(40, o.FldTemperatureOutlet);
+            Assert.Equal(0, o.CapacityLatent);
+            Assert.InRange(o.AirPressureDrop, 5, 100);
+            Assert.InRange(o.FldPressureDropManifold, 1, o.FldPressureDrop);
+        }
+
+        // Moist air is dried: the air's enthalpy drop is the chilled water's gain, and the latent
+        // part is the condensed water's heat of condensation.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(1040)]
+        public void Cooler_CondensesAndBalances(int customerId)
+        {
+            CoilOutput o = CoilEngine.Compute(Cooler(), customerId);
+
+            Near(o.Capacity, o.CapacitySensible + o.CapacityLatent, 1e-9);
+            Near(o.Capacity, AirMassFlow(o) * (o.AirEnthalpyInlet - o.AirEnthalpyOutlet), 0.02);
+            Near(o.Capacity, o.FldMassFlow / 3600 * o.FldSpecificHeatInlet * 5, 0.01);
+            Assert.True(o.AirMoistureContentOutlet < o.AirMoistureContentInlet);
+            Near(o.CapacityLatent, AirMassFlow(o) * (o.AirMoistureContentInlet - o.AirMoistureContentOutlet) * 2.45e6, 0.05);
+            Assert.InRange(o.AirTemperatureOutlet, 7, 28);
+            Assert.True(o.AirPressureDrop > 0 && o.FldPressureDrop > 0);
+        }
+
+        // Liquid ammonia from the condenser (35 °C less 2 K) evaporates at 2 °C and leaves 5 K
+        // superheated: its enthalpy rise carries the air's enthalpy drop, through the distributor.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(1040)]
+        public void Evaporator_BalancesRefrigerantAndAir(int customerId)
+        {
+            CoilOutput o = CoilEngine.Compute(Evaporator(), customerId);
+
+            Assert.InRange(o.Capacity, 10000, 40000);
+            Near(o.Capacity, AirMassFlow(o) * (o.AirEnthalpyInlet - o.AirEnthalpyOutlet), 0.02);
+            if (customerId != 1040)
             {
-                log.WriteLine("ERR " + CoilEngine.ErrorNumber(ex) + " " + CoilEngine.MessageName(ex) + " " + string.Join(";", (System.Collections.Generic.List<string>)ex.GetType().GetProperty("MessageValues").GetValue(ex) ?? new System.Collections.Generic.List<string>()));
-                throw;
+                Near(o.Capacity, o.FldMassFlow / 3600 * (o.FldEnthalpyOutlet - o.FldEnthalpyInlet), 0.01);
+                Assert.Equal(7, o.FldTemperatureOutlet, 6);
+                Assert.True(o.DistributorNozzleNumber > 0 && o.DistributorPressureDrop > 0);
             }
-            foreach (PropertyInfo p in typeof(CoilOutput).GetProperties())
+            Assert.InRange(o.AirTemperatureOutlet, 2, 25);
+            Assert.True(o.AirMoistureContentOutlet < o.AirMoistureContentInlet);
+            Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
+        }
+
+        // Ammonia enters 20 K superheated, condenses at 40 °C and leaves 3 K subcooled; the air
+        // warms by what the refrigerant gives off.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(1040)]
+        public void Condenser_BalancesRefrigerantAndAir(int customerId)
+        {
+            CoilOutput o = CoilEngine.Compute(Condenser(), customerId);
+
+            Assert.InRange(o.Capacity, 5000, 30000);
+            Near(o.Capacity, AirMassFlow(o) * o.AirSpecificHeatInlet * (o.AirTemperatureOutlet - 25), 0.02);
+            if (customerId != 1040)
             {
-                object v = p.GetValue(o);
-                if (v is double && (double)v != 0 || v is int && (int)v != 0 || v is string && (string)v != "")
-                    log.WriteLine(p.Name + " = " + v);
+                Near(o.Capacity, o.FldMassFlow / 3600 * (o.FldEnthalpyInlet - o.FldEnthalpyOutlet), 0.01);
+                Assert.Equal(37, o.FldTemperatureOutlet, 6);
             }
+            Assert.InRange(o.AirTemperatureOutlet, 25, 40);
+            Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
+        }
+
+        // The shunt heater reaches a required air outlet temperature of 15 °C: modes 1 and 3
+        // compute the water flow at 60 °C inlet, mode 2 the water inlet temperature at 1000 kg/h.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void Shunt_ReachesTheAirOutletTemperature(int mode)
+        {
+            CoilInput input = Heater();
+            input.ModeFluidFlow = 0; input.FldMassFlow = 1000; input.AirTemperatureOutlet = 15;
+            CoilOutput o = CoilEngine.ComputeShunt(mode, input);
+
+            Assert.Equal(15, o.AirTemperatureOutlet, 6);
+            Near(o.Capacity, AirMassFlow(o) * o.AirSpecificHeatInlet * 20, 0.01);
+            Near(o.Capacity, o.FldMassFlow / 3600 * o.FldSpecificHeatInlet * (o.FldTemperatureInlet - o.FldTemperatureOutlet), 0.01);
+            if (mode == 2)
+            {
+                Assert.Equal(1000, o.FldMassFlow, 6);
+                Assert.InRange(o.FldTemperatureInlet, 40, 60);
+            }
+            else
+            {
+                Assert.Equal(60, o.FldTemperatureInlet);
+                Assert.InRange(o.FldMassFlow, 100, 1000);
+            }
+            Assert.True(o.FldPressureDrop > 0);
+        }
+
+        // The air pressure drop alone, for the heater's air states, is the one the full heater
+        // calculation gives.
+        [Fact]
+        public void AirPressureDrop_MatchesTheHeaterCalculation()
+        {
+            CoilOutput full = CoilEngine.Compute(Heater());
+            CoilInput input = Heater();
+            input.AirTemperatureOutlet = full.AirTemperatureOutlet; input.AirHumidityOutlet = full.AirHumidityOutlet;
+
+            double dP = (double)CoilEngine.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input);
+
+            Assert.Equal(full.AirPressureDrop, dP, 6);
+            input.AirVolumetricFlowInlet = 4500;
+            Assert.True((double)CoilEngine.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input) > 1.5 * dP);
+        }
+    }
+
+    [Collection("Calterex coil database")]
+    public class CoilRuleTests
+    {
+        // Each language's text of the checked quantity is the first value of the validation
+        // message; the error number tells the quantity.
+        [Theory]
+        [InlineData(1, "AirAtmosphericPressure", 20000.0, "ValidationRange", 22, "ValidationAtmosphericPressure")]
+        [InlineData(2, "TubeThickness", 0.41, "ValidationListOfValues", 14, "ValidationTubeThickness")]
+        [InlineData(3, "RowCount", 2.5, "ValidationTypeInteger", 18, "ValidationNumberOfRows")]
+        [InlineData(4, "FldTemperatureOutlet", 250.0, "ValidationRangeMax", 34, "ValidationFluidTemperatureAtOutletSide")]
+        public void Validation_RefusesBadInput(int languageId, string name, double value, string message, int errorNumber, string quantity)
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.LanguageID = languageId;
+            PropertyInfo p = typeof(CoilInput).GetProperty(name);
+            p.SetValue(input, Convert.ChangeType(value, p.PropertyType));
+
+            Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
+
+            Assert.Equal(message, CoilEngine.MessageName(ex));
+            Assert.Equal(errorNumber, CoilEngine.ErrorNumber(ex));
+            string text = CoilEngine.MessageValues(ex)[0];
+            Assert.Equal(CoilEngine.Text(quantity, languageId), text);
+            Assert.NotEqual(CoilEngine.Text(quantity, languageId == 1 ? 2 : 1), text);
+        }
+
+        // A heater needs the fluid warmer than the air, and the fluid must cool down in it.
+        [Theory]
+        [InlineData(70.0, 40.0, "AirInletHigherThanFluidInlet", 1001)]
+        [InlineData(-5.0, 65.0, "FluidInletLowerThanOutlet", 1003)]
+        public void Validation_RefusesImpossibleTemperatures(double airInlet, double fluidOutlet, string message, int errorNumber)
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.AirTemperatureInlet = airInlet; input.FldTemperatureOutlet = fluidOutlet;
+            Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
+            Assert.Equal(message, CoilEngine.MessageName(ex));
+            Assert.Equal(errorNumber, CoilEngine.ErrorNumber(ex));
+        }
+
+        [Fact]
+        public void Geometry_LookUps()
+        {
+            Coil coil = CoilEngine.Create();
+            Assert.Equal(0.025, coil.GetXT(6), 9);
+            Assert.Equal(0.04, coil.GetXT(52), 9);
+            Assert.Equal(0, coil.GetXT(77));
+            Assert.Equal("F 25x22-3/8 C S", coil.GetGeometryName(6));
+            Assert.Equal("M 40x35-1/2 F G", coil.GetGeometryName(52));
+            Assert.ThrowsAny<Exception>(() => coil.GetGeometryName(5));
+        }
+
+        // An unknown geometry is refused with its own error number.
+        [Fact]
+        public void Geometry_UnknownIsRefused()
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.GeometryID = 5;
+            Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
+            Assert.Equal("GeometryNotSupported", CoilEngine.MessageName(ex));
+            Assert.Equal(11, CoilEngine.ErrorNumber(ex));
+        }
+
+        // Fin materials, fin distances, fin and tube thicknesses offered for a geometry; the
+        // automatic choice is the thinnest offered.
+        [Fact]
+        public void FinTubeAndMaterialTables()
+        {
+            Coil coil = CoilEngine.Create();
+            Assert.Equal(new double[] { 1, 2, 3, 4 }, coil.GetFinMaterialValues(6));
+            double[] distances = coil.GetFinDistanceValues(6, 1, 2);
+            Assert.Equal(1.2, distances[0]);
+            Assert.Contains(2.5, distances);
+            Assert.Equal(new[] { 0.1, 0.11, 0.12, 0.13, 0.14, 0.15, 0.16, 0.18, 0.2 }, coil.GetFinThicknessValues(6, 2, 1, 2.5));
+            Assert.Equal(0.1, coil.GetFinThickness(6, 2, 1, 2.5));
+            Assert.Equal(new[] { 0.3, 0.35, 0.4, 0.5, 0.635 }, coil.GetTubeThicknessValues(1, 6, 1200, 0, 2, false));
+            Assert.Equal(0.3, coil.GetTubeThickness(1, 6, 1200, 0));
+            // With both thicknesses left to the tables the heater takes those values.
+            CoilInput input = CoilJobTests.Heater();
+            input.FinThickness = 0; input.TubeThickness = 0;
+            CoilOutput o = CoilEngine.Compute(input);
+            Assert.Equal(0.1, o.FinThickness, 9);
+            Assert.Equal(0.3, o.TubeThickness, 9);
+            Assert.Equal(204, o.FinThermalConductivity);
+            Assert.Equal(381, o.TubeThermalConductivity);
+        }
+
+        // Automatic manifolds: the smallest steel size whose water velocity stays within 1.5 m/s.
+        [Theory]
+        [InlineData(400.0, 21.3)]
+        [InlineData(1500.0, 26.9)]
+        [InlineData(2500.0, 33.2)]
+        public void Manifold_SmallestSizeWithinTheVelocityLimit(double massFlow, double diameter)
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.ModeFluidFlow = 0; input.FldMassFlow = massFlow;
+            CoilOutput o = CoilEngine.Compute(input);
+            Assert.Equal(diameter, o.ManifoldDiameterInlet, 6);
+            Assert.Equal(diameter, o.ManifoldDiameterOutlet, 6);
+            Assert.InRange(o.FldVelocityManifoldInlet, 0, 1.5);
+        }
+
+        // Part load: the heater delivers a lower outlet temperature with less water at the same
+        // temperatures; a target above what the coil can reach gives -1.
+        [Theory]
+        [InlineData(12.0)]
+        [InlineData(25.0)]
+        public void PartLoad(double airOutlet)
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.ModeLoad = 1; input.PartloadAirTemperatureOutlet = airOutlet;
+            CoilOutput o = CoilEngine.Compute(input);
+            if (airOutlet > o.AirTemperatureOutlet)
+            {
+                Assert.Equal(-1, o.PartloadCapacity);
+                Assert.Equal(-1, o.PartloadFldMassFlow);
+                return;
+            }
+            Near(o.PartloadCapacity, o.AirMassFlowInlet / 3600 * o.AirSpecificHeatInlet * (airOutlet + 5), 0.01);
+            Near(o.PartloadCapacity, o.PartloadFldMassFlow / 3600 * o.FldSpecificHeatInlet * 20, 0.01);
+            Assert.True(o.PartloadFldMassFlow < o.FldMassFlow);
+            Near((o.Capacity - o.PartloadCapacity) / o.PartloadCapacity * 100, o.PartloadCapacitySpare, 1e-9);
+            Assert.True(o.PartloadSurfaceSpare > 0 && o.PartloadFldPressureDrop > 0);
+        }
+
+        static void Near(double expected, double actual, double relative)
+        {
+            Assert.True(Math.Abs(expected - actual) <= relative * Math.Abs(expected), "expected " + expected + ", got " + actual);
+        }
+
+        // LoadSpecialDataBase: a file replaces the internal database only when DatabaseDecrypt
+        // reads it; its DES key, all zero bytes, is a known weak key that DES refuses, so every
+        // file is refused and the internal database comes back, as it does for an empty location.
+        [Fact]
+        public void LoadSpecialDataBase()
+        {
+            Assert.Throws<CryptographicException>(() => new DESCryptoServiceProvider().Key = new byte[8]);
+            Coil coil = CoilEngine.Create();
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, new UnicodeEncoding().GetBytes("<?xml version=\"1.0\" standalone=\"yes\"?><NewDataSet><tbl_Geometry><GeometryID>1001</GeometryID></tbl_Geometry></NewDataSet>"));
+            try
+            {
+                Exception ex = Assert.ThrowsAny<Exception>(() => coil.LoadSpecialDataBase(path));
+                Assert.Equal("The special database could not be loaded", ex.Message);
+                Assert.Equal("F 25x22-3/8 C S", coil.GetGeometryName(6));
+                coil.LoadSpecialDataBase("");
+                Assert.Equal("M 40x35-1/2 F G", coil.GetGeometryName(52));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // The password check stays in force behind the licence: ComputeShunt, which checks only
+        // the password, refuses an engine without one with error 57, and ComputeAirPressureDrop
+        // refuses with the licence error 1012.
+        [Fact]
+        public void PasswordAndLicenceRefuse()
+        {
+            Coil coil = CoilEngine.Create();
+            CoilInput input = CoilJobTests.Heater();
+            input.AirTemperatureOutlet = 15; input.ErrorThrowException = 1;
+            CoilOutput output = new CoilOutput();
+            coil.ComputeShunt(1, input, output);
+            Assert.Equal(57, output.ErrorNumber);
+            Assert.Equal(0, output.Capacity);
+
+            Exception ex = Assert.ThrowsAny<Exception>(() => coil.ComputeAirPressureDrop(input));
+            Assert.Equal(1012, CoilEngine.ErrorNumber(ex));
         }
     }
 }
