@@ -155,6 +155,7 @@ namespace Scientific.Tests.Calterex
             Near(o.Capacity, o.FldMassFlow / 3600 * o.FldSpecificHeatInlet * (60 - o.FldTemperatureOutlet), 0.01);
             if (fluidMode == 0) Assert.Equal(1000, o.FldMassFlow, 6); else Assert.Equal(40, o.FldTemperatureOutlet);
             Assert.Equal(0, o.CapacityLatent);
+            Assert.Equal("", o.WarningNumber);
             Assert.InRange(o.AirPressureDrop, 5, 100);
             Assert.InRange(o.FldPressureDropManifold, 1, o.FldPressureDrop);
         }
@@ -179,6 +180,7 @@ namespace Scientific.Tests.Calterex
 
         // Liquid ammonia from the condenser (35 °C less 2 K) evaporates at 2 °C and leaves 5 K
         // superheated: its enthalpy rise carries the air's enthalpy drop, through the distributor.
+        // The 1/2" geometry draws warning 12 (no longer produced, 12 mm instead).
         [Theory]
         [InlineData(1)]
         [InlineData(1040)]
@@ -195,6 +197,7 @@ namespace Scientific.Tests.Calterex
                 Assert.True(o.DistributorNozzleNumber > 0 && o.DistributorPressureDrop > 0);
             }
             Assert.InRange(o.AirTemperatureOutlet, 2, 25);
+            Assert.Equal("12", o.WarningNumber);
             Assert.True(o.AirMoistureContentOutlet < o.AirMoistureContentInlet);
             Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
         }
@@ -216,6 +219,7 @@ namespace Scientific.Tests.Calterex
                 Assert.Equal(37, o.FldTemperatureOutlet, 6);
             }
             Assert.InRange(o.AirTemperatureOutlet, 25, 40);
+            Assert.Equal("12", o.WarningNumber);
             Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
         }
 
@@ -352,7 +356,7 @@ namespace Scientific.Tests.Calterex
 
         // Automatic manifolds: the smallest steel size whose water velocity stays within 1.5 m/s.
         [Theory]
-        [InlineData(400.0, 21.3)]
+        [InlineData(700.0, 21.3)]
         [InlineData(1500.0, 26.9)]
         [InlineData(2500.0, 33.2)]
         public void Manifold_SmallestSizeWithinTheVelocityLimit(double massFlow, double diameter)
