@@ -439,4 +439,60 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(1012, CoilEngine.ErrorNumber(ex));
         }
     }
+
+    [Collection("Calterex coil database")]
+    public class FluidPropertyTests
+    {
+        // Water from the mixture tables (id 0, no antifreeze): a node at 20 °C, a linear blend at
+        // 22.5 °C, and the table's end at 150 °C.
+        [Fact]
+        public void Water_FromTheMixtureTables()
+        {
+            FluidMixtures water = new FluidMixtures();
+            FluidMixtures.MixtureDataPoint at20 = water.GetMixtureDataAllVariables(0, 0, 293.15);
+            Assert.Equal(998.3, at20.rho, 1);
+            Assert.Equal(4184, at20.Cp, 0);
+            Assert.Equal(1.0e-3, at20.Viscosity, 4);
+            Assert.Equal(0.598, at20.K, 3);
+            Assert.Equal(at20.Cp * at20.Viscosity / at20.K, at20.Pr, 9);
+            double at25 = water.GetMixtureDataAllVariables(0, 0, 298.15).rho;
+            Assert.Equal((at20.rho + at25) / 2, water.GetMixtureDataAllVariables(0, 0, 295.65).rho, 6);
+            Exception ex = Assert.ThrowsAny<Exception>(() => water.GetMixtureDataAllVariables(0, 0, 433.15));
+            Assert.Equal("The temperature is outside the calculation range for the selected fluid mixture", ex.Message);
+        }
+
+        static object Refprop(string method, params object[] args)
+        {
+            Type type = typeof(Coil).Assembly.GetType("Calterex.LordeRio.RefpropInterpolation");
+            Type[] types = Array.ConvertAll(args, a => a.GetType());
+            return type.GetMethod(method, types).Invoke(Activator.CreateInstance(type, true), args);
+        }
+
+        static double Get(object result, string field)
+        {
+            return Convert.ToDouble(result.GetType().GetField(field).GetValue(result));
+        }
+
+        // Ammonia's saturation curves (0 °C: 429.4 kPa, 1262 kJ/kg to evaporate), the vapour
+        // next to the dew curve at 600 kPa, and dry air at 20 °C, 101.325 kPa.
+        [Fact]
+        public void RefrigerantAndAir_FromThePropertyTables()
+        {
+            object liquid = Refprop("TemperaturePhase", 7, 273.15, 1);
+            object vapour = Refprop("TemperaturePhase", 7, 273.15, 2);
+            Assert.InRange(Get(liquid, "P"), 429.0e3, 429.8e3);
+            Assert.InRange(Get(vapour, "H") - Get(liquid, "H"), 1257e3, 1267e3);
+            Assert.Equal(273.15, Get(Refprop("PressurePhase", 7, Get(liquid, "P"), 1), "T"), 0);
+
+            object superheated = Refprop("TemperaturePressure", 7, 285.0, 600000.0);
+            Assert.Equal("Vapor", superheated.GetType().GetField("phase").GetValue(superheated).ToString());
+            Assert.InRange(Get(superheated, "rho"), 4.3, Get(Refprop("PressurePhase", 7, 600000.0, 2), "rho"));
+
+            object air = Refprop("TemperaturePressure", 1, 293.15, 101325.0);
+            Assert.Equal(1.204, Get(air, "rho"), 2);
+            Assert.Equal(1006, Get(air, "Cp"), 0);
+            Assert.Equal(0.71, Get(air, "Pr"), 2);
+            Assert.ThrowsAny<Exception>(() => Refprop("TemperaturePressure", 1, 400.0, 101325.0));
+        }
+    }
 }
