@@ -138,39 +138,7 @@ namespace Vallavio.EnergyClasses.Modules
             // constants and accepted whatever Fs is.
             for (var CESSPA_class = 1; CESSPA_class < 7; CESSPA_class++)
             {
-                switch (CESSPA_class)
-                {
-                    case 1:
-                        p = 1.4;
-                        NgRef = 64;
-                        deltaPy_ref = 250;
-                        Eta_T = 83;
-                        break;
-                    case 2:
-                        p = 1.6;
-                        NgRef = 62;
-                        deltaPy_ref = 230;
-                        Eta_T = 78;
-                        break;
-                    case 3:
-                        p = 1.8;
-                        NgRef = 60;
-                        deltaPy_ref = 210;
-                        Eta_T = 73;
-                        break;
-                    case 4:
-                        p = 2.0;
-                        NgRef = 57;
-                        deltaPy_ref = 190;
-                        Eta_T = 68;
-                        break;
-                    case 5:
-                        p = 2.2;
-                        NgRef = 52;
-                        deltaPy_ref = 170;
-                        Eta_T = 63;
-                        break;
-                }
+                EECWinterCalculationModule.SetClassConstants(CESSPA_class, ref p, ref NgRef, ref deltaPy_ref, ref Eta_T);
 
                 deltaPx_eta = EECWinterCalculationModule.CalculateDeltaPx(data.InputAirVelocityETA, data.InputInternalStaticPressureETA, data.InputHRSPressureDropETA, p);
                 deltaPx = EECWinterCalculationModule.CalculateDeltaPx(data.InputAirVelocitySUP, data.InputInternalStaticPressureSUP, data.InputHRSPressureDropSUP, p);
@@ -208,27 +176,7 @@ namespace Vallavio.EnergyClasses.Modules
                     Fs = Math.Round((data.InputFanPowerInputETA + data.InputFanPowerInputSUP) / (Peta_ref + Psup_ref), 2, MidpointRounding.AwayFromZero);
                     if (Fs <= 1 || CESSPA_class == 6)
                     {
-                        switch (CESSPA_class)
-                        {
-                            case 1:
-                                cesspa_class = isa_plus ? EECclass.A_plus_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.A_plus_arrow_up : EECclass.A_plus;
-                                break;
-                            case 2:
-                                cesspa_class = isa_plus ? EECclass.A_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.A_arrow_up : EECclass.A;
-                                break;
-                            case 3:
-                                cesspa_class = isa_plus ? EECclass.B_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.B_arrow_up : EECclass.B;
-                                break;
-                            case 4:
-                                cesspa_class = isa_plus ? EECclass.C_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.C_arrow_up : EECclass.C;
-                                break;
-                            case 5:
-                                cesspa_class = isa_plus ? EECclass.D_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.D_arrow_up : EECclass.D;
-                                break;
-                            default:
-                                cesspa_class = isa_plus ? EECclass.E_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.E_arrow_up : EECclass.E;
-                                break;
-                        }
+                        cesspa_class = EECWinterCalculationModule.GetClass(CESSPA_class, isa_plus, data.InputVUType);
 
                         break;
                     }

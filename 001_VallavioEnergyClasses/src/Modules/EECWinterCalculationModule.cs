@@ -88,39 +88,7 @@ namespace Vallavio.EnergyClasses.Modules
             // is.
             for (var CESSPA_class = 1; CESSPA_class < 7; CESSPA_class++)
             {
-                switch (CESSPA_class)
-                {
-                    case 1:
-                        p = 1.4;
-                        NgRef = 64;
-                        deltaPy_ref = 250;
-                        Eta_T = 83;
-                        break;
-                    case 2:
-                        p = 1.6;
-                        NgRef = 62;
-                        deltaPy_ref = 230;
-                        Eta_T = 78;
-                        break;
-                    case 3:
-                        p = 1.8;
-                        NgRef = 60;
-                        deltaPy_ref = 210;
-                        Eta_T = 73;
-                        break;
-                    case 4:
-                        p = 2.0;
-                        NgRef = 57;
-                        deltaPy_ref = 190;
-                        Eta_T = 68;
-                        break;
-                    case 5:
-                        p = 2.2;
-                        NgRef = 52;
-                        deltaPy_ref = 170;
-                        Eta_T = 63;
-                        break;
-                }
+                SetClassConstants(CESSPA_class, ref p, ref NgRef, ref deltaPy_ref, ref Eta_T);
 
                 deltaPx_eta = CalculateDeltaPx(data.InputAirVelocityETA, data.InputInternalStaticPressureETA, data.InputHRSPressureDropETA, p);
                 deltaPx = CalculateDeltaPx(data.InputAirVelocitySUP, data.InputInternalStaticPressureSUP, data.InputHRSPressureDropSUP, p);
@@ -158,27 +126,7 @@ namespace Vallavio.EnergyClasses.Modules
                     // meets the class.
                     if (Fs <= 1 || CESSPA_class == 6)
                     {
-                        switch (CESSPA_class)
-                        {
-                            case 1:
-                                cesspa_class = isa_plus ? EECclass.A_plus_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.A_plus_arrow_up : EECclass.A_plus;
-                                break;
-                            case 2:
-                                cesspa_class = isa_plus ? EECclass.A_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.A_arrow_up : EECclass.A;
-                                break;
-                            case 3:
-                                cesspa_class = isa_plus ? EECclass.B_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.B_arrow_up : EECclass.B;
-                                break;
-                            case 4:
-                                cesspa_class = isa_plus ? EECclass.C_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.C_arrow_up : EECclass.C;
-                                break;
-                            case 5:
-                                cesspa_class = isa_plus ? EECclass.D_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.D_arrow_up : EECclass.D;
-                                break;
-                            default:
-                                cesspa_class = isa_plus ? EECclass.E_arrow : data.InputVUType == EECVUType.UVU_ETA ? EECclass.E_arrow_up : EECclass.E;
-                                break;
-                        }
+                        cesspa_class = GetClass(CESSPA_class, isa_plus, data.InputVUType);
 
                         break;
                     }
@@ -204,6 +152,74 @@ namespace Vallavio.EnergyClasses.Modules
             data.ResultFsPref = Fs;
             data.ResultFpe = Fpe;
             data.ResultEECClass = cesspa_class;
+        }
+
+        /// <summary>
+        /// The constants of classes 1 to 5; class 6 has no case, so it keeps the class 5 constants.
+        /// </summary>
+        internal static void SetClassConstants(int CESSPA_class, ref double p, ref double NgRef, ref double deltaPy_ref, ref double Eta_T)
+        {
+            switch (CESSPA_class)
+            {
+                case 1:
+                    p = 1.4;
+                    NgRef = 64;
+                    deltaPy_ref = 250;
+                    Eta_T = 83;
+                    break;
+                case 2:
+                    p = 1.6;
+                    NgRef = 62;
+                    deltaPy_ref = 230;
+                    Eta_T = 78;
+                    break;
+                case 3:
+                    p = 1.8;
+                    NgRef = 60;
+                    deltaPy_ref = 210;
+                    Eta_T = 73;
+                    break;
+                case 4:
+                    p = 2.0;
+                    NgRef = 57;
+                    deltaPy_ref = 190;
+                    Eta_T = 68;
+                    break;
+                case 5:
+                    p = 2.2;
+                    NgRef = 52;
+                    deltaPy_ref = 170;
+                    Eta_T = 63;
+                    break;
+            }
+        }
+
+        internal static EECclass GetClass(int CESSPA_class, bool isa_plus, EECVUType VUType)
+        {
+            EECclass cesspa_class;
+            switch (CESSPA_class)
+            {
+                case 1:
+                    cesspa_class = isa_plus ? EECclass.A_plus_arrow : VUType == EECVUType.UVU_ETA ? EECclass.A_plus_arrow_up : EECclass.A_plus;
+                    break;
+                case 2:
+                    cesspa_class = isa_plus ? EECclass.A_arrow : VUType == EECVUType.UVU_ETA ? EECclass.A_arrow_up : EECclass.A;
+                    break;
+                case 3:
+                    cesspa_class = isa_plus ? EECclass.B_arrow : VUType == EECVUType.UVU_ETA ? EECclass.B_arrow_up : EECclass.B;
+                    break;
+                case 4:
+                    cesspa_class = isa_plus ? EECclass.C_arrow : VUType == EECVUType.UVU_ETA ? EECclass.C_arrow_up : EECclass.C;
+                    break;
+                case 5:
+                    cesspa_class = isa_plus ? EECclass.D_arrow : VUType == EECVUType.UVU_ETA ? EECclass.D_arrow_up : EECclass.D;
+                    break;
+                default:
+                    cesspa_class = isa_plus ? EECclass.E_arrow : VUType == EECVUType.UVU_ETA ? EECclass.E_arrow_up : EECclass.E;
+                    break;
+            }
+
+            return cesspa_class;
         }
 
         internal static double CalculateDeltaPx(double AirVelocity, double InternalStaticPressure, double HRSPressure, double v)
