@@ -24,30 +24,16 @@ namespace Scientific.Tests.Calterex
         {
             Coil coil = (Coil)FormatterServices.GetUninitializedObject(typeof(Coil));
             TargetInvocationException refused = Assert.Throws<TargetInvocationException>(() => typeof(Coil).GetConstructor(Type.EmptyTypes).Invoke(coil, null));
-            Assert.Equal(1012, ErrorNumber(refused.InnerException));
-            Call(coil, "LoadInternalDatabase");
+            Assert.Equal(1012, Reflect.ErrorNumber(refused.InnerException));
+            Reflect.Call(coil, "LoadInternalDatabase");
             return coil;
-        }
-
-        public static object Call(object target, string name, params object[] args)
-        {
-            Type type = target as Type ?? target.GetType();
-            try
-            {
-                return type.GetMethod(name, Any).Invoke(target is Type ? null : target, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-                throw;
-            }
         }
 
         /// <summary>Compute's steps after VerifyLicense and VerifyPassword, for the customer id that VerifyPassword returns.</summary>
         public static CoilOutput Compute(CoilInput input, int customerId = 1)
         {
             CoilOutput output = new CoilOutput();
-            Call(Create(), "ComputeChecked", input, output, customerId);
+            Reflect.Call(Create(), "ComputeChecked", input, output, customerId);
             return output;
         }
 
@@ -56,14 +42,9 @@ namespace Scientific.Tests.Calterex
         {
             Coil coil = Create();
             CoilOutput output = new CoilOutput();
-            Call(coil, "ValidateInputs", input, false);
-            Call(coil, "ComputeShuntChecked", mode, input, output, Activator.CreateInstance(typeof(Coil).GetNestedType("SingleCoilData", Any)));
+            Reflect.Call(coil, "ValidateInputs", input, false);
+            Reflect.Call(coil, "ComputeShuntChecked", mode, input, output, Activator.CreateInstance(typeof(Coil).GetNestedType("SingleCoilData", Any)));
             return output;
-        }
-
-        public static int ErrorNumber(Exception ex)
-        {
-            return (int)ex.GetType().GetProperty("ErrorNumber").GetValue(ex);
         }
 
         public static string MessageName(Exception ex)
@@ -80,7 +61,7 @@ namespace Scientific.Tests.Calterex
         public static string Text(string message, int languageId)
         {
             Type language = typeof(Coil).GetNestedType("Language", Any);
-            return (string)Call(language, "GetMessage", Enum.Parse(language.GetNestedType("Message"), message), languageId);
+            return (string)Reflect.Call(language, "GetMessage", Enum.Parse(language.GetNestedType("Message"), message), languageId);
         }
     }
 
@@ -260,11 +241,11 @@ namespace Scientific.Tests.Calterex
             CoilInput input = Heater();
             input.AirTemperatureOutlet = full.AirTemperatureOutlet; input.AirHumidityOutlet = full.AirHumidityOutlet;
 
-            double dP = (double)CoilEngine.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input);
+            double dP = (double)Reflect.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input);
 
             Assert.Equal(full.AirPressureDrop, dP, 6);
             input.AirVolumetricFlowInlet = 4500;
-            Assert.True((double)CoilEngine.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input) > 1.5 * dP);
+            Assert.True((double)Reflect.Call(CoilEngine.Create(), "ComputeAirPressureDropChecked", input) > 1.5 * dP);
         }
     }
 
@@ -288,7 +269,7 @@ namespace Scientific.Tests.Calterex
             Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
 
             Assert.Equal(message, CoilEngine.MessageName(ex));
-            Assert.Equal(errorNumber, CoilEngine.ErrorNumber(ex));
+            Assert.Equal(errorNumber, Reflect.ErrorNumber(ex));
             string text = CoilEngine.MessageValues(ex)[0];
             Assert.Equal(CoilEngine.Text(quantity, languageId), text);
             Assert.NotEqual(CoilEngine.Text(quantity, languageId == 1 ? 2 : 1), text);
@@ -304,7 +285,7 @@ namespace Scientific.Tests.Calterex
             input.AirTemperatureInlet = airInlet; input.FldTemperatureOutlet = fluidOutlet;
             Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
             Assert.Equal(message, CoilEngine.MessageName(ex));
-            Assert.Equal(errorNumber, CoilEngine.ErrorNumber(ex));
+            Assert.Equal(errorNumber, Reflect.ErrorNumber(ex));
         }
 
         [Fact]
@@ -327,7 +308,7 @@ namespace Scientific.Tests.Calterex
             input.GeometryID = 5;
             Exception ex = Assert.ThrowsAny<Exception>(() => CoilEngine.Compute(input));
             Assert.Equal("GeometryNotSupported", CoilEngine.MessageName(ex));
-            Assert.Equal(11, CoilEngine.ErrorNumber(ex));
+            Assert.Equal(11, Reflect.ErrorNumber(ex));
         }
 
         // Fin materials, fin distances, fin and tube thicknesses offered for a geometry; the
@@ -436,7 +417,7 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(0, output.Capacity);
 
             Exception ex = Assert.ThrowsAny<Exception>(() => coil.ComputeAirPressureDrop(input));
-            Assert.Equal(1012, CoilEngine.ErrorNumber(ex));
+            Assert.Equal(1012, Reflect.ErrorNumber(ex));
         }
     }
 

@@ -26,45 +26,11 @@ namespace Scientific.Tests.CoilSelection
 
         public static object New(string path) => Activator.CreateInstance(T(path), true);
 
-        /// <summary>Calls a method on a type (static) or an object, the overload chosen by the arguments.</summary>
-        public static object Call(object target, string method, params object[] args)
-        {
-            Type type = target as Type ?? target.GetType();
-            MethodInfo info = type.GetMethods(All).First(m => m.Name == method && m.GetParameters().Length == args.Length
-                && m.GetParameters().Zip(args, (p, a) => a == null || p.ParameterType.IsInstanceOfType(a) || p.ParameterType.IsByRef).All(ok => ok));
-            try
-            {
-                return info.Invoke(target is Type ? null : target, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                throw ex.InnerException;
-            }
-        }
-
-        public static object Get(object target, string member)
-        {
-            Type type = target as Type ?? target.GetType();
-            object instance = target is Type ? null : target;
-            FieldInfo field = type.GetField(member, All);
-            return field != null ? field.GetValue(instance) : type.GetProperty(member, All).GetValue(instance);
-        }
-
-        public static void Set(object target, string member, object value)
-        {
-            Type type = target as Type ?? target.GetType();
-            object instance = target is Type ? null : target;
-            FieldInfo field = type.GetField(member, All);
-            if (field != null) field.SetValue(instance, value); else type.GetProperty(member, All).SetValue(instance, value);
-        }
-
         public static object Path(object target, string path)
         {
-            foreach (string member in path.Split('.')) target = Get(target, member);
+            foreach (string member in path.Split('.')) target = Reflect.Get(target, member);
             return target;
         }
-
-        public static int ErrorNumber(Exception ex) => (int)ex.GetType().GetProperty("ErrorNumber").GetValue(ex);
 
         /// <summary>
         /// Configuration: string inputs Model (A, B; single select), Material (1 for A; 1 or 3
@@ -99,17 +65,17 @@ namespace Scientific.Tests.CoilSelection
 
             object file = New("ConfigurationFile");
             object data = New("ConfigFileData");
-            Set(data, "generalInformation", Call(file, "LoadConfigFileInfo", general));
-            object collection = Call(file, "LoadVariable", variables);
-            Set(data, "variableCollection", collection);
-            Call(file, "LoadInputDefinitions", inputs, collection);
-            Call(file, "LoadMapLogics", mapping, data);
-            Call(file, "LoadOutputDefinitions", outputs, collection);
-            ((IList)Get(T("ConfigurationFile"), "ConfigFileData"))[index] = data;
+            Reflect.Set(data, "generalInformation", Reflect.Call(file, "LoadConfigFileInfo", general));
+            object collection = Reflect.Call(file, "LoadVariable", variables);
+            Reflect.Set(data, "variableCollection", collection);
+            Reflect.Call(file, "LoadInputDefinitions", inputs, collection);
+            Reflect.Call(file, "LoadMapLogics", mapping, data);
+            Reflect.Call(file, "LoadOutputDefinitions", outputs, collection);
+            ((IList)Reflect.Get(T("ConfigurationFile"), "ConfigFileData"))[index] = data;
             return data;
         }
 
-        public static void Unload(int index) => ((IList)Get(T("ConfigurationFile"), "ConfigFileData"))[index] = null;
+        public static void Unload(int index) => ((IList)Reflect.Get(T("ConfigurationFile"), "ConfigFileData"))[index] = null;
 
         private static DataTable Table(string name, params string[] columns)
         {

@@ -40,7 +40,7 @@ namespace Scientific.Tests.CoilSelection
                 Assert.True(Selection.LicenseSelectionLoaded(19));
                 Assert.False(Selection.LicensesLoaded(19));
                 Assert.Equal(7, Selection.GetLoadedSelectionLicenseVersion(19));
-                Assert.Equal(1010, Sel.ErrorNumber(Assert.ThrowsAny<Exception>(() => Selection.GetExpireDate())));
+                Assert.Equal(1010, Reflect.ErrorNumber(Assert.ThrowsAny<Exception>(() => Selection.GetExpireDate())));
             }
             finally
             {
@@ -74,9 +74,9 @@ namespace Scientific.Tests.CoilSelection
         public void AbortStopsOnlyTheRunningSelection()
         {
             Selection.Abort();
-            Assert.True((bool)Sel.Get(typeof(Selection), "AbortSelectCoils"));
+            Assert.True((bool)Reflect.Get(typeof(Selection), "AbortSelectCoils"));
             Selection.Select(Sel.HeaterInput(20), new SelectionOutput());
-            Assert.False((bool)Sel.Get(typeof(Selection), "AbortSelectCoils"));
+            Assert.False((bool)Reflect.Get(typeof(Selection), "AbortSelectCoils"));
         }
     }
 
@@ -101,9 +101,9 @@ namespace Scientific.Tests.CoilSelection
                 case "FldID": input.FldID = 3; break;
                 case "FldTemperatureInlet": input.FldTemperatureInlet = 250; break;
             }
-            Exception ex = Record.Exception(() => Sel.Call(Sel.T("SelectionInputValidator"), "Validate", input));
+            Exception ex = Record.Exception(() => Reflect.Call(Sel.T("SelectionInputValidator"), "Validate", input));
             if (errorNumber == 0) Assert.Null(ex);
-            else Assert.Equal(errorNumber, Sel.ErrorNumber(ex));
+            else Assert.Equal(errorNumber, Reflect.ErrorNumber(ex));
         }
 
         // The string input expands into one product per allowed combination (Material 3 only
@@ -115,26 +115,26 @@ namespace Scientific.Tests.CoilSelection
             object config = Sel.LoadConfiguration(18);
             try
             {
-                object variables = Sel.Get(config, "variableCollection");
+                object variables = Reflect.Get(config, "variableCollection");
                 SelectionInput input = Sel.HeaterInput(18);
-                object initial = Sel.Call(Sel.T("InputToProductDataConverter"), "Convert", input, variables);
-                object stringInput = Sel.Call(Sel.T("StringInputReader"), "Read", input.CustomStringInput, variables, true, true);
-                object products = Sel.Call(Sel.T("StringInputToProductDataExpander"), "Expand", Sel.Call(initial, "Copy"), stringInput, variables, true);
+                object initial = Reflect.Call(Sel.T("InputToProductDataConverter"), "Convert", input, variables);
+                object stringInput = Reflect.Call(Sel.T("StringInputReader"), "Read", input.CustomStringInput, variables, true, true);
+                object products = Reflect.Call(Sel.T("StringInputToProductDataExpander"), "Expand", Reflect.Call(initial, "Copy"), stringInput, variables, true);
                 Assert.Equal(3, ((IList)products).Count);
 
-                products = Sel.Call(Sel.T("MapLogicParser"), "Parse", Sel.Get(config, "mapLogicPhase1String"), products);
-                products = Sel.Call(Sel.T("MapLogicParser"), "Parse", Sel.Get(config, "mapLogicPhase2Main"), products);
+                products = Reflect.Call(Sel.T("MapLogicParser"), "Parse", Reflect.Get(config, "mapLogicPhase1String"), products);
+                products = Reflect.Call(Sel.T("MapLogicParser"), "Parse", Reflect.Get(config, "mapLogicPhase2Main"), products);
                 string[] found = ((IEnumerable)products).Cast<object>().Select(p =>
                 {
-                    CoilInputNEW coil = (CoilInputNEW)Sel.Get(p, "coilInput");
-                    PriceInput price = (PriceInput)Sel.Get(p, "priceInput");
+                    CoilInputNEW coil = (CoilInputNEW)Reflect.Get(p, "coilInput");
+                    PriceInput price = (PriceInput)Reflect.Get(p, "priceInput");
                     return coil.GeometryID + "/" + coil.TubeMaterialID + "/" + coil.Length + "/" + price.Length + "/"
                         + string.Join(",", (List<double>)Sel.Path(p, "loopVariableData.rowCount")) + "/"
                         + string.Join(",", (List<double>)Sel.Path(p, "loopVariableData.finPitch"));
                 }).ToArray();
                 Assert.Equal(new[] { "101/1/1.2/1.2/2,3/2.5,3", "101/1/1.5/1.5/2,3/2.5,3", "102/1/2/2/2,3/2.5,3", "102/3/2/2/2,3/2.5,3" }, found);
 
-                Exception ex = Record.Exception(() => Sel.Call(Sel.T("StringInputReader"), "Read", "Model=A;Material=1", variables, true, true));
+                Exception ex = Record.Exception(() => Reflect.Call(Sel.T("StringInputReader"), "Read", "Model=A;Material=1", variables, true, true));
                 Assert.Contains("RowCount", ex.Message);
             }
             finally
@@ -153,12 +153,12 @@ namespace Scientific.Tests.CoilSelection
             object config = Sel.LoadConfiguration(17);
             try
             {
-                object variables = Sel.Get(config, "variableCollection");
-                object logic = Sel.Call(Sel.T("LogicExpressionConverter"), "Convert", "MI.000=1.2", variables, false);
-                object product = Sel.Call(Sel.T("InputToProductDataConverter"), "Convert", Sel.HeaterInput(17), variables);
-                ((CoilInputNEW)Sel.Get(product, "coilInput")).Length = coilLength;
-                ((PriceInput)Sel.Get(product, "priceInput")).Length = priceLength;
-                Assert.Equal(valid, Sel.Call(Sel.T("LogicExpressionValidator"), "Validate", logic, product));
+                object variables = Reflect.Get(config, "variableCollection");
+                object logic = Reflect.Call(Sel.T("LogicExpressionConverter"), "Convert", "MI.000=1.2", variables, false);
+                object product = Reflect.Call(Sel.T("InputToProductDataConverter"), "Convert", Sel.HeaterInput(17), variables);
+                ((CoilInputNEW)Reflect.Get(product, "coilInput")).Length = coilLength;
+                ((PriceInput)Reflect.Get(product, "priceInput")).Length = priceLength;
+                Assert.Equal(valid, Reflect.Call(Sel.T("LogicExpressionValidator"), "Validate", logic, product));
             }
             finally
             {
@@ -175,13 +175,13 @@ namespace Scientific.Tests.CoilSelection
             object config = Sel.LoadConfiguration(16);
             try
             {
-                object variables = Sel.Get(config, "variableCollection");
-                object logic = Sel.Call(Sel.T("LogicExpressionConverter"), "Convert", expression, variables, false);
-                object product = Sel.Call(Sel.T("InputToProductDataConverter"), "Convert", Sel.HeaterInput(16), variables);
-                ((CoilInputNEW)Sel.Get(product, "coilInput")).GeometryID = geometry;
-                ((CoilInputNEW)Sel.Get(product, "coilInput")).Length = length;
-                ((PriceInput)Sel.Get(product, "priceInput")).Length = length;
-                Assert.Equal(valid, Sel.Call(Sel.T("LogicExpressionValidator"), "Validate", logic, product));
+                object variables = Reflect.Get(config, "variableCollection");
+                object logic = Reflect.Call(Sel.T("LogicExpressionConverter"), "Convert", expression, variables, false);
+                object product = Reflect.Call(Sel.T("InputToProductDataConverter"), "Convert", Sel.HeaterInput(16), variables);
+                ((CoilInputNEW)Reflect.Get(product, "coilInput")).GeometryID = geometry;
+                ((CoilInputNEW)Reflect.Get(product, "coilInput")).Length = length;
+                ((PriceInput)Reflect.Get(product, "priceInput")).Length = length;
+                Assert.Equal(valid, Reflect.Call(Sel.T("LogicExpressionValidator"), "Validate", logic, product));
             }
             finally
             {
@@ -192,20 +192,20 @@ namespace Scientific.Tests.CoilSelection
         private static object Product(double capacity, double price, double surface = 1)
         {
             object product = Sel.New("ProductData");
-            Sel.Set(product, "coilInput", new CoilInputNEW { CoilType = 1, RowCount = 4 });
-            Sel.Set(product, "coilOutput", new CoilOutputNEW
+            Reflect.Set(product, "coilInput", new CoilInputNEW { CoilType = 1, RowCount = 4 });
+            Reflect.Set(product, "coilOutput", new CoilOutputNEW
             {
                 Capacity = capacity, ExchangeSurface = surface, AirVelocity = 2.5, AirPressureDrop = 60, FldVelocityTubeLiquid = 1,
                 FldPressureDrop = 20, FldVelocityManifoldInlet = 1, FldVelocityManifoldOutlet = 1, FldReynoldNumberInlet = 5000,
                 ManifoldMaxVelocityInlet = 1.5, ManifoldMaxVelocityOutlet = 1.5, XT = 20, TR = 0
             });
-            Sel.Set(product, "priceOutput", new PriceOutput { Price = price, ExchangeSurface = surface });
+            Reflect.Set(product, "priceOutput", new PriceOutput { Price = price, ExchangeSurface = surface });
             return product;
         }
 
         private static object LoopData(SelectionInput input)
         {
-            return Sel.Call(Sel.T("InputToSelectionLoopDataConverter"), "Convert", input, Product(0, 0));
+            return Reflect.Call(Sel.T("InputToSelectionLoopDataConverter"), "Convert", input, Product(0, 0));
         }
 
         [Theory]
@@ -220,7 +220,7 @@ namespace Scientific.Tests.CoilSelection
             SelectionInput input = Sel.HeaterInput(0);
             input.LimitCapacityMin = 40; input.LimitCapacityMax = 60; input.LimitAirPressureDropMax = 100;
             object product = Product(50, 1000);
-            CoilOutputNEW output = (CoilOutputNEW)Sel.Get(product, "coilOutput");
+            CoilOutputNEW output = (CoilOutputNEW)Reflect.Get(product, "coilOutput");
             switch (change)
             {
                 case "capacity low": output.Capacity = 30; break;
@@ -230,11 +230,11 @@ namespace Scientific.Tests.CoilSelection
                 case "TR high, rows do not fit": input.LimitTRMax = 100; output.TR = 150; output.XT = 25; break;
             }
             object loopData = LoopData(input);
-            object status = Sel.Call(Sel.T("SelectionLoop+RangeStatusManager"), "GetRangeStatusProduct", product, loopData);
-            Assert.Equal(inRange, Sel.Call(Sel.T("SelectionLoop+RangeStatusManager"), "CheckIfProductIsInRange", product, status, loopData));
+            object status = Reflect.Call(Sel.T("SelectionLoop+RangeStatusManager"), "GetRangeStatusProduct", product, loopData);
+            Assert.Equal(inRange, Reflect.Call(Sel.T("SelectionLoop+RangeStatusManager"), "CheckIfProductIsInRange", product, status, loopData));
             string[] parts = detail.Split(' ');
             if (parts[0] == "TR") Assert.Equal(parts[1] + " " + parts[3], output.TR + " " + output.CustomerTR);
-            else if (parts[0] != "") Assert.Equal(parts[1], Sel.Get(status, parts[0]).ToString());
+            else if (parts[0] != "") Assert.Equal(parts[1], Reflect.Get(status, parts[0]).ToString());
         }
 
         [Theory]
@@ -248,17 +248,17 @@ namespace Scientific.Tests.CoilSelection
             input.ResultSortType = sorting;
             input.ResultCountMaximum = 2;
             object loopData = LoopData(input);
-            Sel.Set(loopData, "NumberOfProductsFound", 3);
+            Reflect.Set(loopData, "NumberOfProductsFound", 3);
             Type listType = typeof(List<>).MakeGenericType(Sel.T("ProductData"));
             IList products = (IList)Activator.CreateInstance(listType);
             foreach (object[] p in new[] { new object[] { "A", 60.0, 1200.0, 10.0 }, new object[] { "B", 40.0, 800.0, 6.0 }, new object[] { "C", 50.0, 800.0, 12.0 } })
             {
                 object product = Product((double)p[1], (double)p[2], (double)p[3]);
-                ((CoilOutputNEW)Sel.Get(product, "coilOutput")).CoilCode = (string)p[0];
+                ((CoilOutputNEW)Reflect.Get(product, "coilOutput")).CoilCode = (string)p[0];
                 products.Add(product);
             }
-            IList sorted = (IList)Sel.Call(Sel.T("ProductDataFilterAndSorter"), "FilterAndSort", products, loopData);
-            Assert.Equal(expected, string.Join(",", sorted.Cast<object>().Select(p => ((CoilOutputNEW)Sel.Get(p, "coilOutput")).CoilCode)));
+            IList sorted = (IList)Reflect.Call(Sel.T("ProductDataFilterAndSorter"), "FilterAndSort", products, loopData);
+            Assert.Equal(expected, string.Join(",", sorted.Cast<object>().Select(p => ((CoilOutputNEW)Reflect.Get(p, "coilOutput")).CoilCode)));
         }
 
         // 4 products, 5 row counts and 10 fin pitches: product 1, row 2, fin pitch 3 is step
@@ -272,9 +272,9 @@ namespace Scientific.Tests.CoilSelection
             {
                 object product = Sel.New("ProductData");
                 object loop = Sel.New("ProductData+LoopVariables");
-                Sel.Set(loop, "rowCount", new List<double> { 1, 2, 3, 4, 5 });
-                Sel.Set(loop, "finPitch", Enumerable.Range(1, 10).Select(x => (double)x).ToList());
-                Sel.Set(product, "loopVariableData", loop);
+                Reflect.Set(loop, "rowCount", new List<double> { 1, 2, 3, 4, 5 });
+                Reflect.Set(loop, "finPitch", Enumerable.Range(1, 10).Select(x => (double)x).ToList());
+                Reflect.Set(product, "loopVariableData", loop);
                 products.Add(product);
             }
             List<Selection.ProgressInfo> reported = new List<Selection.ProgressInfo>();
@@ -283,9 +283,9 @@ namespace Scientific.Tests.CoilSelection
             try
             {
                 Selection.ProgressInfo progress = new Selection.ProgressInfo();
-                Sel.Call(typeof(Selection), "TriggerProgressInformation", progress, Selection.ProgressStatus.Running, products, 1, 2, 3);
+                Reflect.Call(typeof(Selection), "TriggerProgressInformation", progress, Selection.ProgressStatus.Running, products, 1, 2, 3);
                 Assert.Equal(3650, progress.CurrentCalculationIndex);
-                Sel.Call(typeof(Selection), "TriggerProgressInformation", progress, Selection.ProgressStatus.Stopped);
+                Reflect.Call(typeof(Selection), "TriggerProgressInformation", progress, Selection.ProgressStatus.Stopped);
                 Assert.Equal(10000, progress.CurrentCalculationIndex);
                 Assert.Equal(2, reported.Count);
             }
@@ -306,18 +306,18 @@ namespace Scientific.Tests.CoilSelection
         public void CoilInterfaceIsJoinedToTheCoilLibrary()
         {
             object product = Sel.New("ProductData");
-            Sel.Set(product, "coilInput", new CoilInputNEW());
-            Sel.Set(product, "priceInput", new PriceInput());
+            Reflect.Set(product, "coilInput", new CoilInputNEW());
+            Reflect.Set(product, "priceInput", new PriceInput());
             object loop = Sel.New("ProductData+LoopVariables");
-            Sel.Set(loop, "finPitch", new List<double> { 2.1, 3.2 });
-            Sel.Set(product, "loopVariableData", loop);
+            Reflect.Set(loop, "finPitch", new List<double> { 2.1, 3.2 });
+            Reflect.Set(product, "loopVariableData", loop);
             object finPitch = Enum.Parse(Sel.T("LoopVariableType"), "FinPitch");
-            Sel.Call(Sel.T("SelectionLoop"), "SetProductLoopVariable", product, finPitch, 1);
-            Assert.Equal(3.2, ((CoilInputNEW)Sel.Get(product, "coilInput")).FinDistance);
-            Assert.Equal(3.2, ((PriceInput)Sel.Get(product, "priceInput")).FinDistance);
+            Reflect.Call(Sel.T("SelectionLoop"), "SetProductLoopVariable", product, finPitch, 1);
+            Assert.Equal(3.2, ((CoilInputNEW)Reflect.Get(product, "coilInput")).FinDistance);
+            Assert.Equal(3.2, ((PriceInput)Reflect.Get(product, "priceInput")).FinDistance);
 
             Assert.Equal(typeof(global::Calterex.LordeRio.Coil).Assembly.GetName().Version, Selection.GetVersionLordeRioDLL());
-            Assert.Equal(1012, Sel.ErrorNumber(Assert.ThrowsAny<Exception>(() => new CoilNEW())));
+            Assert.Equal(1012, Reflect.ErrorNumber(Assert.ThrowsAny<Exception>(() => new CoilNEW())));
         }
     }
 
