@@ -1,9 +1,9 @@
 extern alias lorderiobridge;
 
 using System;
-using System.Runtime.InteropServices;
 using Xunit;
 using Bridge = lorderiobridge::Module1;
+using static Scientific.Tests.HostMemory;
 
 namespace Scientific.Tests.LordeRioBridge
 {
@@ -13,23 +13,10 @@ namespace Scientific.Tests.LordeRioBridge
     /// </summary>
     public unsafe class LordeRioBridgeTests
     {
-        static byte* Block(int size)
-        {
-            byte* block = (byte*)Marshal.AllocHGlobal(size);
-            for (int i = 0; i < size; i++) block[i] = 0;
-            return block;
-        }
-
-        [DllImport("libc")]
-        static extern int mincore(IntPtr address, UIntPtr length, byte[] vector);
-
-        static bool IsMapped(uint pointer) =>
-            mincore(new IntPtr((long)(pointer & ~0xFFFu)), new UIntPtr(1), new byte[1]) == 0;
-
         static void AssertRefused(Exception ex)
         {
             Assert.Equal("CalterexException", ex.GetType().Name);
-            Assert.Equal(1012, ex.GetType().GetProperty("ErrorNumber").GetValue(ex));
+            Assert.Equal(1012, Reflect.ErrorNumber(ex));
         }
 
         // The Calculator that ComputeVB6 creates runs the coil's licence check first: with no licence the host

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Xunit;
+using static Scientific.Tests.HostMemory;
 
 namespace Scientific.Tests.BelroVik
 {
@@ -9,13 +10,6 @@ namespace Scientific.Tests.BelroVik
     /// </summary>
     public unsafe class BelroVikBridgeTests
     {
-        static byte* Block(int size)
-        {
-            byte* block = (byte*)Marshal.AllocHGlobal(size + 8);
-            for (int i = 0; i < size + 8; i++) block[i] = 0;
-            return block;
-        }
-
         static uint Slot(byte* block, int offset) => *(uint*)(block + offset);
         static string Text(byte* block, int offset) => new string((sbyte*)(ulong)Slot(block, offset));
         static double D(byte* block, int offset) => *(double*)(block + offset);
@@ -27,12 +21,6 @@ namespace Scientific.Tests.BelroVik
             for (int i = 0; i < doubles.Length; i++) *(double*)(block + 8 + 8 * i) = doubles[i];
             return block;
         }
-
-        [DllImport("libc")]
-        static extern int mincore(IntPtr address, UIntPtr length, byte[] vector);
-
-        static bool IsMapped(uint pointer) =>
-            mincore(new IntPtr((long)(pointer & ~0xFFFu)), new UIntPtr(1), new byte[1]) == 0;
 
         [Fact]
         public void DataBaseInfo_fills_both_string_slots()
