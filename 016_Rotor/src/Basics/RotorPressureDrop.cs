@@ -38,8 +38,8 @@ namespace Rotor.Basics
 
         /// <summary>
         /// Pressure drop in Pa over the rotor matrix. The friction term uses the mean density in
-        /// the matrix and the inlet/outlet term the density of the entering air, as the fixed
-        /// density form d29 in RotorPerformanceInternal does with 1.2 for both.
+        /// the matrix and the inlet/outlet term the density of the entering air; d29 in
+        /// RotorPerformanceInternal takes the fixed density 1.2 for both.
         /// </summary>
         /// <param name="pkor">correction factor of the rotor type for the pressure drop</param>
         /// <param name="rotorDepth">rotor depth in mm</param>

@@ -249,8 +249,7 @@ namespace Rotor.Internal
 
                 /* Sensible + Latente Rückwärmzahl */
                 double FZAbw6 = 1.2;
-                var d29 = ((Convert.ToDouble(iniData.PKOR, CultureInfo.InvariantCulture) * 32 * Convert.ToDouble(iniData.RotorDepth, CultureInfo.InvariantCulture) / 1000 * FZAbw6 * NormVi * d18) /
-                    Math.Pow(bladeAreaPerCubicMeterInSquareMeterPer2, 2) + (1 + 4 * bladeWidthPerHydraulicDiameter) * FZAbw6 / 2 * Math.Pow(d18, 2));
+                var d29 = RotorPressureDrop.CalculatePressureDrop(iniData.PKOR, iniData.RotorDepth, FZAbw6, FZAbw6, d18, bladeAreaPerCubicMeterInSquareMeterPer2, bladeWidthPerHydraulicDiameter, NormVi);
 
                 // Same form as originalMaximumTemperatureRecoveryRatio, but with the fixed density
                 // FZAbw6 in place of centerAirDensity. It is only reported, not used further.
