@@ -43,52 +43,12 @@ namespace Calterex.LordeRio
 				diameter = coil.manifoldOutletDiameter < coil.manifoldInletDiameter ? coil.manifoldOutletDiameter : coil.manifoldInletDiameter;
 				velocity = coil.manifoldOutletDiameter < coil.manifoldInletDiameter ? coil.manifoldOutletFluidSpeed : coil.manifoldInletFluidSpeed;
 				// Diameter is converted from metres to millimetres so it can be compared with the
-				// bands below.
+				// bands of GetManifoldMaximumVelocity.
 				diameter = diameter * 1000;
 				
-				// Material 2 uses steel pipe bands (54 and 80 mm); every other material falls
-				// through to the copper bands (60.3 and 89.9 mm).
-				if(coil.manifoldMaterialID == 2)
-				{//Steel
-					// Fluid 0 gets a higher limit for larger manifolds (2.0 and 2.4 m/s); other
-					// fluids stay capped at 1.8 m/s above the smallest band.
-					if(fluid.ID == 0)
-					{
-						if( (diameter <= 54.0 && velocity > 1.501) || 
-							(diameter > 54.0 && diameter <= 80.0 && velocity > 2.001) ||
-							(diameter > 80.0 && velocity > 2.401))
-						{
-							AccumulateWarningMessages(3, Language.GetMessage(Language.Message.WarningManifoldVelocity, LanguageID), ref WarningNumbers, ref WarningDescription);
-						}
-					}
-					else
-					{//Not water
-						if( (diameter <= 54.0 && velocity > 1.501) || 
-							(diameter > 54.0 && velocity > 1.801) )
-						{
-							AccumulateWarningMessages(3, Language.GetMessage(Language.Message.WarningManifoldVelocity, LanguageID), ref WarningNumbers, ref WarningDescription);
-						}
-					}
-				}
-				else
-				{//copper
-					if(fluid.ID == 0)
-					{
-						if( (diameter <= 60.3 && velocity > 1.501) || 
-							(diameter > 60.3 && diameter <= 89.9 && velocity > 2.001) ||
-							(diameter > 89.9 && velocity > 2.401))
-						{
-							AccumulateWarningMessages(3, Language.GetMessage(Language.Message.WarningManifoldVelocity, LanguageID), ref WarningNumbers, ref WarningDescription);
-						}
-					}
-					else
-					{//Not water
-						if( (diameter <= 60.3 && velocity > 1.501) || 
-							(diameter > 60.3 && velocity > 1.801) )
-						{
-							AccumulateWarningMessages(3, Language.GetMessage(Language.Message.WarningManifoldVelocity, LanguageID), ref WarningNumbers, ref WarningDescription);
-						}
-					}
+				if (velocity > GetManifoldMaximumVelocity((int)coil.type, coil.manifoldMaterialID, fluid.ID, diameter))
+				{
+					AccumulateWarningMessages(3, Language.GetMessage(Language.Message.WarningManifoldVelocity, LanguageID), ref WarningNumbers, ref WarningDescription);
 				}
 			}
 			#endregion

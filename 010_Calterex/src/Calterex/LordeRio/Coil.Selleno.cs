@@ -59,7 +59,7 @@ namespace Calterex.LordeRio
 
         /// <summary>
         /// Highest manifold velocity (m/s) that GetWarningMessages lets pass without warning 3
-        /// for a manifold of the given diameter (mm). The rule covers heaters and coolers only;
+        /// (the manifold velocity warning) for a manifold of the given diameter (mm). The rule covers heaters and coolers only;
         /// other coil types get no limit.
         /// </summary>
         internal static double GetManifoldMaximumVelocity(int coilType, int manifoldMaterialID, int fluidID, double diameter)
@@ -67,7 +67,9 @@ namespace Calterex.LordeRio
             if (coilType != (int)defs.CoilType.Heater && coilType != (int)defs.CoilType.Cooler)
                 return double.PositiveInfinity;
 
-            // Material 2: steel bands 54 and 80 mm; every other material: 60.3 and 89.9 mm.
+            // Material 2 uses steel pipe bands (54 and 80 mm); every other material the copper
+            // bands (60.3 and 89.9 mm). Fluid 0 gets a higher limit for larger manifolds (2.0 and
+            // 2.4 m/s); other fluids stay capped at 1.8 m/s above the smallest band.
             double smallBand = manifoldMaterialID == 2 ? 54.0 : 60.3;
             double largeBand = manifoldMaterialID == 2 ? 80.0 : 89.9;
             if (diameter <= smallBand) return 1.501;
