@@ -12,6 +12,15 @@ namespace Calterex.LordeRio
     {
         #region Selection look-ups
 
+        /// <summary>The geometry's row of the geometry table; an unknown geometry raises error 11.</summary>
+        private DataRow GetGeometryRow(int geometryID)
+        {
+            DataRow[] rows = ds.Tables[dsIndexes.tbl_Geometry].Select("GeometryID='" + geometryID + "'");
+            if (rows.Length != 1)
+                throw new CalterexException(Language.Message.GeometryNotSupported, 11);
+            return rows[0];
+        }
+
         /// <summary>
         /// Tube count that fits a finned height: the geometry's frame height (column HR) plus
         /// one tube spacing (column BST) per tube, as DetermineCoilProperties builds the height.
@@ -19,11 +28,9 @@ namespace Calterex.LordeRio
         /// </summary>
         internal int GetTubeCountForHeight(int geometryID, double finnedHeight)
         {
-            DataRow[] rows = ds.Tables[dsIndexes.tbl_Geometry].Select("GeometryID='" + geometryID + "'");
-            if (rows.Length != 1)
-                throw new CalterexException(Language.Message.GeometryNotSupported, 11);
-            double tubeSpacing = Convert.ToDouble(rows[0]["BST"]);
-            double frameHeight = Convert.ToDouble(rows[0]["HR"]);
+            DataRow geometry = GetGeometryRow(geometryID);
+            double tubeSpacing = Convert.ToDouble(geometry["BST"]);
+            double frameHeight = Convert.ToDouble(geometry["HR"]);
             int tubeCount = (int)Math.Floor((finnedHeight - frameHeight) / tubeSpacing + 1e-9);
             return tubeCount < 0 ? 0 : tubeCount;
         }
@@ -35,13 +42,11 @@ namespace Calterex.LordeRio
         /// </summary>
         internal double[] GetTRValues(CoilInput input, CoilOutput output)
         {
-            DataRow[] rows = ds.Tables[dsIndexes.tbl_Geometry].Select("GeometryID='" + input.GeometryID + "'");
-            if (rows.Length != 1)
-                throw new CalterexException(Language.Message.GeometryNotSupported, 11);
+            DataRow geometry = GetGeometryRow(input.GeometryID);
 
             defs.Coil coil = new defs.Coil();
             coil.type = defs.CoilType.Unknown;
-            coil.TRandETableType = (TRandETableType)Convert.ToInt32(rows[0]["TR_and_E_TableID"]);
+            coil.TRandETableType = (TRandETableType)Convert.ToInt32(geometry["TR_and_E_TableID"]);
             coil.manifoldMaterialID = input.ManifoldMaterialID;
             coil.manifoldInletDiameter = output.ManifoldDiameterInlet / 1000;
             coil.manifoldOutletDiameter = output.ManifoldDiameterOutlet / 1000;
