@@ -38,6 +38,7 @@ namespace MatlabCommon
 
             tnow = T;
             xnow = x;
+            h = h_t_x_p.Fkt(tnow, xnow, p).h;
 
             for (int iii = 1; iii <= 10; iii++)
             {
@@ -49,8 +50,6 @@ namespace MatlabCommon
                 {
                     d = wmass - xadd;
                 }
-
-                h = h_t_x_p.Fkt(tnow, xnow, p).h;
 
                 xnow = xnow + d;
                 tnow = t_h_x_p.Fkt(h, xnow, p);

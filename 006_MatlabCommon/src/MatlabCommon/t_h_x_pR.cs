@@ -7,14 +7,14 @@ namespace MatlabCommon
     public static class t_h_x_pR
     {
         /// <summary>
-        /// Makes a first guess with properties at 10 °C, then recomputes once with properties at
-        /// that guess.
+        /// Makes a first guess with cp at 10 °C, then recomputes once with cp at that guess; the latent
+        /// heat is taken at 0 °C, as h_t_x_p and h_t_x form the enthalpy.
         /// </summary>
         public static double Fkt(double h, double x, double p)
         {
-            double T1 = (h - hv_t.Fkt(10) * x) / (cp.Fkt(10) + 1.86 * x);
+            double T1 = (h - hv_t.Fkt(0) * x) / (cp.Fkt(10) + 1.86 * x);
 
-            return (h - hv_t.Fkt(T1) * x) / (cp.Fkt(T1) + 1.86 * x);
+            return (h - hv_t.Fkt(0) * x) / (cp.Fkt(T1) + 1.86 * x);
         }
     }
 }
