@@ -48,6 +48,22 @@ namespace Scientific.Tests.RekPlusWrapper
             Assert.True(combi.exchangeEfficiencyDry_supply > plain.exchangeEfficiencyDry_supply);
         }
 
+        [Fact]
+        public void Calculate_AbsHumidityFlags_TakeTheRelativeHumidityPassedIn()
+        {
+            var plain = Winter();
+            var flagged = Winter();
+            flagged.uiAbsHumidity_supply = true; flagged.uiAbsHumidity_exhaust = true;
+
+            new RekPlusCalculationModule().Calculate(plain);
+            new RekPlusCalculationModule().Calculate(flagged);
+
+            Assert.Equal(1, flagged.status);
+            Assert.Equal(plain.absHumidity_supplyIn, flagged.absHumidity_supplyIn);
+            Assert.Equal(plain.absHumidity_exhaustIn, flagged.absHumidity_exhaustIn);
+            Assert.Equal(plain.temperature_supplyOut, flagged.temperature_supplyOut);
+        }
+
         [Theory]
         [InlineData(100, 9800, 1, 2, "face velocity")]  // results with warnings
         [InlineData(120, 4000, 3, 4, "type")]           // error: no results
