@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using PrineRix.MediaPadEvaporative;
 using Xunit;
 
@@ -26,6 +27,25 @@ namespace Scientific.Tests.MediaPad
                 AirFlow = airFlow, DryBulbTemperature = 32, RelativeHumidity = 35,
                 InletWaterConnectionSideCode = "1", OutletWaterConnectionSideCode = "L"
             };
+        }
+
+        [Fact]
+        public void LookUps_ListTheSampleData_AndATooSmallSpaceGivesMinusOne()
+        {
+            var calc = new Calculator("prinerix-sample", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "prinerixdb.fsd"));
+            string Fitting(bool allSizes) => string.Join(", ", calc.GetFeasibleHef2Geometries("HEF2E", 100, 800, 1100, false, allSizes)
+                .Select(g => g.ExternalWidth + "x" + g.ExternalHeight));
+
+            Assert.Equal(new[] { "HEF2E", "HEF2E-DW" }, calc.GetSupportedHumidifierModels());
+            Assert.Equal(new[] { "Cellulose" }, calc.GetSupportedPadMediaTypes("HEF2E"));
+            Assert.Equal(new[] { "HuCell" }, calc.GetSupportedPadMedia("HEF2E"));
+            Assert.Equal(new[] { 100, 200 }, calc.GetSupportedPadThickness("HEF2E"));
+            Assert.Equal("770x1015", Fitting(false));                       // the largest unit only
+            Assert.Equal("570x615, 570x1015, 770x615, 770x1015", Fitting(true));
+            Assert.Equal(770, calc.GetMaxSupportedPadWidth("HEF2E", "HuCell", 100, 800));
+            Assert.Equal(615, calc.GetMaxSupportedPadHeight("HEF2E", "HuCell", 100, 800, 770));
+            Assert.Equal(-1, calc.GetMaxSupportedPadWidth("HEF2E", "HuCell", 100, 500)); // narrower than 570
+            Assert.Equal(20.49, Calculator.GetWetBulbTemp(32, 35, 0), 2);
         }
 
         [Theory]
