@@ -78,7 +78,10 @@ namespace Scientific.Tests.RotorPart
             Assert.False(info.DimensionAndWeight.HasError);
             // rotor 1480 * 1.00 + casing 0.25 m * (1.3 * 3 + 1.3 * 2) m * 85 + drive 450
             Assert.Equal(1480 + 0.25 * 6.5 * 85 + 450, info.Price.Price, 6);
-            Assert.Equal("1300x1300x250mm|" + Math.Round(info.DimensionAndWeight.TotalWeight) + "kg", info.DimensionAndWeight.DimensionAndWeightString);
+            // casing 0.25 m * (1.3 * 3 + 1.3 * 2) m * 20 (F_WGV_*) * 1.05 (screws) + drive RHX_M1 2.5 + 4.0 + belt
+            // 1.2 m * pi * 0.35 + rotor 60.5 (ALU12, 1200, unsegmented) = 102.44 kg
+            Assert.Equal(0.25 * 6.5 * 20 * 1.05 + 2.5 + 4.0 + 1.2 * Math.PI * 0.35 + 60.5, info.DimensionAndWeight.TotalWeight, 6);
+            Assert.Equal("1300x1300x250mm|102kg", info.DimensionAndWeight.DimensionAndWeightString);
             Assert.Equal("RX ALU12-1300/1300-1200-WGV-RHX_M1", info.RotorTypeName);
             Assert.Equal(info.RotorTypeName, RotorCalc.GetRotorTypeCode(Definition(), UserInput(size: "1200")));
         }

@@ -15,7 +15,7 @@ namespace Scientific.Tests.RotorWrapper
             {
                 referenceAirDensity = 1.2, rotorType = "ALU12", referenceAirPressure = 1013.25, rotationPerMinute = 10,
                 purgeSectorExhaustAirPressure = -350, purgeSectorSupplyAirPressure = -120, TM = 1, XM = 1,
-                constructionType = "WGV", driveType = "RHX_M1", assemblyPosition = "HOR", rotorCasingSize = "*",
+                constructionType = "WGV", driveType = "RHX_M1", assemblyPosition = "HOR", rotorCasingSize = "1200",
                 casingWidth = "*", casingHeight = "*", sealingType = "D1",
                 outdoorAirVolumeFlow = 5000, outdoorAirTemperature = -5, outdoorAirRelativeHumidity = 80,
                 extractAirVolumeFlow = 5000, extractAirTemperature = 22, extractAirRelativeHumidity = 40
@@ -28,7 +28,7 @@ namespace Scientific.Tests.RotorWrapper
             Assert.InRange(data.ExhaustAirAbsoluteHumidity, data.OutdoorAirAbsoluteHumidity, data.ExtractAirAbsoluteHumidity);
             Assert.Equal(3, data.PurgeSectorAngle);
             Assert.Equal("H1", data.EfficiencyClass);
-            Assert.StartsWith("RX ALU12-", data.rotorTypeCode);
+            Assert.Equal("RX ALU12-1300/1300-1200-WGV-RHX_M1", data.rotorTypeCode);
         }
     }
 }
