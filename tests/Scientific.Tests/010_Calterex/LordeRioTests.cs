@@ -37,6 +37,7 @@ namespace Scientific.Tests.Calterex
         }
     }
 
+    [Collection("Calterex coil database")]
     public class LordeRioOrderTests
     {
         // A standard heater order (OrderType 0) with every parameter it requires.
@@ -120,6 +121,20 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(6, back.GeometryID);
             Assert.Equal(2, back.TubeMaterialID);
             Assert.Equal(42.2, back.ManifoldOutletDiameter);
+        }
+
+        // A heater computed with the default manifold set count 0 is ordered as one set carrying
+        // all its circuits; Validate copies the coil into the order first.
+        [Fact]
+        public void ValidatesComputedHeaterWithDefaultSetCount()
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.ManifoldSetCount = 0;
+            CoilOutput output = CoilEngine.Compute(input);
+            OrderData data = HeaterOrder();
+            new Order().Validate(data, input, output);
+            Assert.Equal(1, data.ManifoldSetsCount);
+            Assert.Equal(8, data.CircuitCountManifold1);
         }
     }
 }

@@ -699,7 +699,7 @@ namespace Calterex.LordeRio.Order
                 dataOUT.Manifold4OutletConnectionPipeDiameter = lManifoldDiameterOutlet;
             }
 
-            int lCircuitsPerManifoldSet = Convert.ToInt32(Math.Floor(coilOutputIN.CircuitCount / coilInputIN.ManifoldSetCount));
+            int lCircuitsPerManifoldSet = Convert.ToInt32(Math.Floor(coilOutputIN.CircuitCount / dataOUT.ManifoldSetsCount.Value));
             dataOUT.CircuitCountManifold1 = lCircuitsPerManifoldSet;
             if (coilInputIN.ManifoldSetCount >= 2)
                 dataOUT.CircuitCountManifold2 = lCircuitsPerManifoldSet;
