@@ -119,15 +119,17 @@ namespace Scientific.Tests.Calterex
         }
 
         // Air and water balances; the water's mass flow (mode 2) or outlet temperature (mode 0) is
-        // computed. 1040 runs the step-by-step heater.
+        // computed. 1040 runs the step-by-step heater. Fluid 5 takes its properties from
+        // FluidMixtures' own formula (Cp in kJ/(kg K) 0.004 T + 3.52) instead of the water table.
         [Theory]
-        [InlineData(2, 1)]
-        [InlineData(0, 1)]
-        [InlineData(2, 1040)]
-        public void Heater_BalancesAirAndWater(int fluidMode, int customerId)
+        [InlineData(2, 1, 0)]
+        [InlineData(0, 1, 0)]
+        [InlineData(2, 1040, 0)]
+        [InlineData(2, 1, 5)]
+        public void Heater_BalancesAirAndWater(int fluidMode, int customerId, int fluidId)
         {
             CoilInput input = Heater();
-            input.ModeFluidFlow = fluidMode; input.FldMassFlow = 1000;
+            input.ModeFluidFlow = fluidMode; input.FldMassFlow = 1000; input.FldID = fluidId;
             CoilOutput o = CoilEngine.Compute(input, customerId);
 
             Assert.InRange(o.Capacity, 20000, 40000);
@@ -135,6 +137,7 @@ namespace Scientific.Tests.Calterex
             Near(o.Capacity, AirMassFlow(o) * o.AirSpecificHeatInlet * (o.AirTemperatureOutlet - input.AirTemperatureInlet), 0.01);
             Near(o.Capacity, o.FldMassFlow / 3600 * o.FldSpecificHeatInlet * (60 - o.FldTemperatureOutlet), 0.01);
             if (fluidMode == 0) Assert.Equal(1000, o.FldMassFlow, 6); else Assert.Equal(40, o.FldTemperatureOutlet);
+            if (fluidId == 5) Assert.Equal((0.004 * 60 + 3.52) * 1000, o.FldSpecificHeatInlet, 6);
             Assert.Equal(0, o.CapacityLatent);
             Assert.Equal("", o.WarningNumber);
             Assert.InRange(o.AirPressureDrop, 5, 100);
