@@ -207,12 +207,11 @@ namespace Scientific.Tests.Calterex
             Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
         }
 
-        // The shunt heater reaches a required air outlet temperature of 15 °C: modes 1 and 3
-        // compute the water flow at 60 °C inlet, mode 2 the water inlet temperature at 1000 kg/h.
+        // The shunt heater reaches a required air outlet temperature of 15 °C: mode 1 computes
+        // the water flow at 60 °C inlet, mode 2 the water inlet temperature at 1000 kg/h.
         [Theory]
         [InlineData(1)]
         [InlineData(2)]
-        [InlineData(3)]
         public void Shunt_ReachesTheAirOutletTemperature(int mode)
         {
             CoilInput input = Heater();

@@ -136,5 +136,21 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(1, data.ManifoldSetsCount);
             Assert.Equal(8, data.CircuitCountManifold1);
         }
+
+        // Save writes the coil engine's version and so creates a Coil: the licence check refuses.
+        [Fact]
+        public void SaveIsRefusedWithoutLicence()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                Exception ex = Assert.ThrowsAny<Exception>(() => new Order().Save(path, new Order.GeneralInformation()));
+                Assert.Equal(1012, Reflect.ErrorNumber(ex));
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
     }
 }
