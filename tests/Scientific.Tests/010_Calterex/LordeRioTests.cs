@@ -37,6 +37,7 @@ namespace Scientific.Tests.Calterex
         }
     }
 
+    [Collection("Calterex coil database")]
     public class LordeRioOrderTests
     {
         // A standard heater order (OrderType 0) with every parameter it requires.
@@ -120,6 +121,36 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(6, back.GeometryID);
             Assert.Equal(2, back.TubeMaterialID);
             Assert.Equal(42.2, back.ManifoldOutletDiameter);
+        }
+
+        // A heater computed with the default manifold set count 0 is ordered as one set carrying
+        // all its circuits; Validate copies the coil into the order first.
+        [Fact]
+        public void ValidatesComputedHeaterWithDefaultSetCount()
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.ManifoldSetCount = 0;
+            CoilOutput output = CoilEngine.Compute(input);
+            OrderData data = HeaterOrder();
+            new Order().Validate(data, input, output);
+            Assert.Equal(1, data.ManifoldSetsCount);
+            Assert.Equal(8, data.CircuitCountManifold1);
+        }
+
+        // Save writes the coil engine's version and so creates a Coil: the licence check refuses.
+        [Fact]
+        public void SaveIsRefusedWithoutLicence()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                Exception ex = Assert.ThrowsAny<Exception>(() => new Order().Save(path, new Order.GeneralInformation()));
+                Assert.Equal(1012, Reflect.ErrorNumber(ex));
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
         }
     }
 }
