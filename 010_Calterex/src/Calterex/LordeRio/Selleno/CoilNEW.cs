@@ -27,7 +27,15 @@ namespace Selleno.LordeRio
             CoilOutputNEW output = new CoilOutputNEW();
             coil.Compute(input, output);
             if (output.ErrorNumber != 0) return output;
+            AddSelectionMembers(input, output);
+            return output;
+        }
 
+        /// <summary>
+        /// The members only the selection reads, added to a coil that Compute has computed.
+        /// </summary>
+        private static void AddSelectionMembers(CoilInputNEW input, CoilOutputNEW output)
+        {
             output.ManifoldMaxVelocityInlet = Calterex.LordeRio.Coil.GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterInlet);
             output.ManifoldMaxVelocityOutlet = Calterex.LordeRio.Coil.GetManifoldMaximumVelocity(input.CoilType, input.ManifoldMaterialID, input.FldID, output.ManifoldDiameterOutlet);
 
@@ -40,7 +48,6 @@ namespace Selleno.LordeRio
             output.CoilCode = string.Format(CultureInfo.InvariantCulture, "{0}-{1}R-{2}T-{3}-{4}",
                 output.GeometryCode, input.RowCount, input.TubeCount,
                 Math.Round(input.Length * 1000), input.FinDistance);
-            return output;
         }
 
         /// <summary>
