@@ -72,23 +72,24 @@ namespace Calterex.Price
                 if (input.Length <= 0 || input.TubeCount <= 0 || input.RowCount <= 0 || input.FinDistance <= 0)
                     throw new PriceException(1, "Length, tube count, row count and fin distance must be above zero.");
 
+                double length = input.Length / 1000;
                 double height = input.TubeCount * TubeSpacing;
                 double depth = input.RowCount * RowSpacing;
                 double tubes = input.TubeCount * input.RowCount;
 
                 // fins
-                double finCount = Math.Floor(input.Length / (input.FinDistance / 1000));
+                double finCount = Math.Floor(length / (input.FinDistance / 1000));
                 double finArea = height * depth - tubes * Math.PI * TubeOuterDiameter * TubeOuterDiameter / 4;
                 double finThickness = (input.FinThickness > 0 ? input.FinThickness : 0.12) / 1000;
                 double finMass = finCount * finArea * finThickness * Material.Aluminium.Density;
                 double surface = 2 * finCount * finArea
-                    + Math.PI * TubeOuterDiameter * (input.Length - finCount * finThickness) * tubes;
+                    + Math.PI * TubeOuterDiameter * (length - finCount * finThickness) * tubes;
 
                 // tubes and bends
                 Material tube = Material.Get(input.TubeMaterialID);
                 double tubeThickness = (input.TubeThickness > 0 ? input.TubeThickness : 0.35) / 1000;
                 double tubeMass = Math.PI * (TubeOuterDiameter - tubeThickness) * tubeThickness
-                    * (input.Length + 0.05) * tubes * tube.Density;
+                    * (length + 0.05) * tubes * tube.Density;
 
                 // manifolds: inlet and outlet per set, as high as the block, wall 2 mm
                 Material manifold = Material.Get(input.ManifoldMaterialID);
@@ -108,16 +109,16 @@ namespace Calterex.Price
 
                 // options
                 double panWidth = depth + 0.1;
-                AddPlate(input.OptionDrainPanInstalled, input.OptionDrainPanMaterialID, input.Length * panWidth, input.OptionDrainPanThickness, ref price, ref weight);
-                AddPlate(input.OptionMiddleDrainPanInstalled, input.OptionMiddleDrainPanMaterialID, input.Length * panWidth, input.OptionMiddleDrainPanThickness, ref price, ref weight);
+                AddPlate(input.OptionDrainPanInstalled, input.OptionDrainPanMaterialID, length * panWidth, input.OptionDrainPanThickness, ref price, ref weight);
+                AddPlate(input.OptionMiddleDrainPanInstalled, input.OptionMiddleDrainPanMaterialID, length * panWidth, input.OptionMiddleDrainPanThickness, ref price, ref weight);
                 AddPlate(input.OptionManifoldProtectionInstalled, input.OptionManifoldProtectionMaterialID,
                     input.OptionManifoldProtectionWidth / 1000 * input.OptionManifoldProtectionHeight / 1000, input.OptionManifoldProtectionThickness, ref price, ref weight);
                 AddPlate(input.OptionCurveProtectionPlateInstalled, input.OptionCurveProtectionPlateMaterialID,
                     input.OptionCurveProtectionPlateWidth / 1000 * input.OptionCurveProtectionPlateHeight / 1000, input.OptionCurveProtectionPlateThickness, ref price, ref weight);
-                AddPlate(input.CoverInstalled, input.CoverMaterialID, 2 * input.Length * depth, 1.0, ref price, ref weight);
+                AddPlate(input.CoverInstalled, input.CoverMaterialID, 2 * length * depth, 1.0, ref price, ref weight);
                 if (input.OptionDrainPlugInstalled == 1) price += 6;
                 if (input.OptionAirVentsInstalled == 1) price += 2 * 9 * sets;
-                if (input.OptionDriftEliminatorInstalled == 1) price += 120 * input.Length * height;
+                if (input.OptionDriftEliminatorInstalled == 1) price += 120 * length * height;
                 price += 35 * input.OptionByPassCount;
 
                 // labour: brazing per circuit, expanding per tube, per distributor set

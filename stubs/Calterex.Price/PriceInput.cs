@@ -1,5 +1,5 @@
 // Stand-in for Calterex.Price.PriceInput of the maker's price library (see Price.cs): the members
-// Calterex.Selection and its configurations set. Dimensions: Length in m, the others in mm.
+// Calterex.Selection and its configurations set. Dimensions in mm.
 using System;
 
 namespace Calterex.Price

@@ -35,8 +35,9 @@ namespace Scientific.Tests.CoilSelection
         /// <summary>
         /// Configuration: string inputs Model (A, B; single select), Material (1 for A; 1 or 3
         /// for B) and RowCount (2, 3, 4); map logic: TubeMaterialID from Material (phase 1),
-        /// geometry 101 with length 1.2 or 1.5 m for A, geometry 102 with 2 m for B, rows from
-        /// the RowCount input and fin pitches 2.5 and 3 mm (phase 2).
+        /// geometry 6 with length 1200 or 1500 mm for A, geometry 52 with 2000 mm for B, rows
+        /// from the RowCount input, fin pitches 2.5 and 3 mm, fin material 1 and 16 tubes
+        /// (phase 2); string output ProductCode: model and capacity in kW.
         /// </summary>
         public static object LoadConfiguration(int index)
         {
@@ -45,8 +46,8 @@ namespace Scientific.Tests.CoilSelection
             general.Rows.Add("ConfigFileVersion", "7");
 
             DataTable variables = Table("tblVariables", "Group", "Name", "Index");
-            foreach (string v in new[] { "CI RowCount 0", "CI FinDistance 1", "CI GeometryID 2", "CI TubeMaterialID 3", "MI Length 0",
-                "PI FrameMaterialID 0", "PO Price 0", "CO Capacity 0", "SI Model 0", "SI Material 1", "SI RowCount 2", "SO ProductCode 0" })
+            foreach (string v in new[] { "CI RowCount 0", "CI FinDistance 1", "CI GeometryID 2", "CI TubeMaterialID 3", "CI FinMaterialID 4",
+                "MI Length 0", "MI TubeCount 1", "PI FrameMaterialID 0", "PO Price 0", "CO Capacity 0", "SI Model 0", "SI Material 1", "SI RowCount 2", "SO ProductCode 0" })
                 variables.Rows.Add(v.Split(' '));
 
             DataTable inputs = Table("tblInputDefinition", "VariablePriority", "VariableType", "SingleSelect", "Comment", "Logic", "LogicPriority", "ValidationRange", "Variable");
@@ -57,11 +58,12 @@ namespace Scientific.Tests.CoilSelection
 
             DataTable mapping = Table("tblInputMapping", "PriorityID", "MappingLevelID", "Logic", "MappingExpression", "ParentLogicID");
             mapping.Rows.Add(1, 1, "", "CI.003§SI.001", 0);
-            mapping.Rows.Add(2, 2, "SI.000=A", "CI.002§101¦MI.000§1.2;1.5", 0);
-            mapping.Rows.Add(3, 2, "SI.000=B", "CI.002§102¦MI.000§2", 0);
-            mapping.Rows.Add(4, 2, "", "CI.000§SI.002¦CI.001§2.5;3", 0);
+            mapping.Rows.Add(2, 2, "SI.000=A", "CI.002§6¦MI.000§1200;1500", 0);
+            mapping.Rows.Add(3, 2, "SI.000=B", "CI.002§52¦MI.000§2000", 0);
+            mapping.Rows.Add(4, 2, "", "CI.000§SI.002¦CI.001§2.5;3¦CI.004§1¦MI.001§16", 0);
 
             DataTable outputs = Table("tblCustomOutput", "Comment", "VariablePriority", "VariableTypeID", "Decimals", "IsVisible", "Logic", "LogicPriority", "Value", "ValueElements", "VariableName");
+            outputs.Rows.Add("enǂProduct code", 1, 1, 0, 1, "", 1, "§01-§02kW", "SI.000§00¦CO.000*0.001§10", "ProductCode");
 
             object file = New("ConfigurationFile");
             object data = New("ConfigFileData");

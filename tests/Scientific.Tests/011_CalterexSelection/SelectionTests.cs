@@ -107,7 +107,7 @@ namespace Scientific.Tests.CoilSelection
         }
 
         // The string input expands into one product per allowed combination (Material 3 only
-        // for model B), then the map logic sets geometry, length (a second product for 1.5 m),
+        // for model B), then the map logic sets geometry, length (a second product for 1500 mm),
         // tube material and the loop values.
         [Fact]
         public void StringInputExpandsAndMapLogicFillsTheProducts()
@@ -132,7 +132,7 @@ namespace Scientific.Tests.CoilSelection
                         + string.Join(",", (List<double>)Sel.Path(p, "loopVariableData.rowCount")) + "/"
                         + string.Join(",", (List<double>)Sel.Path(p, "loopVariableData.finPitch"));
                 }).ToArray();
-                Assert.Equal(new[] { "101/1/1.2/1.2/2,3/2.5,3", "101/1/1.5/1.5/2,3/2.5,3", "102/1/2/2/2,3/2.5,3", "102/3/2/2/2,3/2.5,3" }, found);
+                Assert.Equal(new[] { "6/1/1200/1200/2,3/2.5,3", "6/1/1500/1500/2,3/2.5,3", "52/1/2000/2000/2,3/2.5,3", "52/3/2000/2000/2,3/2.5,3" }, found);
 
                 Exception ex = Record.Exception(() => Reflect.Call(Sel.T("StringInputReader"), "Read", "Model=A;Material=1", variables, true, true));
                 Assert.Contains("RowCount", ex.Message);
@@ -145,16 +145,16 @@ namespace Scientific.Tests.CoilSelection
 
         // A mutual input holds when the coil input and the price input both carry the value.
         [Theory]
-        [InlineData(1.2, 1.2, true)]
-        [InlineData(1.2, 1.5, false)]
-        [InlineData(1.5, 1.5, false)]
+        [InlineData(1200, 1200, true)]
+        [InlineData(1200, 1500, false)]
+        [InlineData(1500, 1500, false)]
         public void MutualInputLogicComparesCoilAndPriceInput(double coilLength, double priceLength, bool valid)
         {
             object config = Sel.LoadConfiguration(17);
             try
             {
                 object variables = Reflect.Get(config, "variableCollection");
-                object logic = Reflect.Call(Sel.T("LogicExpressionConverter"), "Convert", "MI.000=1.2", variables, false);
+                object logic = Reflect.Call(Sel.T("LogicExpressionConverter"), "Convert", "MI.000=1200", variables, false);
                 object product = Reflect.Call(Sel.T("InputToProductDataConverter"), "Convert", Sel.HeaterInput(17), variables);
                 ((CoilInputNEW)Reflect.Get(product, "coilInput")).Length = coilLength;
                 ((PriceInput)Reflect.Get(product, "priceInput")).Length = priceLength;
@@ -167,9 +167,9 @@ namespace Scientific.Tests.CoilSelection
         }
 
         [Theory]
-        [InlineData("(CI.002=101 OR CI.002=102) AND MI.000<2", 101, 1.5, true)]
-        [InlineData("(CI.002=101 OR CI.002=102) AND MI.000<2", 102, 2.0, false)]
-        [InlineData("CI.002!=101 OR MI.000>=1.5", 101, 1.5, true)]
+        [InlineData("(CI.002=101 OR CI.002=102) AND MI.000<2000", 101, 1500, true)]
+        [InlineData("(CI.002=101 OR CI.002=102) AND MI.000<2000", 102, 2000, false)]
+        [InlineData("CI.002!=101 OR MI.000>=1500", 101, 1500, true)]
         public void LogicExpressionsCombineTermsInOrder(string expression, int geometry, double length, bool valid)
         {
             object config = Sel.LoadConfiguration(16);
@@ -259,6 +259,65 @@ namespace Scientific.Tests.CoilSelection
             }
             IList sorted = (IList)Reflect.Call(Sel.T("ProductDataFilterAndSorter"), "FilterAndSort", products, loopData);
             Assert.Equal(expected, string.Join(",", sorted.Cast<object>().Select(p => ((CoilOutputNEW)Reflect.Get(p, "coilOutput")).CoilCode)));
+        }
+
+        // The end of Select on the coils of model A (1200 and 1500 mm, 2 rows of 16 tubes, fin
+        // pitch 2.5 mm), computed by the steps after the coil's licence check: the price, the
+        // coil code and the product code follow the computed coil.
+        [Fact]
+        public void PriceAndOutputsFollowTheComputedCoils()
+        {
+            object config = Sel.LoadConfiguration(14);
+            try
+            {
+                object variables = Reflect.Get(config, "variableCollection");
+                SelectionInput input = Sel.HeaterInput(14);
+                input.CustomStringInput = "Model=A;Material=1;RowCount=2";
+                object products = Reflect.Call(Sel.T("StringInputToProductDataExpander"), "Expand",
+                    Reflect.Call(Sel.T("InputToProductDataConverter"), "Convert", input, variables),
+                    Reflect.Call(Sel.T("StringInputReader"), "Read", input.CustomStringInput, variables, true, true), variables, true);
+                products = Reflect.Call(Sel.T("MapLogicParser"), "Parse", Reflect.Get(config, "mapLogicPhase1String"), products);
+                products = Reflect.Call(Sel.T("MapLogicParser"), "Parse", Reflect.Get(config, "mapLogicPhase2Main"), products);
+                object loopData = Reflect.Call(Sel.T("InputToSelectionLoopDataConverter"), "Convert", input, ((IList)products)[0]);
+                Type loop = Sel.T("SelectionLoop");
+                foreach (object product in (IList)products)
+                {
+                    foreach (string step in new[] { "RowCount", "FinPitch", "CircuitCount" })
+                    {
+                        if (step == "CircuitCount") Reflect.Call(loop, "GetCircuitOrPassList", product, 0);
+                        Reflect.Call(loop, "SetProductLoopVariable", product, Enum.Parse(Sel.T("LoopVariableType"), step), 0);
+                    }
+                    CoilInputNEW coilInput = (CoilInputNEW)Reflect.Get(product, "coilInput");
+                    global::Calterex.LordeRio.Coil coil = Scientific.Tests.Calterex.CoilEngine.Create();
+                    coilInput.FinThickness = coil.GetFinThickness(coilInput.GeometryID, coilInput.RowCount, coilInput.FinMaterialID, coilInput.FinPitch);
+                    Reflect.Call(loop, "SetCoilInputManifoldMode", product);
+                    CoilOutputNEW coilOutput = new CoilOutputNEW();
+                    Reflect.Call(coil, "ComputeChecked", coilInput, coilOutput, 1);
+                    Reflect.Call(typeof(CoilNEW), "AddSelectionMembers", coilInput, coilOutput);
+                    Reflect.Set(product, "coilOutput", coilOutput);
+                    Reflect.Call(loop, "ComputePrice", product, loopData);
+                }
+                Reflect.Call(Sel.T("StringOutputMapper"), "Map", products, variables);
+                object data = Sel.New("SelectionData");
+                Reflect.Set(data, "configFileData", config);
+                Reflect.Set(data, "selectionLoopData", loopData);
+                Reflect.Set(data, "productsFinal", products);
+                SelectionOutput output = (SelectionOutput)Reflect.Call(Sel.T("SelectionOutputGenerator"), "Generate", new SelectionOutput(), data);
+
+                Assert.Equal(new[] { 1200.0, 1500.0 }, output.SelectedProducts.Select(p => p.priceInput.Length));
+                foreach (SelectionProduct p in output.SelectedProducts)
+                {
+                    Assert.Equal(p.coilInput.Length, p.priceInput.Length);
+                    Assert.InRange(p.Weight, 5, 50);
+                    Assert.InRange(p.priceOutput.ExchangeSurface, 0.95 * p.ExchangeSurface, 1.05 * p.ExchangeSurface);
+                    Assert.EndsWith("-2R-16T-" + p.coilInput.Length + "-2.5", p.ProductNameCalterex);
+                    Assert.Equal("A-" + Math.Round(p.Capacity / 1000) + "kW", p.ProductName);
+                }
+            }
+            finally
+            {
+                Sel.Unload(14);
+            }
         }
 
         // 4 products, 5 row counts and 10 fin pitches: product 1, row 2, fin pitch 3 is step

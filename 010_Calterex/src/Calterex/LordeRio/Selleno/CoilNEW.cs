@@ -47,7 +47,7 @@ namespace Selleno.LordeRio
 
             output.CoilCode = string.Format(CultureInfo.InvariantCulture, "{0}-{1}R-{2}T-{3}-{4}",
                 output.GeometryCode, input.RowCount, input.TubeCount,
-                Math.Round(input.Length * 1000), input.FinDistance);
+                input.Length, input.FinDistance);
         }
 
         /// <summary>
