@@ -11,8 +11,8 @@ namespace Examples
     {
         static byte* Block(int size)
         {
-            byte* block = (byte*)Marshal.AllocHGlobal(size + 8);
-            for (int i = 0; i < size + 8; i++) block[i] = 0;
+            byte* block = (byte*)Marshal.AllocHGlobal(size);
+            for (int i = 0; i < size; i++) block[i] = 0;
             return block;
         }
 

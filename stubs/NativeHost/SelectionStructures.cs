@@ -4,7 +4,7 @@
 // the next one; a structure whose last field is such a slot is sized to hold that spill.
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct DB_INFO { }
+[StructLayout(LayoutKind.Sequential, Size = 16)] public struct DB_INFO { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] public struct FAN_INPUT { }
 [StructLayout(LayoutKind.Sequential, Size = 168)] public struct FAN_OUTPUT { }
 [StructLayout(LayoutKind.Sequential, Size = 80)] public struct EVAPORATOR_INPUT { }

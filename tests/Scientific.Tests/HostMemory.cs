@@ -9,11 +9,11 @@ namespace Scientific.Tests
     /// </summary>
     internal static unsafe class HostMemory
     {
-        /// <summary>A zeroed block, 8 bytes longer than asked: a 64-bit pointer written into a last 4-byte slot spills.</summary>
+        /// <summary>A zeroed block of exactly the size asked (each structure holds its own pointer spill).</summary>
         public static byte* Block(int size)
         {
-            byte* block = (byte*)Marshal.AllocHGlobal(size + 8);
-            for (int i = 0; i < size + 8; i++) block[i] = 0;
+            byte* block = (byte*)Marshal.AllocHGlobal(size);
+            for (int i = 0; i < size; i++) block[i] = 0;
             return block;
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
 using static Scientific.Tests.HostMemory;
@@ -23,12 +25,14 @@ namespace Scientific.Tests.BelroVik
         }
 
         [Fact]
-        public void DataBaseInfo_fills_both_string_slots()
+        public void DataBaseInfo_fills_both_string_slots_inside_the_block()
         {
-            byte* info = Block(sizeof(DB_INFO));
+            byte* info = Block(sizeof(DB_INFO) + 8);
+            for (int i = sizeof(DB_INFO); i < sizeof(DB_INFO) + 8; i++) info[i] = 0xA5;  // guard bytes
             Assert.Equal(0, Module1.DataBaseInfo((DB_INFO*)info));
             Assert.Equal(typeof(ObrevelSelection.Selection).Assembly.ManifestModule.ModuleVersionId, Guid.Parse(Text(info, 0)));
-            Assert.StartsWith(DateTime.UtcNow.Year.ToString(), Text(info, 4));
+            Assert.InRange(DateTime.Parse(Text(info, 4), CultureInfo.InvariantCulture), new DateTime(2000, 1, 1), DateTime.UtcNow);
+            for (int i = sizeof(DB_INFO); i < sizeof(DB_INFO) + 8; i++) Assert.Equal(0xA5, info[i]);
         }
 
         [Fact]
