@@ -208,7 +208,7 @@ unsafe class Module1
         ObrevelSelection.structures.EVAPORATOR_INPUT managedInput = new ObrevelSelection.structures.EVAPORATOR_INPUT();
         ObrevelSelection.structures.EVAPORATOR_OUTPUT managedOutput = new ObrevelSelection.structures.EVAPORATOR_OUTPUT();
 
-        managedInput.ItemNumber = new String(*(sbyte**)input);
+        managedInput.ItemNumber = new String((sbyte*)*(uint*)input);
         managedInput.ExternalPressure = *(double*)((byte*)input + 8);
         managedInput.Airflow = *(double*)((byte*)input + 16);
         managedInput.AirTemperatureIn = *(double*)((byte*)input + 24);
@@ -255,7 +255,7 @@ unsafe class Module1
         ObrevelSelection.structures.COIL_INPUT managedInput = new ObrevelSelection.structures.COIL_INPUT();
         ObrevelSelection.structures.COIL_OUTPUT managedOutput = new ObrevelSelection.structures.COIL_OUTPUT();
 
-        managedInput.ItemNumber = new String(*(sbyte**)input);
+        managedInput.ItemNumber = new String((sbyte*)*(uint*)input);
         managedInput.ExternalPressure = *(double*)((byte*)input + 8);
         managedInput.Airflow = *(double*)((byte*)input + 16);
         managedInput.AirTemperatureIn = *(double*)((byte*)input + 24);

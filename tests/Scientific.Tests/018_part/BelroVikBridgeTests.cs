@@ -63,6 +63,7 @@ namespace Scientific.Tests.BelroVik
         public void EvaporatorCoilData_cools_and_dries_the_air()
         {
             byte* input = Input(sizeof(EVAPORATOR_INPUT), "DX-600", 200, 1500, 27, 50);
+            *(int*)(input + 4) = -1;  // padding after the item slot, as a C host's stack leaves it
             *(double*)(input + 48) = 7; *(double*)(input + 56) = 5; *(double*)(input + 64) = 3; *(double*)(input + 72) = 45;
             byte* output = Block(sizeof(EVAPORATOR_OUTPUT));
             Assert.Equal(0, Module1.EvaporatorCoilData((EVAPORATOR_INPUT*)input, (EVAPORATOR_OUTPUT*)output));
@@ -76,6 +77,7 @@ namespace Scientific.Tests.BelroVik
         public void CoolingCoilData_balances_air_and_water()
         {
             byte* input = Input(sizeof(COIL_INPUT), "CW-600", 200, 1500, 27, 30, 30);
+            *(int*)(input + 4) = -1;  // padding after the item slot, as a C host's stack leaves it
             *(double*)(input + 64) = 7; *(double*)(input + 72) = 12;
             byte* output = Block(sizeof(COIL_OUTPUT));
             Assert.Equal(0, Module1.CoolingCoilData((COIL_INPUT*)input, (COIL_OUTPUT*)output));
