@@ -110,7 +110,8 @@ namespace ObrevelSelection
             o.WorkSoundSurrounding = soundPower - 20;
             if (speedRatio > 1)
             {
-                o.InnerErrorMessage = string.Format("Working point {0} m3/h at {1} Pa lies above the curve of fan {2}.", airflow, staticPressure, fan.MaxAirflow);
+                o.InnerErrorMessage = string.Format("Working point {0} m3/h at {1} Pa lies above the curve of fan {2}.", airflow, staticPressure,
+                    Catalogue.Fans.First(f => f.Value == fan).Key);
                 return 2;
             }
             o.InnerErrorMessage = "";
@@ -204,7 +205,8 @@ namespace ObrevelSelection.coil
             double density = input.FluidType == 0 ? 1000 : 1000 + 80 * ratio;
             output.FluidTemperatureIn = input.FluidTemperatureIn;
             output.FluidTemperatureOut = input.FluidTemperatureOut;
-            output.FluidFlow = output.PowerOutput / (heatCapacity * density * Math.Abs(input.FluidTemperatureOut - input.FluidTemperatureIn)) * 3600;
+            output.FluidFlow = input.FluidFlow > 0 ? input.FluidFlow
+                : output.PowerOutput / (heatCapacity * density * Math.Abs(input.FluidTemperatureOut - input.FluidTemperatureIn)) * 3600;
             output.FluidVelocity = output.FluidFlow / 3600 / coil.TubeArea;
             output.FluidPressureDrop = 18 * coil.Rows * output.FluidVelocity * output.FluidVelocity * (input.FluidType == 0 ? 1 : 1.25);
             output.AirPressureDrop0RH = AirPressureDrop(coil, input.Airflow);

@@ -56,7 +56,7 @@ namespace Scientific.Tests.BelroVik
         {
             byte* output = Block(sizeof(FAN_OUTPUT));
             Assert.Equal(code, Module1.FanData((FAN_INPUT*)Input(sizeof(FAN_INPUT), item, airflow, 250), (FAN_OUTPUT*)output));
-            Assert.NotEqual("", Text(output, 160));
+            Assert.Contains(item, Text(output, 160));
         }
 
         [Fact]
@@ -86,6 +86,16 @@ namespace Scientific.Tests.BelroVik
             Assert.Equal(D(output, 64), D(output, 72));  // dry coil: wet and dry drops agree
             Assert.Equal("Cu", Text(output, 100));
             Assert.Equal("CW-600-4R-2.1", Text(output, 128));
+        }
+
+        [Fact]
+        public void CoolingCoilData_uses_the_fluid_flow_the_host_gives()
+        {
+            byte* input = Input(sizeof(COIL_INPUT), "CW-600", 200, 1500, 27, 30, 30);
+            *(double*)(input + 64) = 7; *(double*)(input + 72) = 12; *(double*)(input + 80) = 2.5;  // water 7/12 C, 2.5 m3/h
+            byte* output = Block(sizeof(COIL_OUTPUT));
+            Assert.Equal(0, Module1.CoolingCoilData((COIL_INPUT*)input, (COIL_OUTPUT*)output));
+            Assert.Equal(2.5, D(output, 16));
         }
 
         [Fact]
