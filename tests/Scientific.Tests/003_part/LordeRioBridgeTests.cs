@@ -33,13 +33,14 @@ namespace Scientific.Tests.LordeRioBridge
             *(double*)(doubles + 136) = -5;           // air in
             *(double*)(doubles + 184) = 60;           // fluid out
             *(double*)(doubles + 192) = 80;           // fluid in
-            *(int*)(integers + 60) = -7;
+            *(int*)(integers + 60) = *(int*)(integers + 64) = -7;   // markers in the flag, the error number and the results
+            for (int offset = 248; offset < sizeof(LordeRioParametersDouble); offset += 8) *(double*)(doubles + offset) = -7;
 
             AssertRefused(Assert.ThrowsAny<Exception>(() => Bridge.ComputeVB6((LordeRioParametersDouble*)doubles, (LordeRioParametersInteger*)integers)));
             Assert.Equal(-7, *(int*)(integers + 60));
-            Assert.Equal(0, *(int*)(integers + 64));
+            Assert.Equal(-7, *(int*)(integers + 64));
             for (int offset = 248; offset < sizeof(LordeRioParametersDouble); offset += 8)
-                Assert.Equal(0.0, *(double*)(doubles + offset));
+                Assert.Equal(-7.0, *(double*)(doubles + offset));
         }
 
         [Theory]
@@ -48,13 +49,14 @@ namespace Scientific.Tests.LordeRioBridge
         public void Version_calls_are_refused_without_a_licence(string which)
         {
             byte* version = Block(sizeof(DLLVersion));
+            for (int offset = 0; offset < sizeof(DLLVersion); offset += 4) *(int*)(version + offset) = -7;
             AssertRefused(Assert.ThrowsAny<Exception>(() =>
             {
                 if (which == "LordeRio") Bridge.GetLordeRioVersion2((DLLVersion*)version);
                 else Bridge.GetRefpropVersion2((DLLVersion*)version);
             }));
             for (int offset = 0; offset < sizeof(DLLVersion); offset += 4)
-                Assert.Equal(0, *(int*)(version + offset));
+                Assert.Equal(-7, *(int*)(version + offset));
         }
 
         // The copy lies in memory of the host's allocator, low enough for the host's 4-byte pointer slot.

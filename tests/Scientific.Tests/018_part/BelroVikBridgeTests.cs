@@ -155,12 +155,18 @@ namespace Scientific.Tests.BelroVik
             Assert.Equal("IP55", Text(slots, 0));
         }
 
+        // The handler that BelroVikInit adds to the domain's AssemblyResolve event is raised as the runtime raises it.
         [Fact]
         public void BelroVikInit_resolves_the_library_from_the_bridge_folder()
         {
+            Delegate[] Handlers() => ((Delegate)Reflect.Get(AppDomain.CurrentDomain, "AssemblyResolve"))?.GetInvocationList() ?? new Delegate[0];
+            int before = Handlers().Length;
             Module1.BelroVikInit();
-            var resolved = Module1.Resolve(null, new ResolveEventArgs("ObrevelSelection, Version=0.0.0.0, Culture=neutral"));
+            Delegate[] after = Handlers();
+            Assert.Equal(before + 1, after.Length);
+            var resolved = ((ResolveEventHandler)after[before])(AppDomain.CurrentDomain, new ResolveEventArgs("ObrevelSelection, Version=0.0.0.0, Culture=neutral"));
             Assert.Equal("ObrevelSelection", resolved.GetName().Name);
+            Assert.Equal(Path.GetDirectoryName(typeof(Module1).Assembly.Location), Path.GetDirectoryName(resolved.Location));
         }
     }
 }
