@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
 using static Scientific.Tests.HostMemory;
@@ -23,12 +25,14 @@ namespace Scientific.Tests.BelroVik
         }
 
         [Fact]
-        public void DataBaseInfo_fills_both_string_slots()
+        public void DataBaseInfo_fills_both_string_slots_inside_the_block()
         {
-            byte* info = Block(sizeof(DB_INFO));
+            byte* info = Block(sizeof(DB_INFO) + 8);
+            for (int i = sizeof(DB_INFO); i < sizeof(DB_INFO) + 8; i++) info[i] = 0xA5;  // guard bytes
             Assert.Equal(0, Module1.DataBaseInfo((DB_INFO*)info));
             Assert.Equal(typeof(ObrevelSelection.Selection).Assembly.ManifestModule.ModuleVersionId, Guid.Parse(Text(info, 0)));
-            Assert.StartsWith(DateTime.UtcNow.Year.ToString(), Text(info, 4));
+            Assert.InRange(DateTime.Parse(Text(info, 4), CultureInfo.InvariantCulture), new DateTime(2000, 1, 1), DateTime.UtcNow);
+            for (int i = sizeof(DB_INFO); i < sizeof(DB_INFO) + 8; i++) Assert.Equal(0xA5, info[i]);
         }
 
         [Fact]
@@ -52,13 +56,14 @@ namespace Scientific.Tests.BelroVik
         {
             byte* output = Block(sizeof(FAN_OUTPUT));
             Assert.Equal(code, Module1.FanData((FAN_INPUT*)Input(sizeof(FAN_INPUT), item, airflow, 250), (FAN_OUTPUT*)output));
-            Assert.NotEqual("", Text(output, 160));
+            Assert.Contains(item, Text(output, 160));
         }
 
         [Fact]
         public void EvaporatorCoilData_cools_and_dries_the_air()
         {
             byte* input = Input(sizeof(EVAPORATOR_INPUT), "DX-600", 200, 1500, 27, 50);
+            *(int*)(input + 4) = -1;  // padding after the item slot, as a C host's stack leaves it
             *(double*)(input + 48) = 7; *(double*)(input + 56) = 5; *(double*)(input + 64) = 3; *(double*)(input + 72) = 45;
             byte* output = Block(sizeof(EVAPORATOR_OUTPUT));
             Assert.Equal(0, Module1.EvaporatorCoilData((EVAPORATOR_INPUT*)input, (EVAPORATOR_OUTPUT*)output));
@@ -72,6 +77,7 @@ namespace Scientific.Tests.BelroVik
         public void CoolingCoilData_balances_air_and_water()
         {
             byte* input = Input(sizeof(COIL_INPUT), "CW-600", 200, 1500, 27, 30, 30);
+            *(int*)(input + 4) = -1;  // padding after the item slot, as a C host's stack leaves it
             *(double*)(input + 64) = 7; *(double*)(input + 72) = 12;
             byte* output = Block(sizeof(COIL_OUTPUT));
             Assert.Equal(0, Module1.CoolingCoilData((COIL_INPUT*)input, (COIL_OUTPUT*)output));
@@ -80,6 +86,16 @@ namespace Scientific.Tests.BelroVik
             Assert.Equal(D(output, 64), D(output, 72));  // dry coil: wet and dry drops agree
             Assert.Equal("Cu", Text(output, 100));
             Assert.Equal("CW-600-4R-2.1", Text(output, 128));
+        }
+
+        [Fact]
+        public void CoolingCoilData_uses_the_fluid_flow_the_host_gives()
+        {
+            byte* input = Input(sizeof(COIL_INPUT), "CW-600", 200, 1500, 27, 30, 30);
+            *(double*)(input + 64) = 7; *(double*)(input + 72) = 12; *(double*)(input + 80) = 2.5;  // water 7/12 C, 2.5 m3/h
+            byte* output = Block(sizeof(COIL_OUTPUT));
+            Assert.Equal(0, Module1.CoolingCoilData((COIL_INPUT*)input, (COIL_OUTPUT*)output));
+            Assert.Equal(2.5, D(output, 16));
         }
 
         [Fact]
@@ -139,12 +155,18 @@ namespace Scientific.Tests.BelroVik
             Assert.Equal("IP55", Text(slots, 0));
         }
 
+        // The handler that BelroVikInit adds to the domain's AssemblyResolve event is raised as the runtime raises it.
         [Fact]
         public void BelroVikInit_resolves_the_library_from_the_bridge_folder()
         {
+            Delegate[] Handlers() => ((Delegate)Reflect.Get(AppDomain.CurrentDomain, "AssemblyResolve"))?.GetInvocationList() ?? new Delegate[0];
+            int before = Handlers().Length;
             Module1.BelroVikInit();
-            var resolved = Module1.Resolve(null, new ResolveEventArgs("ObrevelSelection, Version=0.0.0.0, Culture=neutral"));
+            Delegate[] after = Handlers();
+            Assert.Equal(before + 1, after.Length);
+            var resolved = ((ResolveEventHandler)after[before])(AppDomain.CurrentDomain, new ResolveEventArgs("ObrevelSelection, Version=0.0.0.0, Culture=neutral"));
             Assert.Equal("ObrevelSelection", resolved.GetName().Name);
+            Assert.Equal(Path.GetDirectoryName(typeof(Module1).Assembly.Location), Path.GetDirectoryName(resolved.Location));
         }
     }
 }
