@@ -204,7 +204,10 @@ namespace ObrevelSelection.coil
             double heatCapacity = input.FluidType == 0 ? 4.19 : 4.19 - 1.3 * ratio;
             double density = input.FluidType == 0 ? 1000 : 1000 + 80 * ratio;
             output.FluidTemperatureIn = input.FluidTemperatureIn;
-            output.FluidTemperatureOut = input.FluidTemperatureOut;
+            // A given fluid flow decides the fluid outlet; otherwise the two fluid temperatures decide the flow.
+            output.FluidTemperatureOut = input.FluidFlow > 0
+                ? input.FluidTemperatureIn + Math.Sign(input.AirTemperatureIn - output.AirTemperatureOut) * output.PowerOutput * 3600 / (heatCapacity * density * input.FluidFlow)
+                : input.FluidTemperatureOut;
             output.FluidFlow = input.FluidFlow > 0 ? input.FluidFlow
                 : output.PowerOutput / (heatCapacity * density * Math.Abs(input.FluidTemperatureOut - input.FluidTemperatureIn)) * 3600;
             output.FluidVelocity = output.FluidFlow / 3600 / coil.TubeArea;

@@ -96,6 +96,7 @@ namespace Scientific.Tests.BelroVik
             byte* output = Block(sizeof(COIL_OUTPUT));
             Assert.Equal(0, Module1.CoolingCoilData((COIL_INPUT*)input, (COIL_OUTPUT*)output));
             Assert.Equal(2.5, D(output, 16));
+            Assert.Equal(7 + D(output, 80) * 3600 / (4.19 * 1000 * 2.5), D(output, 8), 6);  // the outlet follows that flow
         }
 
         [Fact]
