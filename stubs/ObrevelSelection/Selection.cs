@@ -205,11 +205,17 @@ namespace ObrevelSelection.coil
             double density = input.FluidType == 0 ? 1000 : 1000 + 80 * ratio;
             output.FluidTemperatureIn = input.FluidTemperatureIn;
             // A given fluid flow decides the fluid outlet; otherwise the two fluid temperatures decide the flow.
-            output.FluidTemperatureOut = input.FluidFlow > 0
-                ? input.FluidTemperatureIn + Math.Sign(input.AirTemperatureIn - output.AirTemperatureOut) * output.PowerOutput * 3600 / (heatCapacity * density * input.FluidFlow)
-                : input.FluidTemperatureOut;
-            output.FluidFlow = input.FluidFlow > 0 ? input.FluidFlow
-                : output.PowerOutput / (heatCapacity * density * Math.Abs(input.FluidTemperatureOut - input.FluidTemperatureIn)) * 3600;
+            if (input.FluidFlow > 0)
+            {
+                output.FluidFlow = input.FluidFlow;
+                output.FluidTemperatureOut = input.FluidTemperatureIn
+                    + Math.Sign(input.AirTemperatureIn - output.AirTemperatureOut) * output.PowerOutput * 3600 / (heatCapacity * density * input.FluidFlow);
+            }
+            else
+            {
+                output.FluidTemperatureOut = input.FluidTemperatureOut;
+                output.FluidFlow = output.PowerOutput / (heatCapacity * density * Math.Abs(input.FluidTemperatureOut - input.FluidTemperatureIn)) * 3600;
+            }
             output.FluidVelocity = output.FluidFlow / 3600 / coil.TubeArea;
             output.FluidPressureDrop = 18 * coil.Rows * output.FluidVelocity * output.FluidVelocity * (input.FluidType == 0 ? 1 : 1.25);
             output.AirPressureDrop0RH = AirPressureDrop(coil, input.Airflow);
