@@ -273,7 +273,7 @@ namespace Vallavio.EnergyClasses.Modules
                 olderta_pref = eta_pref;
                 eta_pref = c * Math.Log(eta_fan / 1000.0) - d + Ng_ref;
                 eta_fan = pressurediff * (AirVolumeFlow / 3600.0) / (eta_pref / 100.0);
-            } while (Math.Round(olderta_pref, 2, MidpointRounding.AwayFromZero) != Math.Round(eta_pref, 2, MidpointRounding.AwayFromZero));
+            } while (!double.IsNaN(eta_pref) && Math.Round(olderta_pref, 2, MidpointRounding.AwayFromZero) != Math.Round(eta_pref, 2, MidpointRounding.AwayFromZero));
 
             // Power is computed in W and returned in kW to four decimals.
             return Math.Round(eta_fan / 1000.0, 4, MidpointRounding.AwayFromZero);
