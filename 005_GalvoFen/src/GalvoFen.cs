@@ -47,7 +47,7 @@ namespace GalvoFen
         public string StartUp(string sPathName)
         {
             if (string.IsNullOrEmpty(sPathName))
-                sPathName=Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
+                sPathName=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string cmpPath =Path.Combine(sPathName,"isc.Eng.Hov.dll");
             try
             {
