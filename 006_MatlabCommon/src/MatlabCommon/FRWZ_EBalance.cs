@@ -35,7 +35,7 @@ namespace MatlabCommon
             Res result2;
             // Supply side is rebalanced only if the heat flows differ by more than 2.5 percent of
             // the exhaust heat; a zero exhaustHeat divides by zero.
-            if (Math.Abs(exhaustHeat - supplyHeat) / exhaustHeat > 0.025)
+            if (Math.Abs(exhaustHeat - supplyHeat) / Math.Abs(exhaustHeat) > 0.025)
             {
                 double phi = phi_t_x_p.Fkt(result.T[2], result.x[2], result.p[1]);
                 double targetEnthalpy = h1 - exhaustHeat / result.mdot[1];
