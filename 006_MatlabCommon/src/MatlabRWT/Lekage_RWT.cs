@@ -40,23 +40,22 @@ namespace MatlabRWT
             double carryOverExhaust = wheelSpeed * dwellTime * RWT.definition[6] / 1000.0 * 0.25 * AIR.v[3] * AIR.rho[3];
 
             double leakageCoefficient;
-            // Band selection uses the absolute value, but the interpolation uses the signed value,
-            // so negative differences extrapolate below Parameter[20].
+            // Band selection and the interpolation both use the absolute value.
             if (Math.Abs(pressureDifference) < 100.0)
             {
-                leakageCoefficient = pressureDifference / 100.0 * (RWT.Parameter[21] - RWT.Parameter[20]) + RWT.Parameter[20];
+                leakageCoefficient = Math.Abs(pressureDifference) / 100.0 * (RWT.Parameter[21] - RWT.Parameter[20]) + RWT.Parameter[20];
             }
             else if (Math.Abs(pressureDifference) < 200.0)
             {
-                leakageCoefficient = (pressureDifference - 100.0) / 100.0 * (RWT.Parameter[22] - RWT.Parameter[21]) + RWT.Parameter[21];
+                leakageCoefficient = (Math.Abs(pressureDifference) - 100.0) / 100.0 * (RWT.Parameter[22] - RWT.Parameter[21]) + RWT.Parameter[21];
             }
             else if (Math.Abs(pressureDifference) < 400.0)
             {
-                leakageCoefficient = (pressureDifference - 200.0) / 200.0 * (RWT.Parameter[23] - RWT.Parameter[22]) + RWT.Parameter[22];
+                leakageCoefficient = (Math.Abs(pressureDifference) - 200.0) / 200.0 * (RWT.Parameter[23] - RWT.Parameter[22]) + RWT.Parameter[22];
             }
             else if (Math.Abs(pressureDifference) < 800.0)
             {
-                leakageCoefficient = (pressureDifference - 400.0) / 400.0 * (RWT.Parameter[24] - RWT.Parameter[23]) + RWT.Parameter[23];
+                leakageCoefficient = (Math.Abs(pressureDifference) - 400.0) / 400.0 * (RWT.Parameter[24] - RWT.Parameter[23]) + RWT.Parameter[23];
             }
             else
             {
