@@ -338,6 +338,11 @@ namespace CalnoZa
             // The lookup upper-cases its inputs while validation compared them exactly, so the
             // stored values must already be upper-case for a validated input to be found.
             DataRow drHumidifier = GetHumidifierDataRow(dataIn);
+            if (drHumidifier == null)
+            {
+                SaveError(106, dataOut);
+                return dataOut;
+            }
 
             // Effective surface in m2
             double effectiveSurface = Math.Round(Convert.ToDouble(drHumidifier["Afo"]), 3);
@@ -433,8 +438,8 @@ namespace CalnoZa
 
             _dt = Utils.Select(_ds.Tables[GetTableName("HUMIDIFIERS")], sqlFilter);
 
-            // Throws when no row matches; when several rows match, only the first is used.
-            return _dt.Rows[0];
+            // Returns null when no row matches; when several rows match, only the first is used.
+            return _dt.Rows.Count == 0 ? null : _dt.Rows[0];
         }
 
         /// <summary>
