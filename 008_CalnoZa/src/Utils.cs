@@ -113,7 +113,7 @@ namespace CalnoZa
                 }
                 foreach (DataRow dr in dtWithOneColumn.Rows)
                 {
-                    dtResult.ImportRow((dt.Select(" " + columnName + " = '" + Convert.ToString(dr[0]).Replace("'", "''") + "'"))[0]);
+                    dtResult.ImportRow((dt.Select(dr.IsNull(0) ? " " + columnName + " IS NULL" : " " + columnName + " = '" + Convert.ToString(dr[0]).Replace("'", "''") + "'"))[0]);
                 }
                 result = dtResult;
             }
