@@ -291,9 +291,10 @@ namespace DalviLio
                         //Look for the best price
                         SteamCalcDataOut selectedBest = null;
                         // Keeps the cheapest successful result. The first success is taken without
-                        // checking absorption distance, and later ones replace it only if cheaper
-                        // and within the limit, so the kept result can exceed the limit; the check
-                        // after the loop then reports error 300.
+                        // checking absorption distance; a later one within the limit replaces it if
+                        // cheaper or if the kept one exceeds the limit, so the kept result exceeds
+                        // the limit only when none is within it; the check after the loop then
+                        // reports error 300.
                         foreach (SteamCalcDataIn iter in iEnumerator) 
                         {                           
                             //For each, we should calculate and determine which is the best
@@ -313,7 +314,7 @@ namespace DalviLio
                             }
                             else
                             {
-                                if (osCalcOut.TotalPrice < selectedBest.TotalPrice && osCalcOut.AbsorptionDistance <= dataIn.MaxAbsorptionDistance)
+                                if (osCalcOut.AbsorptionDistance <= dataIn.MaxAbsorptionDistance && (osCalcOut.TotalPrice < selectedBest.TotalPrice || selectedBest.AbsorptionDistance > dataIn.MaxAbsorptionDistance))
                                 {
                                     selectedBest = osCalcOut;
                                 }
@@ -512,7 +513,7 @@ namespace DalviLio
                             }
                             else
                             {
-                                if (osCalcOut.TotalPrice < selectedBest.TotalPrice && osCalcOut.AbsorptionDistance <= dataIn.MaxAbsorptionDistance)
+                                if (osCalcOut.AbsorptionDistance <= dataIn.MaxAbsorptionDistance && (osCalcOut.TotalPrice < selectedBest.TotalPrice || selectedBest.AbsorptionDistance > dataIn.MaxAbsorptionDistance))
                                 {
                                     selectedBest = osCalcOut;
                                 }
@@ -625,8 +626,11 @@ namespace DalviLio
                     // When UseInletAbsoluteHumidity is set, the supplied inlet RH is overwritten
                     // by one computed from dry-bulb, absolute humidity and altitude, rounded to
                     // one decimal, e.g. 43.27 becomes 43.3. dataInForCalc was already created with
-                    // the old RH, so this value is not passed to it here.
+                    // the old RH, so it is created again here with this value.
                     myDataIn.InletRelativeHumidity = Math.Round(rhValue, 1);
+                    dataInForCalc = SteamCalculator.CreateSteamCalcDataInByRhInAndRhOut(
+                        myDataIn.HumidifierModel, 75, myDataIn.Altitude, myDataIn.Airflow, myDataIn.AvailableWidth, myDataIn.AvailableHeight,
+                        myDataIn.InletDryBulbTemp, myDataIn.InletRelativeHumidity, myDataIn.TargetRelativeHumidity, myDataIn.MaxAbsorptionDistance);
                 }
                 catch (Exception)
                 {
@@ -828,9 +832,12 @@ namespace DalviLio
 
         private static void SaveCommonDiphusairDataOut(DiphusairDataOutBase dOut, SteamCalcDataOut r, double totalPrice)
         {
-            dOut.ErrorCode = r.ErrorCode;
+            if (dOut.ErrorCode != 300)
+            {
+                dOut.ErrorCode = r.ErrorCode;
 
-            dOut.ErrorDescription = r.ErrorDescription;
+                dOut.ErrorDescription = r.ErrorDescription;
+            }
             // "-" stands in for an empty description so the output element is never empty.
             if (string.IsNullOrEmpty(dOut.ErrorDescription)) dOut.ErrorDescription = "-";
 
