@@ -93,9 +93,9 @@ namespace Calterex.LordeRio
 
 			//Passes insufficent
 			int dividedRow = Convert.ToInt32(Math.Ceiling((double)coil.rowCount/2.0));
-			// A pass count of opposite parity to this value is required: with manifoldPosition 0
-			// the target is odd, otherwise even. Example: 5 rows gives ceil(5/2)=3; with parity 1
-			// (position 0) 3 is odd so it stays 3, with parity 0 it becomes 4.
+			// manifoldPosition is 0 for an even pass count and 1 for an odd one, so the minimum is
+			// raised to the parity the pass count has. Example: 5 rows gives ceil(5/2)=3; with
+			// position 0 (parity 1) 3 is odd so it becomes 4, with position 1 it stays 3.
 			int parity = coil.manifoldPosition == 0 ? 1 : 0;	//Tal como parametrizado no maxis, se for par (manifoldPosition=0), então é verificado se há um nº ímpar de passes
 			if((dividedRow % 2) == parity) dividedRow++;
 			if(coil.passCount < dividedRow)
@@ -125,9 +125,10 @@ namespace Calterex.LordeRio
 				FinType fType;
 				TubeType tType;
 
-				// Combinations not listed below leave the minimum at 0, which always passes the
-				// check since finDistance is not negative in practice.
-				double minFinDistance = 0;
+				// The table holds each geometry's largest fin distance in mm, like maxFD in
+				// GetFinDistanceValues. Combinations not listed below leave it at -1, which skips
+				// the check.
+				double minFinDistance = -1;
 
 				GetGeometryProperties(coil.geometryID, out gSize, out tDiameter, out fType, out tType);
 
@@ -185,7 +186,7 @@ namespace Calterex.LordeRio
 				}
 
 				// Both sides are in metres: the table value is given in mm and divided by 1000.
-				// Warns when the coil fin distance is smaller than the minimum.
+				// Warns when the coil fin distance is larger than the table value.
 				if(minFinDistance != -1 && (minFinDistance / 1000 - coil.finDistance) < -1.0e-9)
 				{
 					AccumulateWarningMessages(9, Language.GetMessage(Language.Message.WarningFinDistance, LanguageID), ref WarningNumbers, ref WarningDescription);
@@ -413,8 +414,8 @@ namespace Calterex.LordeRio
 				// Evaporation and condensation pressures are the averages of the liquid and vapour
 				// saturation pressures, which differ for a gliding mixture.
 				fluid.r.Pevaporation = (fluid.d.P + fluid.b.P) / 2.0;
-				double PsaturationLiquid = RefpropObject.TemperaturePhase(fluid.ID, Tliq, 1).P;
-				fluid.r.Pcondensation = (PsaturationLiquid + RefpropObject.TemperaturePhase(fluid.ID, Tliq, 2).P) / 2.0;
+				double PsaturationLiquid = RefpropObject.TemperaturePhase(fluid.ID, fluid.r.Tcondensation_K, 1).P;
+				fluid.r.Pcondensation = (PsaturationLiquid + RefpropObject.TemperaturePhase(fluid.ID, fluid.r.Tcondensation_K, 2).P) / 2.0;
 
 				// A fixed value of 0.65 is stored in X and also cached.
 				fluid.r.X = 0.65;
