@@ -193,7 +193,7 @@ namespace Calterex.LordeRio
 					// the dew point, and throws otherwise.
 					if (j == maxWet - 1)
 					{
-						if (v > air.i.Tdew)
+						if (v > air.i.Tdew_K)
 						{
 							useDry = true;
 							break;
@@ -232,7 +232,7 @@ namespace Calterex.LordeRio
 					double Tsh = (fluid.o.H - fluid.d.H) / fluid.d.Cp + Te;
 					double Hsh = AirCalculations.H(Tsh, 100, air.Patmosphere);
 					double Cs;
-					if (Tsh > air.i.Tdew)
+					if (Tsh > air.i.Tdew_K)
 						Cs = (air.i.H - Hsaturated) / (air.i.T_K - Te) * air.mf;
 					else
 						Cs = (Hsh - Hsaturated) / (Tsh - Te) * air.mf;
@@ -285,7 +285,7 @@ namespace Calterex.LordeRio
 					M1 = M1New;
 					if (kc1 == k1 - 1)
 					{
-						if (v > air.i.Tdew)
+						if (v > air.i.Tdew_K)
 						{
 							useDry = true;
 							break;
@@ -393,12 +393,12 @@ namespace Calterex.LordeRio
 				else
 				{
 					double fLsmooth = 0.079 * Power(ReL, -0.25);
-					fL = 0.25 * Power(1.74 - 2 * Math.Log(2 * roughness), -2);
+					fL = 0.25 * Power(1.74 - 2 * Math.Log10(2 * roughness), -2);
 					// The smooth-tube value is a floor, so a small roughness never lowers friction
 					// below it.
 					fL = Math.Max(fLsmooth, fL);
 					double fVsmooth = 0.079 * Power(ReV, -0.25);
-					fV = 0.25 * Power(1.74 - 2 * Math.Log(2 * roughness), -2);
+					fV = 0.25 * Power(1.74 - 2 * Math.Log10(2 * roughness), -2);
 					fV = Math.Max(fVsmooth, fV);
 				}
 				double dPsh = 4 * fV * (coil.length * coil.passCount * SuperHeatingAreaRatio / Dh) * Power(G, 2) * (1 / (2 * fluid.o.rho));
@@ -445,7 +445,7 @@ namespace Calterex.LordeRio
 				double Hfactor = Power(fluid.b.rho / fluid.d.rho, 0.91) * Power(fluid.d.mu / fluid.b.mu, 0.19) * Power(1 - fluid.d.mu / fluid.b.mu, 0.7);
 				double Ffactor = Power(X, 0.78) * Power(1 - X, 0.224);
 				double Efactor = Power(1 - X, 2) + Power(X, 2) * fluid.b.rho * fV / (fluid.d.rho * fL);
-				double Fr = Power(G, 2) / (GravityConstant * D) * Power(rhoHomogeneous, 2);
+				double Fr = Power(G, 2) / (GravityConstant * D * Power(rhoHomogeneous, 2));
 				// Two-phase multiplier applied to the liquid-only straight-tube loss.
 				double phi2 = Efactor + 3.24 * Ffactor * Hfactor / (Power(Fr, 0.045) * Power(We, 0.035));
 				double dPliquidOnly = 4 * fL * (coil.length * coil.passCount * TwoPhaseAreaRatio / D) * Power(G, 2) * (1 / (2 * fluid.b.rho));
