@@ -544,7 +544,7 @@ namespace Calterex.LordeRio
                 {//Different sign due mass flow decreases increases outlet temp
                     estimationInfo.Tmax = fluid.i.T;
                 }
-                else if (fluid.i.T > estimationInfo.Tmax && fluid.mf > massFlow_Input * 1.05)
+                else if (fluid.i.T > estimationInfo.Tmin && fluid.i.T < estimationInfo.Tmax && fluid.mf > massFlow_Input * 1.05)
                 {//Different sign due mass flow decreases increases outlet temp
                     estimationInfo.Tmin = fluid.i.T;
                 }
