@@ -512,7 +512,7 @@ namespace Calterex.LordeRio
 			double theta = System.Math.Acos(2 * Cg - 1) / pi;
 
 			//Weber
-			double We = Power(Gg / fluid.b.rho, 2) / GravityConstant * coil.tubeDiameterInternal;
+			double We = Power(Gg / fluid.b.rho, 2) / (GravityConstant * coil.tubeDiameterInternal);
 			double coefficient, exponent;
 
 			if (ReLO < 1250)
@@ -693,7 +693,7 @@ namespace Calterex.LordeRio
 
 				FE = Power(1 - x, 2) + Power(x, 2) * fluid.b.rho * fg / (fluid.d.rho * fs);
 
-				fE = FE + 3.24 * Power(x, 0.78) * Power(1 - x, 0.224) * Wes / (Power(Power(G, 2) / (GravityConstant * coil.tubeDiameterInternal) * Power(rhoHomogeneous, 2), 0.045) * Power(Frostatts, 0.035));
+				fE = FE + 3.24 * Power(x, 0.78) * Power(1 - x, 0.224) * Wes / (Power(Power(G, 2) / (GravityConstant * coil.tubeDiameterInternal * Power(rhoHomogeneous, 2)), 0.045) * Power(Frostatts, 0.035));
 
 				//Contribution of Superheating section
 				double PfS = 4 * fg * (coil.length * coil.passCount * SuperHeatingAreaRatio / coil.tubeDiameterInternal) * Power(G, 2) * (1 / (2 * fluid.i.rho));
