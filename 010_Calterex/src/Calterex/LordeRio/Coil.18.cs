@@ -368,8 +368,8 @@ namespace Calterex.LordeRio
                 CoilDatabaseCache.geometryBIYFactor = coil.geometryBIYFactor;
                 CoilDatabaseCache.geometryBIYFactorTwoPhase = coil.geometryBIYFactorTwoPhase;
                 CoilDatabaseCache.modelID = coil.modelID;
-                CoilDatabaseCache.VallavioCertified = coil.VallavioCertified;
-                CoilDatabaseCache.tubeIsGrooved = coil.tubeIsGrooved;
+                CoilDatabaseCache.VallavioCertified = Convert.ToInt32(_DataRow[0]["IsVallavio"]) == 1;
+                CoilDatabaseCache.tubeIsGrooved = ReadIsGrooved(_DataRow[0]);
                 CoilDatabaseCache.XT = coil.XT;
                 CoilDatabaseCache.XL = coil.XL;
                 CoilDatabaseCache.LR = coil.LR;
@@ -393,8 +393,10 @@ namespace Calterex.LordeRio
                 coil.geometryBIYFactor = CoilDatabaseCache.geometryBIYFactor;
                 coil.geometryBIYFactorTwoPhase = CoilDatabaseCache.geometryBIYFactorTwoPhase;
                 coil.modelID = CoilDatabaseCache.modelID;
-                coil.VallavioCertified = CoilDatabaseCache.VallavioCertified;
-                coil.tubeIsGrooved = CoilDatabaseCache.tubeIsGrooved;
+                coil.VallavioCertified = ((coil.type == defs.CoilType.Heater) || (coil.type == defs.CoilType.Cooler)) &&
+                    CoilDatabaseCache.VallavioCertified;
+                coil.tubeIsGrooved = ((coil.type == defs.CoilType.Condenser) || (coil.type == defs.CoilType.Evaporator)) &&
+                    CoilDatabaseCache.tubeIsGrooved;
                 coil.XT = CoilDatabaseCache.XT;
                 coil.XL = CoilDatabaseCache.XL;
                 coil.LR = CoilDatabaseCache.LR;
@@ -520,6 +522,17 @@ namespace Calterex.LordeRio
             mans.Add(new ManifoldData(114.3, 4.5));
             mans.Add(new ManifoldData(139.7, 5.0));
             return mans;
+        }
+        private static bool ReadIsGrooved(DataRow row)
+        {
+            try
+            {
+                return Convert.ToBoolean(row["IsGrooved"]);
+            }
+            catch
+            {
+                return false;
+            }
         }
         static List<ManifoldData> FillCopperManifolds()
         {
