@@ -346,7 +346,7 @@ namespace Calterex.LordeRio
                             //Tabla 32-28 - FPT 22.2 ton DU-coilType Condenser  coilArrangement ac - Ductil </read from ASTM 5317/2015
                             if (manifoldMaximumDiameter == 21.3 ) Table = new double[] { 110, 110, 145, 145, 180, 215, 250, 285, 285, 320, 340, 375 };
                             else if (manifoldMaximumDiameter == 26.9 )  Table = new double[] { 110, 110, 145, 145, 180, 215, 250, 285, 285, 320, 340, 375 };
-                            else if (manifoldMaximumDiameter == 33.2 || manifoldMaximumDiameter == 32.7 )  Table = new double[] { 110, 110, 145, 145, 180, 215, 250, 285, 285, 320, 340, 375 };
+                            else if (manifoldMaximumDiameter == 33.2 || manifoldMaximumDiameter == 33.7 )  Table = new double[] { 110, 110, 145, 145, 180, 215, 250, 285, 285, 320, 340, 375 };
                             else if (manifoldMaximumDiameter == 42.2 || manifoldMaximumDiameter == 42.4 )  Table = new double[] { 110, 110, 145, 145, 180, 215, 250, 285, 285, 320, 340, 375 };
                             else if (manifoldMaximumDiameter == 48.3)  Table = new double[] { 145, 145, 180, 180, 215, 215, 250, 285, 320, 340, 375, 420 };
                             else if (manifoldMaximumDiameter == 60.3)  Table = new double[] { 180, 180, 180, 180, 215, 250, 285, 285, 320, 340, 375, 420 };
