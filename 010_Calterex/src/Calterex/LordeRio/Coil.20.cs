@@ -51,75 +51,6 @@ namespace Calterex.LordeRio
 				AirReferenceTemperature_K = air.i.T_K;
 			#endregion
 
-			#region Calculate dry air reference mass flow / Verify Input
-			// --------------------------------------------------------------------
-			//                 For flow functions used in the program
-			// --------------------------------------------------------------------
-
-			if (p.ModeAirReferenceMassFlow > InputModeAirReferenceMassFlow.Off)
-			{
-
-				air.ModeAirReferenceMassFlow = p.ModeAirReferenceMassFlow;
-
-				// Actual density reference option
-				if (air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ActualDensity)
-				{
-					air.referenceDensity = p.AirDensityInlet;
-					air.referenceMoistureContent = -1;
-				}
-
-				// Determine Reference Density
-				else if (air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ReferenceTemperatureHumidity ||
-						air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ReferenceTemperature)
-				{
-					air.referenceTemperature = p.AirReferenceTemperature;
-
-					double Pws = AirCalculations.Pws(air.referenceTemperature + 273.15);
-					double Pw = 0;
-
-					if (p.ModeAirMoistureInlet == InputModeAirHumidityInlet.Humidity)
-					{
-						air.referenceHumidity = p.AirReferenceHumidity;
-						air.Patmosphere = p.AirAtmosphericPressure;
-					}
-					else if (p.ModeAirMoistureInlet == InputModeAirHumidityInlet.WetbulbTemperature)
-					{
-						air.referenceHumidity = AirCalculations.phi2(p.AirReferenceTemperature + 273.15, p.AirReferenceTemperatureWetBulb + 273.15, air.Patmosphere);
-					}
-
-					Pw = AirCalculations.Pw(Pws, air.referenceHumidity);
-					air.referenceMoistureContent = AirCalculations.w(air.referenceTemperature + 273.15, air.referenceHumidity, air.Patmosphere);
-
-					double muRef, cpRef, kRef, PrRef, rhoRef;
-					AirRefProp(RefPropCacheAirInlet, air.referenceTemperature + 273.15, air.Patmosphere - Pw, out rhoRef, out muRef, out cpRef, out kRef, out PrRef);
-
-					// Ideal-gas density of moist air from molar masses (28.96 dry air, 18.02
-					// water) and the universal gas constant 8314.41 J/(kmol K). For example, P =
-					// 101325 Pa, T = 293.15 K and w = 0 give 28.96*101325/8314.41/293.15 ≈ 1.204
-					// kg/m3.
-					air.referenceDensity = 28.96 * air.Patmosphere / 8314.41 / (air.referenceTemperature + 273.15) *
-											((air.referenceMoistureContent + 1) / (1 + air.referenceMoistureContent * 28.96 / 18.02));
-				}
-
-				// Calculate air flow based on input flow rate type
-				if (air.CalculationMode == defs.CalculationMode.VolumetricFlow)
-				{
-					// Convert to SI system
-					double vf = p.AirVolumetricFlowInlet / 3600;
-					// The density covers moist air, so dividing by (1 + w) leaves the mass flow of
-					// dry air only. The divisor 3600 converts m3/h to m3/s.
-					air.referenceMassFlow = air.referenceDensity * vf / (1 + air.referenceMoistureContent);
-				}
-
-				if (air.CalculationMode == defs.CalculationMode.Velocity)
-				{
-					air.referenceMassFlow = p.AirVelocity * coil.faceAreaTotal * air.referenceDensity /
-						(1 + air.referenceMoistureContent);
-				}
-			}
-
-			#endregion
-
 			#region Atmospheric pressure
 			// Atmospheric Pressure
 			// --------------------
@@ -162,6 +93,77 @@ namespace Calterex.LordeRio
 			air.i.Pw = AirCalculations.Pw(air.i.Pws, air.i.phi);
 			air.i.w = AirCalculations.w(air.i.Pw, air.Patmosphere);
 			air.i.Tdew_K = AirCalculations.Tdew(air.i.T_K, air.i.phi);
+			#endregion
+
+			#region Calculate dry air reference mass flow / Verify Input
+			// --------------------------------------------------------------------
+			//                 For flow functions used in the program
+			// --------------------------------------------------------------------
+
+			if (p.ModeAirReferenceMassFlow > InputModeAirReferenceMassFlow.Off)
+			{
+
+				air.ModeAirReferenceMassFlow = p.ModeAirReferenceMassFlow;
+
+				// Actual density reference option
+				if (air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ActualDensity)
+				{
+					air.referenceDensity = p.AirDensityInlet;
+					air.referenceMoistureContent = -1;
+				}
+
+				// Determine Reference Density
+				else if (air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ReferenceTemperatureHumidity ||
+						air.ModeAirReferenceMassFlow == InputModeAirReferenceMassFlow.ReferenceTemperature)
+				{
+					air.referenceTemperature = p.AirReferenceTemperature;
+
+					double Pws = AirCalculations.Pws(air.referenceTemperature + 273.15);
+					double Pw = 0;
+
+					if (p.ModeAirMoistureInlet == InputModeAirHumidityInlet.Humidity)
+					{
+						air.referenceHumidity = p.AirReferenceHumidity;
+					}
+					else if (p.ModeAirMoistureInlet == InputModeAirHumidityInlet.WetbulbTemperature)
+					{
+						air.referenceHumidity = AirCalculations.phi2(p.AirReferenceTemperature + 273.15, p.AirReferenceTemperatureWetBulb + 273.15, air.Patmosphere);
+					}
+
+					Pw = AirCalculations.Pw(Pws, air.referenceHumidity);
+					air.referenceMoistureContent = AirCalculations.w(air.referenceTemperature + 273.15, air.referenceHumidity, air.Patmosphere);
+
+					double muRef, cpRef, kRef, PrRef, rhoRef;
+					AirRefProp(RefPropCacheAirInlet, air.referenceTemperature + 273.15, air.Patmosphere - Pw, out rhoRef, out muRef, out cpRef, out kRef, out PrRef);
+
+					// Ideal-gas density of moist air from molar masses (28.96 dry air, 18.02
+					// water) and the universal gas constant 8314.41 J/(kmol K). For example, P =
+					// 101325 Pa, T = 293.15 K and w = 0 give 28.96*101325/8314.41/293.15 ≈ 1.204
+					// kg/m3.
+					air.referenceDensity = 28.96 * air.Patmosphere / 8314.41 / (air.referenceTemperature + 273.15) *
+											((air.referenceMoistureContent + 1) / (1 + air.referenceMoistureContent * 28.96 / 18.02));
+				}
+
+				// Actual density mode keeps moisture content -1, so the inlet value stands in here.
+				double referenceW = air.referenceMoistureContent < 0 ? air.i.w : air.referenceMoistureContent;
+
+				// Calculate air flow based on input flow rate type
+				if (air.CalculationMode == defs.CalculationMode.VolumetricFlow)
+				{
+					// Convert to SI system
+					double vf = p.AirVolumetricFlowInlet / 3600;
+					// The density covers moist air, so dividing by (1 + w) leaves the mass flow of
+					// dry air only. The divisor 3600 converts m3/h to m3/s.
+					air.referenceMassFlow = air.referenceDensity * vf / (1 + referenceW);
+				}
+
+				if (air.CalculationMode == defs.CalculationMode.Velocity)
+				{
+					air.referenceMassFlow = p.AirVelocity * coil.faceAreaTotal * air.referenceDensity /
+						(1 + referenceW);
+				}
+			}
+
 			#endregion
 
 			#region Specific Enthalpy
