@@ -242,7 +242,7 @@ namespace Calterex.LordeRio
                         if (coil.XT >= coil.XL) // on diagonal
                             fpa = 1.28 * (coil.XL / coil.tubeDiameterExternal) * Power(coil.XT / coil.XL - 0.2, 0.5);
                         else
-                            fpa = 1.28 * (coil.XT / coil.tubeDiameterExternal) * Power(coil.XT / coil.XL - 0.2, 0.5);
+                            fpa = 1.28 * (coil.XT / coil.tubeDiameterExternal) * Power(coil.XL / coil.XT - 0.2, 0.5);
                     }
                     else
                     {
