@@ -267,11 +267,11 @@ namespace Calterex.LordeRio
             // Quality runs from 1 at the vapor end to 0 at the liquid end.
             point2P[0].vaporQuality = 1;
             point2P[NrOfIntervals].vaporQuality = 0;
-            for (int i = 1; i < NrOfIntervals; i++) //Calculate Vapor quality
+            for (int i = 1; i < (NrOfIntervals + 1); i++) //Calculate Vapor quality
             {
-                // Fixed quality step of 0.066 per point, e.g. point 5 gets 0.67; this reaches 0
-                // only near 15 intervals, and with more than 15 the inner points go negative.
-                point2P[i].vaporQuality = 1 - i * 0.066;
+                // Quality falls in equal steps of 1/NrOfIntervals per point, reaching 0 at the
+                // last point.
+                point2P[i].vaporQuality = 1 - (double)i / NrOfIntervals;
                 // Properties are mixed linearly between saturated liquid b and saturated vapor d
                 // by quality.
                 point2P[i].fluid.Cp = fluid.b.Cp + point2P[i].vaporQuality * (fluid.d.Cp - fluid.b.Cp);
@@ -595,13 +595,13 @@ namespace Calterex.LordeRio
                 {
                     // Film condensation, with the wall-to-fluid difference taken as 10% of DeltaT
                     // on the first pass.
-                    HTC_CSGasSide = 0.943 * System.Math.Pow(System.Math.Pow(k2_fluid, 3.0) * System.Math.Pow(rho2_fluid, 2.0) * lambda * 9.81 * (DeltaT * .1) / (mu2_fluid * coil.length), 0.25); //(9.24)
+                    HTC_CSGasSide = 0.943 * System.Math.Pow(System.Math.Pow(k2_fluid, 3.0) * System.Math.Pow(rho2_fluid, 2.0) * lambda * 9.81 / (DeltaT * .1) / (mu2_fluid * coil.length), 0.25); //(9.24)
                     HTC_CSLiqSide = 0.003 * System.Math.Pow(System.Math.Pow(k2_fluid, 3.0) * System.Math.Pow(rho2_fluid, 2.0) * coil.length * 9.81 * (DeltaT * .1) / System.Math.Pow(mu2_fluid, 3.0) / lambda, 0.5); //(9.25)
                 }
                 else
                 {
                     HTC_CSGasSide = 0.943 * System.Math.Pow(System.Math.Pow(k2_fluid, 3.0) * System.Math.Pow(rho2_fluid, 2.0) *
-                                      lambda * 9.81 * (DeltaT * R_block / (R_total + R_block)) /
+                                      lambda * 9.81 / (DeltaT * R_block / (R_total + R_block)) /
                                       (mu2_fluid * coil.length), 0.25); //(9.24)
                     HTC_CSLiqSide = 0.003 * System.Math.Pow(System.Math.Pow(k2_fluid, 3.0) * System.Math.Pow(rho2_fluid, 2.0) *
                                      coil.length * 9.81 * (DeltaT * R_block / (R_total + R_block)) /
