@@ -30,7 +30,7 @@ namespace Calterex.LordeRio
                     {
                     }
                     else
-                        if ((RowCount == 1))
+                        if (((FinDistance <= 4) && (RowCount == 1)))
                             result = 0.12;
                         else                      
                             if ((FinDistance <= 3.2))
