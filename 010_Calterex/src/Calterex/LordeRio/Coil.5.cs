@@ -795,7 +795,7 @@ namespace Calterex.LordeRio
                 case 1072:
                     geometrySize = GeometrySize.M50x43;
                     finType = FinType.Flat;
-                    tubeType = TubeType.Smooth;
+                    tubeType = TubeType.Grooved;
                     tubeDiameter = TubeDiameter._15mm;
                     break;
                 case 1128:
