@@ -730,7 +730,7 @@ namespace Calterex.LordeRio
                 output = CoolerFluidInletAndOutletTemperatureSBS(ref air, ref fluid, ref coil, AirOutletTemperature_C);
                 // The inlet enthalpy follows from the outlet enthalpy and the capacity spread over
                 // the found flow.
-                fluid.i.H = fluid.o.H + coil.Q / fluid.mf;
+                fluid.i.H = fluid.o.H - coil.Q / fluid.mf;
                 if (Math.Abs(mFluidOld - fluid.mf) < 0.001)
                 {
                     break;
@@ -812,8 +812,8 @@ namespace Calterex.LordeRio
                             // Fits the inlet temperature as a power of flow through the two latest
                             // points and evaluates it at the start flow. The logarithms need both
                             // temperature ratio and flow ratio to be positive.
-                            double exp = (Math.Log(estimation.TfluidInlet / fluid.i.T)) / (Math.Log(estimation.massFlow / fluid.mf));
-                            fluid.i.T = TfluidOld * Power((mFluidOld / fluid.mf), exp);
+                            double exp = (Math.Log((estimation.TfluidInlet + 273.15) / fluid.i.T_K)) / (Math.Log(estimation.massFlow / fluid.mf));
+                            fluid.i.T = (TfluidOld + 273.15) * Power((mFluidOld / fluid.mf), exp) - 273.15;
                             // At low tube velocity the temperature is instead taken as linear in
                             // ln(flow). With two points, the least-squares fit is the exact line
                             // through them.
