@@ -26,6 +26,7 @@ namespace Calterex.LordeRio
             totals.condensingFlow = 0;
             totals.LMTDArea = 0;
             totals.mFrost = 0;
+            totals.kgeTotal = 0;
 
             for (int index = 0; index < NrOfIntervals; index = index + 1)
             {
@@ -79,8 +80,7 @@ namespace Calterex.LordeRio
             {
                 totals.UArea = totals.UArea + interval[index].area * interval[index].U;
                 totals.requiredSurface = totals.requiredSurface + interval[index].area;
-                // kgeTotal is not reset above, so it keeps adding onto whatever value it held
-                // before this call.
+                // kgeTotal is reset above, so it sums only the intervals of this call.
                 totals.kgeTotal = totals.kgeTotal + interval[index].kge;
             }
             // Area-weighted means; a zero required surface gives NaN or infinity.
@@ -605,8 +605,8 @@ namespace Calterex.LordeRio
                 H5 = Hf;
             }
 
-            // This rough-pipe term uses the tube inner diameter, not the outlet manifold diameter.
-            H8 = 1/ (Power((2 * Math.Log10(coil.tubeDiameterInternal/ roughness)+ 1.14), 2));
+            // This rough-pipe term uses the outlet manifold diameter.
+            H8 = 1/ (Power((2 * Math.Log10(coil.manifoldOutletInnerDiameter/ roughness)+ 1.14), 2));
 
             for (int lambda = 0; lambda < 100; lambda = lambda + 1)
             {
@@ -828,7 +828,7 @@ namespace Calterex.LordeRio
                     if (coil.XT >= coil.XL)
                         we = 1.28 * (coil.XL / coil.tubeDiameterExternal) * Power(coil.XT / coil.XL - 0.2, 0.5);
                     else
-                        we = 1.28 * (coil.XT / coil.tubeDiameterExternal) * Power(coil.XT / coil.XL - 0.2, 0.5);
+                        we = 1.28 * (coil.XT / coil.tubeDiameterExternal) * Power(coil.XL / coil.XT - 0.2, 0.5);
                 }
                 else
                 {
