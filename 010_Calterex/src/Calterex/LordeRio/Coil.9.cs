@@ -603,6 +603,12 @@ namespace Calterex.LordeRio
 
                     
                     Compute(inputCopy,setOutput);
+                    if (setOutput.ErrorNumber != 0)
+                    {
+                        output.ErrorNumber = setOutput.ErrorNumber;
+                        output.ErrorDescription = setOutput.ErrorDescription;
+                        return;
+                    }
                     // A copy is stored, so set 0's values are not changed when output is added to
                     // later.
                     setOutput = setOutput.Copy();
