@@ -197,8 +197,9 @@ namespace Calterex.LordeRio
         }
         private void EvapTotalValuesAndLMTD(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformation total)
         {
-            // All totals except kgeTotal are cleared here before the interval sums.
+            // All totals are cleared here before the interval sums.
             total.requiredSurface = 0.0;
+            total.kgeTotal = 0.0;
             total.UArea = 0.0;
             total.q = 0.0;
             total.qFrost = 0.0;
