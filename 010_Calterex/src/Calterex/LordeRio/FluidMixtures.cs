@@ -11,10 +11,11 @@ namespace Calterex.LordeRio
     {
         #region Preivous defintions
         /// <summary>
-        /// Per-instance cache of the last mixture ratio's derived values. It is keyed on the ratio
-        /// alone, so a repeated ratio skips the freezing-point calculation, the ratio range check
-        /// and the percentage factor.
+        /// Per-instance cache of the last mixture ratio's derived values. It is keyed on the fluid
+        /// ID and the ratio, so a repeated pair skips the freezing-point calculation, the ratio
+        /// range check and the percentage factor.
         /// </summary>
+        private int PreviousID = -1;
         private double PreviousMixtureRatio = -1;
         private double PreviousFreezingTemperature = -1;
         private double PreviousFactorPerc = -1;
@@ -484,6 +485,8 @@ namespace Calterex.LordeRio
         {
             // Callers pass Kelvin. The tables, limits and formulas use Celsius.
             Temperature -= 273.15;
+            if (PreviousID != ID) PreviousMixtureRatio = double.NaN;
+            PreviousID = ID;
             
             if (fluidInfo == null) LoadAllMixtures();
             if (fluidInfo[ID] == null) throw new Exception("The given fluid ID is not a valid water mixture");
@@ -536,7 +539,7 @@ namespace Calterex.LordeRio
 
                     // Fraction of the way from the lower table ratio to the next one. Example:
                     // ratio 25 between rows at 20 and 30 gives 0.5.
-                    if (fluidInfo[ID].PercentageStep != 0) factorPerc = (MixtureRatio - fluidInfo[ID].DataPoint[d].Percentage) / (fluidInfo[ID].DataPoint[e].Percentage - fluidInfo[ID].DataPoint[d].Percentage);
+                    if (fluidInfo[ID].PercentageStep != 0 && MixtureRatio != fluidInfo[ID].PercentageMax) factorPerc = (MixtureRatio - fluidInfo[ID].DataPoint[d].Percentage) / (fluidInfo[ID].DataPoint[e].Percentage - fluidInfo[ID].DataPoint[d].Percentage);
                     else factorPerc = 0;
                     // An exact ratio match lets the percentage interpolation be skipped, so row e
                     // is not needed.
@@ -553,13 +556,13 @@ namespace Calterex.LordeRio
                 if (Temperature < fluidInfo[ID].TemperatureMin || Temperature > fluidInfo[ID].TemperatureMax) throw new Exception("The temperature is outside the calculation range for the selected fluid mixture");
                 
                 if (Temperature < freezingTemp) throw new Exception("The temperature is below the freezing temperature for the selected fluid mixture");
-                // All four neighbours must be valid. Points marked invalid (for example below
+                // Every neighbour inside the table must be valid. Points marked invalid (for example below
                 // freezing) block interpolation even when the temperature is in range.
-                if (fluidInfo[ID].PercentageStep != 0 && (!fluidInfo[ID].DataPoint[d].IsValid || !fluidInfo[ID].DataPoint[dp1].IsValid || !fluidInfo[ID].DataPoint[e].IsValid || !fluidInfo[ID].DataPoint[ep1].IsValid))
+                if (fluidInfo[ID].PercentageStep != 0 && (!fluidInfo[ID].DataPoint[d].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[dp1].IsValid) || (MixtureRatio != fluidInfo[ID].PercentageMax && (!fluidInfo[ID].DataPoint[e].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[ep1].IsValid)))))
                 {
                     throw new Exception("Fluid mixture data points cannot be found");
                 }
-                if (fluidInfo[ID].PercentageStep == 0 && (!fluidInfo[ID].DataPoint[d].IsValid || !fluidInfo[ID].DataPoint[dp1].IsValid))
+                if (fluidInfo[ID].PercentageStep == 0 && (!fluidInfo[ID].DataPoint[d].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[dp1].IsValid)))
                 {
                     throw new Exception("Fluid mixture data points cannot be found");
                 }
@@ -569,7 +572,7 @@ namespace Calterex.LordeRio
                 double dataE = -1;
                 double dataEP1 = -1;
                 // Example: T 12 °C between points at 10 and 15 gives 0.4.
-                double factorTemp = (Temperature - fluidInfo[ID].DataPoint[d].Temperature) / (fluidInfo[ID].DataPoint[dp1].Temperature - fluidInfo[ID].DataPoint[d].Temperature);
+                double factorTemp = Temperature < fluidInfo[ID].TemperatureMax ? (Temperature - fluidInfo[ID].DataPoint[d].Temperature) / (fluidInfo[ID].DataPoint[dp1].Temperature - fluidInfo[ID].DataPoint[d].Temperature) : 0;
                 bool SameWithDataBaseTemp = Math.Abs(fluidInfo[ID].DataPoint[d].Temperature - Temperature) < 0.000001;
                 switch (variable)
                 {
@@ -674,6 +677,8 @@ namespace Calterex.LordeRio
         {
             // Kelvin in, Celsius used from here on.
             Temperature -= 273.15;
+            if (PreviousID != ID) PreviousMixtureRatio = double.NaN;
+            PreviousID = ID;
 
             if (fluidInfo == null) LoadAllMixtures();
             if (fluidInfo[ID] == null) throw new Exception("The given fluid ID is not a valid water mixture");
