@@ -144,7 +144,6 @@ namespace Licensing2
                 }
                 entry = (Entry2)entries[key];
                 entry.SetDetail(value);
-                entry.SetComment(defaultValue);
             }
 
             // Adds a comment line under a generated key.
