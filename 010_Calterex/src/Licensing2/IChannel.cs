@@ -200,7 +200,7 @@ namespace Licensing2
                     }
 
                     // With allowsSign set, a comment character ends an unquoted value.
-                    if (this.allowsSign && this.IsWhitespace2(c))
+                    if (!quoted && this.allowsSign && this.IsWhitespace2(c))
                     {
                         break;
                     }
