@@ -329,10 +329,12 @@ namespace Calterex.Selection
                         selectionLoopData.FluidManifoldVelocityLimit = new Range(0, product.coilOutput.ManifoldMaxVelocityOutlet);
                         outlet = GetRangeStatus(product.coilOutput.FldVelocityManifoldOutlet, selectionLoopData.FluidManifoldVelocityLimit);
 
-                        // Both ends must pass. If either fails, the outlet status is reported, so
-                        // an inlet-only failure shows up under the outlet's status.
+                        // Both ends must pass. If either fails, the failing end's status is
+                        // reported, the inlet's first.
                         if (inlet == RangeStatus.OK && outlet == RangeStatus.OK)
                             rangeStatusProduct.fluidManifoldVelocity = RangeStatus.OK;
+                        else if (inlet != RangeStatus.OK)
+                            rangeStatusProduct.fluidManifoldVelocity = inlet;
                         else
                             rangeStatusProduct.fluidManifoldVelocity = outlet;
                     }
