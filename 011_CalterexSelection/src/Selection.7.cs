@@ -666,11 +666,11 @@ namespace Calterex.Selection
                 if (loopCount == 0) return null;
                 object[] evaluatedValues = new object[loopCount];
 
-                // The coilInput field matching this variable's loop type is saved here. The loop
+                // The coilInput field matching the looped-over variable's loop type is saved here. The loop
                 // below overwrites coilInput for each loop value, and this field is written back
                 // afterwards.
                 double currentRowCount = 0;
-                switch (variable.loopVariableType)
+                switch (valueExpression.usedVariablesLoopVariable.loopVariableType)
                 {
                     case LoopVariableType.RowCount:
                         currentRowCount = product.coilInput.RowCount;
@@ -697,7 +697,7 @@ namespace Calterex.Selection
 
                 // The saved value is written back, so the product leaves this method with the
                 // inputs it came in with.
-                switch (variable.loopVariableType)
+                switch (valueExpression.usedVariablesLoopVariable.loopVariableType)
                 {
                     case LoopVariableType.RowCount:
                         product.coilInput.RowCount = currentRowCount;
