@@ -323,9 +323,9 @@ namespace Calterex.Selection
 								// into the invalid value error below.
 								if (!Enum.IsDefined(variable.type, System.Convert.ToInt32(value))) throw new Exception();
 								break;
-							case VariableType.IntArray:		valueConv = System.Convert.ChangeType(value, variable.type, CultureInfo.InvariantCulture); break;
-							case VariableType.DoubleArray:	valueConv = System.Convert.ChangeType(value, variable.type, CultureInfo.InvariantCulture); break;
-							case VariableType.StringArray:	valueConv = System.Convert.ChangeType(value, variable.type, CultureInfo.InvariantCulture); break;
+							case VariableType.IntArray:		valueConv = System.Convert.ChangeType(value, variable.type.GetElementType(), CultureInfo.InvariantCulture); break;
+							case VariableType.DoubleArray:	valueConv = System.Convert.ChangeType(value, variable.type.GetElementType(), CultureInfo.InvariantCulture); break;
+							case VariableType.StringArray:	valueConv = System.Convert.ChangeType(value, variable.type.GetElementType(), CultureInfo.InvariantCulture); break;
 							case VariableType.Unknown:		throw new CalterexException(Language.Message.UnexpectedLogicVariableNotSupported_X, new List<string> { variableName }, 1000);
 						}
 					}
