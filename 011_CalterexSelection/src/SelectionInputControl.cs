@@ -418,8 +418,8 @@ namespace Calterex.Selection
                             // are kept, so unrelated selections do not multiply the expanded
                             // product combinations.
                             StringInputVariableData[] filteredVariableData = GetStringInputVariableDataFromLogic(variable.stringInputDefinition.valuesWithLogic, previousStringInputData[0].variableData, configFileData.variableCollection);
-                            // A null result means at least one value entry has no logic. In that
-                            // case productData stays null and nothing is expanded.
+                            // Entries without logic contribute no variables. If no result is
+                            // returned, productData stays null and nothing is expanded.
                             if (filteredVariableData != null)
                             {
                                 productData = StringInputToProductDataExpander.ExpandUnconditionally(
@@ -476,7 +476,7 @@ namespace Calterex.Selection
                     /// <summary>
                     /// Returns an array indexed like variableCollection.SI. Only variables that
                     /// appear in some logic of valueWithLogic are copied from the input, and all
-                    /// other slots are null. It returns null as soon as any entry has no logic.
+                    /// other slots are null. Entries that have no logic are skipped.
                     /// </summary>
                     private static StringInputVariableData[] GetStringInputVariableDataFromLogic(StringInputDefinition.ValueWithLogic[] valueWithLogic, StringInputVariableData[] originalStringInputVariableData, VariableCollection variableCollection)
                     {
@@ -484,7 +484,7 @@ namespace Calterex.Selection
                         for (int i = 0; i < valueWithLogic.Length; i++)
                         {
                             if (valueWithLogic[i].logic == null)
-                                return null;
+                                continue;
                             List<Variable> variablesUsedInLogic = GetAllVariablesFromLogic(valueWithLogic[i].logic);
                             for (int j = 0; j < variablesUsedInLogic.Count; j++)
                             {
@@ -770,7 +770,7 @@ namespace Calterex.Selection
                             // value as a string, and the box is locked so the choice cannot be
                             // changed.
                             string valueToBe = checkedComboBox.Properties.Items[0].Value.ToString();
-                            if (checkedComboBox.EditValue.ToString() != valueToBe) checkedComboBox.SetEditValue(valueToBe);
+                            if (checkedComboBox.EditValue == null || checkedComboBox.EditValue.ToString() != valueToBe) checkedComboBox.SetEditValue(valueToBe);
                             checkedComboBox.Enabled = false;
                         }
                         else
