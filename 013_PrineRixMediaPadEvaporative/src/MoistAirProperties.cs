@@ -321,7 +321,7 @@ namespace PrineRix.MediaPadEvaporative
         {
             // Función que calcula la humedad absoluta a partir de la temperatura de bulbo húmedo.
             double a, b;
-            if (dbt > 0)
+            if (wbt >= 0)
             {
                 a = ((2501 - 2.326 * wbt) * ws) - (1.006 * (dbt - wbt));
                 b = 2501 + 1.86 * dbt - 4.186 * wbt;
