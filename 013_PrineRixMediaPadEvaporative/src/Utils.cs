@@ -85,7 +85,8 @@ namespace PrineRix.MediaPadEvaporative
 
 			foreach (DataRow dr in distinctTable.Rows)
 			{
-				result.ImportRow(dt.Select(columnName + " = '" + Convert.ToString(dr[0]).Replace("'", "''") + "'")[0]);
+				var filter = Convert.IsDBNull(dr[0]) ? columnName + " IS NULL" : columnName + " = '" + Convert.ToString(dr[0]).Replace("'", "''") + "'";
+				result.ImportRow(dt.Select(filter)[0]);
 			}
 			return result;
 		}
