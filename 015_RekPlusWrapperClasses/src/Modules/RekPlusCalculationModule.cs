@@ -15,11 +15,11 @@ namespace RekPlus.WrapperClasses.Modules
     public class RekPlusCalculationModule : IRekPlusWrapperCalculationModule
     {
         /// <summary>
-        /// Reads inputs from data and writes results back into the same object. Relative humidity
-        /// is the only humidity passed in: the absHumidity inputs and the enthalpy, face velocity
+        /// Reads inputs from data and writes results back into the same object. Relative and
+        /// absolute humidity are both passed in; the enthalpy, face velocity
         /// and package height, length, D and F fields are never read here. Exceptions are caught
-        /// and written to the console. The caller then sees a status that was never updated, along
-        /// with any fields already copied.
+        /// and written to the console. The caller then sees status 4 and the exception message in
+        /// errors, along with any fields already copied.
         /// </summary>
         public void Calculate(IRekPlusWrapperCalculationData data)
         {
@@ -37,6 +37,7 @@ namespace RekPlus.WrapperClasses.Modules
             RekModel.stdAirVolume_supplyIn = data.stdAirVolume_supplyIn;
             RekModel.temperature_supplyIn = data.temperature_supplyIn;
             RekModel.uiAbsHumidity_supply = data.uiAbsHumidity_supply;
+            RekModel.absHumidity_supplyIn = data.absHumidity_supplyIn;
             RekModel.relHumidity_supplyIn = data.relHumidity_supplyIn;
 
             RekModel.uiAirVolume_exhaust = data.uiAirVolume_exhaust;
@@ -44,6 +45,7 @@ namespace RekPlus.WrapperClasses.Modules
             RekModel.stdAirVolume_exhaustIn = data.stdAirVolume_exhaustIn;
             RekModel.temperature_exhaustIn = data.temperature_exhaustIn;
             RekModel.uiAbsHumidity_exhaust = data.uiAbsHumidity_exhaust;
+            RekModel.absHumidity_exhaustIn = data.absHumidity_exhaustIn;
             RekModel.relHumidity_exhaustIn = data.relHumidity_exhaustIn;
 
             // Convert.ToByte throws OverflowException for values outside 0 to 255. This happens
@@ -173,6 +175,9 @@ namespace RekPlus.WrapperClasses.Modules
             catch (Exception ex)
             {
                 Console.WriteLine("Process exception:\n" + ex.ToString());
+                data.status = 4;
+                data.errors += ex.Message;
+                data.errors += ". ";
             }
 
             // Dispose is not in a finally block. It runs after the catch, but it is skipped if
