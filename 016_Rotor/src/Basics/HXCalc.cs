@@ -146,8 +146,8 @@ namespace Rotor.Basics
             }
 
             double ratio = (previousEnthalpyMixed - previousEnthalpySaturated) / (enthalpySaturated - enthalpyMixed);
-            // Interpolation within the last 1 K-wide step, giving temperature minus 1/(1+ratio).
-            return (temperature * (1.0 + ratio) - 1.0) / (1.0 + ratio);
+            // Interpolation within the last step, giving temperature minus step/(1+ratio).
+            return (temperature * (1.0 + ratio) - step) / (1.0 + ratio);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Rotor.Basics
         {
             double humidity = xL / 1000.0;
             double temperature = (hv - 2501.0 * humidity) / (Cp(hv - 2501.0 * humidity) + 1.86 * humidity);
-            double dewPoint = Ftc(pL, humidity);
+            double dewPoint = Ftc(pL, xL);
             double enthalpy = 0.0;
             if (hv < 1.01 * temperature + humidity * (1.86 * temperature + 2501.0))
             {
@@ -167,7 +167,7 @@ namespace Rotor.Basics
                 while (true)
                 {
                     previousEnthalpy = enthalpy;
-                    enthalpy = Fh(pL, temperature, humidity);
+                    enthalpy = Fh(pL, temperature, xL);
                     if (!(enthalpy > hv))
                     {
                         break;
@@ -301,7 +301,7 @@ namespace Rotor.Basics
             }
             else
             {
-                temperature = 28.841 * Math.Log(p) + 7.0525 * Math.Pow(Math.Log(p), 2.0) - 0.52218 * Math.Pow(Math.Log(p), 3.0) + 0.016732 * Math.Pow(Math.Log(p), 4.0) - 0.22;
+                temperature = -28.841 * Math.Log(p) + 7.0525 * Math.Pow(Math.Log(p), 2.0) - 0.52218 * Math.Pow(Math.Log(p), 3.0) + 0.016732 * Math.Pow(Math.Log(p), 4.0) - 0.22;
             }
 
             return temperature;
