@@ -312,7 +312,7 @@ namespace Rotor.Basics
             Match match = Regex.Match(value, @"[-]?\d+((\.|\,)\d+)?");
             if (match.Success)
             {
-                result = double.Parse(match.Value, CultureInfo.InvariantCulture);
+                result = double.Parse(match.Value.Replace(",", "."), CultureInfo.InvariantCulture);
             }
             return result;
         }
