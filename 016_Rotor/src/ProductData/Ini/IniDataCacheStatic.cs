@@ -28,11 +28,16 @@ namespace Rotor.ProductData.Ini
         /// <seealso cref="07.09.2020">Implemented</seealso>
         public static IniDataCacheElement Get(string fileName)
         {
-            // This check runs without the lock as a fast path; the lock is taken only when the key
-            // is missing.
-            if (Cache.ContainsKey(fileName))
+            // This check takes the lock only briefly for the lookup; the lock is held for creation
+            // only when the key is missing.
+            IniDataCacheElement cached;
+            lock (cacheLock)
             {
-                var h = Cache[fileName];
+                Cache.TryGetValue(fileName, out cached);
+            }
+            if (cached != null)
+            {
+                var h = cached;
                 h.LastAccess = DateTime.Now;
                 return h;
             }
