@@ -541,9 +541,8 @@ namespace Rotor.ProductData
             }
             else if (RS.Contains("W*"))
             {
-                // This parses the whole RS string, which still contains "W*", so the conversion
-                // throws a FormatException.
-                rD = Convert.ToDouble(RS, System.Globalization.CultureInfo.InvariantCulture);//rad/s optimale Laufrad DT
+                // The "W*" marker is removed before the rest of RS is parsed as a number.
+                rD = Convert.ToDouble(RS.Replace("W*", "").Trim(), System.Globalization.CultureInfo.InvariantCulture);//rad/s optimale Laufrad DT
                 RS = RotorUtils.RoundDoubleToString(Math.Pow(V2 / rD, 0.5) * 28) + "*"; //drehzahl in [1/min]
                 Valid = 1;
             }
