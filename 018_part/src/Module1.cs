@@ -72,7 +72,7 @@ unsafe class Module1
     {
         // Converts to ANSI in a temporary global block, which is released at the end of this
         // method.
-        sbyte* input = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(src);
+        sbyte* input = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(src ?? String.Empty);
         void* heap = GetProcessHeap();
 
         // Freeing the previous string lets the same output structure be reused between calls
