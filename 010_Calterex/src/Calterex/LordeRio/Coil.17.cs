@@ -622,10 +622,10 @@ namespace Calterex.LordeRio
 					f0s = 0.079 * Power(Rels, -0.25);
 					// Rough-tube friction from the groove parameter; the larger of this and the
 					// smooth Blasius value is kept.
-					fs = 0.25 * Power(1.74 - 2 * System.Math.Log(2 * FtripP), -2);
+					fs = 0.25 * Power(1.74 - 2 * System.Math.Log10(2 * FtripP), -2);
 					fs = System.Math.Max(f0s, fs);
 					f0g = 0.079 * Power(Regs, -0.25);
-					fg = 0.25 * Power(1.74 - 2 * System.Math.Log(2 * FtripP), -2);
+					fg = 0.25 * Power(1.74 - 2 * System.Math.Log10(2 * FtripP), -2);
 					fg = System.Math.Max(f0g, fg);
 				}
 				//Contribution of Superheating section
