@@ -380,6 +380,18 @@ namespace Scientific.Tests.Calterex
             Assert.True(Math.Abs(expected - actual) <= relative * Math.Abs(expected), "expected " + expected + ", got " + actual);
         }
 
+        // Air flow referred to the actual density: 3000 m³/h of moist air at 1.2 kg/m³ is
+        // 3600 kg/h, of which the dry air is 3600 / (1 + w).
+        [Fact]
+        public void ReferenceMassFlow_ActualDensity()
+        {
+            CoilInput input = CoilJobTests.Heater();
+            input.ModeAirReferenceMassFlow = 1; input.AirDensityInlet = 1.2;
+            CoilOutput o = CoilEngine.Compute(input);
+            Near(3600 / (1 + o.AirMoistureContentInlet), o.AirMassFlowInlet, 1e-9);
+            Assert.InRange(o.Capacity, 20000, 40000);
+        }
+
         // LoadSpecialDataBase: a file replaces the internal database only when DatabaseDecrypt
         // reads it; its DES key, all zero bytes, is a known weak key that DES refuses, so every
         // file is refused and the internal database comes back, as it does for an empty location.
