@@ -392,6 +392,22 @@ namespace Scientific.Tests.Calterex
             Assert.InRange(o.Capacity, 20000, 40000);
         }
 
+        // The geometry cache keeps what the database says: a heater of geometry 6 is certified
+        // also when the engine ran an evaporator of that geometry before.
+        [Fact]
+        public void Certification_AfterAnotherCoilTypeOfTheSameGeometry()
+        {
+            Coil coil = CoilEngine.Create();
+            CoilInput evaporator = CoilJobTests.Evaporator();
+            evaporator.GeometryID = 6; evaporator.TubeMaterialID = 2; evaporator.TubeThickness = 0.35; evaporator.FinDistance = 2.5; evaporator.FinThickness = 0.12;
+            CoilOutput first = new CoilOutput();
+            Reflect.Call(coil, "ComputeChecked", evaporator, first, 1);
+            Assert.Equal(0, first.VallavioCertified);
+            CoilOutput heater = new CoilOutput();
+            Reflect.Call(coil, "ComputeChecked", CoilJobTests.Heater(), heater, 1);
+            Assert.Equal(1, heater.VallavioCertified);
+        }
+
         // LoadSpecialDataBase: a file replaces the internal database only when DatabaseDecrypt
         // reads it; its DES key, all zero bytes, is a known weak key that DES refuses, so every
         // file is refused and the internal database comes back, as it does for an empty location.
