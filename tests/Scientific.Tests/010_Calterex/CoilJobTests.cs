@@ -408,6 +408,19 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(1, heater.VallavioCertified);
         }
 
+        // The step-by-step cooler that searches the water inlet temperature for a given flow and
+        // outlet temperature: the water's enthalpy rise carries the capacity.
+        [Fact]
+        public void Cooler_WaterInletForGivenFlowAndOutlet()
+        {
+            CoilInput input = CoilJobTests.Cooler();
+            input.ModeFluidFlow = 3; input.FldMassFlow = 2500;
+            CoilOutput o = CoilEngine.Compute(input, 1040);
+            Assert.Equal(12, o.FldTemperatureOutlet, 6);
+            Assert.InRange(o.FldTemperatureInlet, 0, 12);
+            Near(o.Capacity, o.FldMassFlow / 3600 * (o.FldEnthalpyOutlet - o.FldEnthalpyInlet), 0.01);
+        }
+
         // LoadSpecialDataBase: a file replaces the internal database only when DatabaseDecrypt
         // reads it; its DES key, all zero bytes, is a known weak key that DES refuses, so every
         // file is refused and the internal database comes back, as it does for an empty location.
