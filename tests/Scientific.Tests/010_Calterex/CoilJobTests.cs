@@ -485,6 +485,16 @@ namespace Scientific.Tests.Calterex
             Assert.Equal("The temperature is outside the calculation range for the selected fluid mixture", ex.Message);
         }
 
+        // One property at a time at the table's last temperature (150 °C), as the coil's mean
+        // fluid look-ups ask: the stored point, the same as the full read gives.
+        [Fact]
+        public void Water_SinglePropertyAtTheTableEnd()
+        {
+            FluidMixtures water = new FluidMixtures();
+            Assert.Equal(917.063, water.GetMixtureDataSingleVariable(0, 0, 423.15, FluidMixtures.Variable.rho), 3);
+            Assert.Equal(water.GetMixtureDataAllVariables(0, 0, 423.15).Viscosity, water.GetMixtureDataSingleVariable(0, 0, 423.15, FluidMixtures.Variable.Vs), 12);
+        }
+
         static object Refprop(string method, params object[] args)
         {
             Type type = typeof(Coil).Assembly.GetType("Calterex.LordeRio.RefpropInterpolation");
