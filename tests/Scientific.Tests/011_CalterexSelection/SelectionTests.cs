@@ -213,6 +213,7 @@ namespace Scientific.Tests.CoilSelection
         [InlineData("capacity low", false, "capacity TooLow")]
         [InlineData("air pressure drop high", false, "airPressureDrop TooHigh")]
         [InlineData("manifold velocity high", false, "fluidManifoldVelocity TooHigh")]
+        [InlineData("manifold inlet velocity high", false, "fluidManifoldVelocity TooHigh")]
         [InlineData("TR high, rows fit", true, "TR 100 CustomerTR 1")]
         [InlineData("TR high, rows do not fit", false, "trlimit TooHigh")]
         public void RangeChecksJudgeEachLimit(string change, bool inRange, string detail)
@@ -226,6 +227,7 @@ namespace Scientific.Tests.CoilSelection
                 case "capacity low": output.Capacity = 30; break;
                 case "air pressure drop high": output.AirPressureDrop = 150; break;
                 case "manifold velocity high": output.FldVelocityManifoldOutlet = 2; break;
+                case "manifold inlet velocity high": output.FldVelocityManifoldInlet = 2; break;
                 case "TR high, rows fit": input.LimitTRMax = 100; output.TR = 150; break;
                 case "TR high, rows do not fit": input.LimitTRMax = 100; output.TR = 150; output.XT = 25; break;
             }
