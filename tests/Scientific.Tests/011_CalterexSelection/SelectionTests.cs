@@ -425,5 +425,30 @@ namespace Scientific.Tests.CoilSelection
                 Sel.Unload(15);
             }
         }
+
+        // A value without logic (Material 1, as from an empty Logic cell) is offered beside the
+        // values whose logic the input meets: 1 and 3 for model B.
+        [Fact]
+        public void ControlOffersValuesByLogicBesideValuesWithoutLogic()
+        {
+            object config = Sel.LoadConfiguration(13);
+            try
+            {
+                object material = ((Array)Sel.Path(config, "variableCollection.SI")).GetValue(1);
+                Reflect.Set(((Array)Sel.Path(material, "stringInputDefinition.valuesWithLogic")).GetValue(0), "logic", null);
+                using (Form form = new Form())
+                {
+                    Selection.SelectionInputControl control = new Selection.SelectionInputControl { Dock = DockStyle.Fill };
+                    form.Controls.Add(control);
+                    control.LoadConfigurationFile(13);
+                    control.CustomStringInput = "Model=B;Material=1,3;RowCount=4;";
+                    Assert.Equal(2, ItemCount(Input(control, "Material")));
+                }
+            }
+            finally
+            {
+                Sel.Unload(13);
+            }
+        }
     }
 }
