@@ -1663,23 +1663,23 @@ namespace Torvotor.Blackbox
             double dPSAxleVolume = dPS * dSectorHeightRatioT * dRotorDiameter / 1000d * 0.25d * dExhaustVelocity * dExhaustDensity;
             double dPSSectorVolume = dPS * dSectorHeightRatioT * dRotorDiameter / 1000d * 0.25d * dSupplyVelocity * dSupplyDensity;
             // The coefficient is interpolated piecewise between 0, 100, 200, 400 and 800 Pa.
-            // Ranges are chosen on |Δp| but the formula uses signed Δp. Example: 150 Pa gives 0.4
+            // Ranges and the formula both use |Δp|. Example: 150 Pa gives 0.4
             // + 0.5 × 0.22 = 0.51.
             if (Math.Abs(dDifferencePressure) < 100d)
             {
-                iDensity = (dDifferencePressure / 100d * (dCoef100 - dCoef0) + dCoef0);
+                iDensity = (Math.Abs(dDifferencePressure) / 100d * (dCoef100 - dCoef0) + dCoef0);
             }
             else if (Math.Abs(dDifferencePressure) < 200d)
             {
-                iDensity = ((dDifferencePressure - 100d) / 100d * (dCoef200 - dCoef100) + dCoef100);
+                iDensity = ((Math.Abs(dDifferencePressure) - 100d) / 100d * (dCoef200 - dCoef100) + dCoef100);
             }
             else if (Math.Abs(dDifferencePressure) < 400d)
             {
-                iDensity = ((dDifferencePressure - 200d) / 200d * (dCoef400 - dCoef200) + dCoef200);
+                iDensity = ((Math.Abs(dDifferencePressure) - 200d) / 200d * (dCoef400 - dCoef200) + dCoef200);
             }
             else if (Math.Abs(dDifferencePressure) < 800d)
             {
-                iDensity = ((dDifferencePressure - 400d) / 400d * (dCoef800 - dCoef400) + dCoef400);
+                iDensity = ((Math.Abs(dDifferencePressure) - 400d) / 400d * (dCoef800 - dCoef400) + dCoef400);
             }
             else
             {
