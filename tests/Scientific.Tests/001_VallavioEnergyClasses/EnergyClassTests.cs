@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Vallavio.EnergyClasses.Data;
 using Vallavio.EnergyClasses.Interfaces;
 using Vallavio.EnergyClasses.Modules;
@@ -198,6 +199,20 @@ namespace Scientific.Tests.Vallavio
             CalcWinter(d);
             Assert.Equal(1, d.ResultDeltaPxSUP);
             Assert.True(d.ResultPsupRef > 0);
+            Assert.Equal(EECclass.E_arrow, d.ResultEECClass);
+        }
+
+        [Fact]
+        public void TinyFlowWithNoAvailablePressureStillEnds()
+        {
+            // At 100 m3/h the clamped 0.1 Pa gives a negative first efficiency, whose log is NaN.
+            var d = Winter();
+            d.InputWinterAirTemperature = 10;
+            d.InputTotalStaticPressureSUP = d.InputTotalStaticPressureETA = 1;
+            d.InputInternalStaticPressureSUP = d.InputInternalStaticPressureETA = 1;
+            d.InputAirVelocitySUP = d.InputAirVelocityETA = 100;
+            d.InputAirVolumeFlowSUP = d.InputAirVolumeFlowETA = 100;
+            Assert.True(Task.Run(() => CalcWinter(d)).Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal(EECclass.E_arrow, d.ResultEECClass);
         }
 
