@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.VisualBasic.CompilerServices;
 using Xunit;
 
 namespace Scientific.Tests.GalvoFenFront
@@ -15,6 +16,14 @@ namespace Scientific.Tests.GalvoFenFront
             Assert.Equal("OK", front.StartUp(AppDomain.CurrentDomain.BaseDirectory));
             Assert.Equal("OK CALC 1 field(s)", front.ExecuteCommand(ref request));
             Assert.Equal("calc;airflow=3000;handled=1", request);
+        }
+
+        [Fact]
+        public void StartUp_LateBoundWithEmptyPath_FindsEngineNextToComponent()
+        {
+            // Bound late as a COM client does: the calling assembly is then a framework one.
+            var front = new GalvoFen.GalvoFen();
+            Assert.Equal("OK", NewLateBinding.LateGet(front, null, "StartUp", new object[] { "" }, null, null, null));
         }
 
         [Fact]
