@@ -28,8 +28,8 @@ namespace RekPlus
             double rhoS = p / (287.05 * (ts + 273.15)), rhoE = p / (287.05 * (te + 273.15));
             double qs = r.uiAirVolume_supply ? r.airVolume_supplyIn * flowFactor : r.stdAirVolume_supplyIn * flowFactor * 1.204 / rhoS;
             double qe = r.uiAirVolume_exhaust ? r.airVolume_exhaustIn * flowFactor : r.stdAirVolume_exhaustIn * flowFactor * 1.204 / rhoE;
-            double xs = X(ts, r.relHumidity_supplyIn, p);
-            double xe = X(te, r.relHumidity_exhaustIn, p);
+            double xs = r.uiAbsHumidity_supply ? r.absHumidity_supplyIn / (si ? 1000 : 1) : X(ts, r.relHumidity_supplyIn, p);
+            double xe = r.uiAbsHumidity_exhaust ? r.absHumidity_exhaustIn / (si ? 1000 : 1) : X(te, r.relHumidity_exhaustIn, p);
 
             Check(r, r.type == 1 || r.type == 2, "type must be 1 or 2");
             Check(r, width >= 0.993 && width <= 1.46, "package width out of range");
