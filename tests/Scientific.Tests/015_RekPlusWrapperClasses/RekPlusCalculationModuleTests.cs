@@ -49,19 +49,21 @@ namespace Scientific.Tests.RekPlusWrapper
         }
 
         [Fact]
-        public void Calculate_AbsHumidityFlags_TakeTheRelativeHumidityPassedIn()
+        public void Calculate_AbsHumidityFlags_TakeTheAbsoluteHumidityPassedIn()
         {
             var plain = Winter();
             var flagged = Winter();
             flagged.uiAbsHumidity_supply = true; flagged.uiAbsHumidity_exhaust = true;
 
             new RekPlusCalculationModule().Calculate(plain);
+            flagged.absHumidity_supplyIn = plain.absHumidity_supplyIn; flagged.absHumidity_exhaustIn = plain.absHumidity_exhaustIn;
+            flagged.relHumidity_supplyIn = 10; flagged.relHumidity_exhaustIn = 10; // not read with the flags set
             new RekPlusCalculationModule().Calculate(flagged);
 
             Assert.Equal(1, flagged.status);
-            Assert.Equal(plain.absHumidity_supplyIn, flagged.absHumidity_supplyIn);
-            Assert.Equal(plain.absHumidity_exhaustIn, flagged.absHumidity_exhaustIn);
-            Assert.Equal(plain.temperature_supplyOut, flagged.temperature_supplyOut);
+            Assert.Equal(80, flagged.relHumidity_supplyIn, 6);
+            Assert.Equal(45, flagged.relHumidity_exhaustIn, 6);
+            Assert.Equal(plain.temperature_supplyOut, flagged.temperature_supplyOut, 6);
         }
 
         [Theory]
