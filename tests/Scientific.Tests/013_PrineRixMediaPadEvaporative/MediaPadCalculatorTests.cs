@@ -93,6 +93,18 @@ namespace Scientific.Tests.MediaPad
             Assert.Equal(103, Calculate(dataIn).ErrorCode);
         }
 
+        [Fact]
+        public void Wet_bulb_below_zero_takes_the_ice_formula()
+        {
+            var dataIn = In();
+            dataIn.DryBulbTemperature = 6;
+            dataIn.UseWetBulbTemperature = true;
+            dataIn.WetBulbTemperature = -1;
+            var o = Calculate(dataIn);
+            Assert.Equal(0, o.ErrorCode);
+            Assert.InRange(o.InRelativeHumidity, 16.5, 17.5);   // 6 C dry, -1 C wet (over ice): 17 %, over water 11 %
+        }
+
         [Theory]
         [InlineData(5300, 0, 0, false, false)]   // 3.07 m/s: HuCell needs the eliminator from 3.5 m/s
         [InlineData(6100, 0, 0, true, true)]     // 3.53 m/s
