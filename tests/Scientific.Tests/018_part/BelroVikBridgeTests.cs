@@ -156,6 +156,14 @@ namespace Scientific.Tests.BelroVik
             Assert.Equal("IP55", Text(slots, 0));
         }
 
+        [Fact]
+        public void CLICopy_gives_an_empty_string_for_a_null_one()
+        {
+            byte* slots = Block(8);
+            Module1.CLICopy((sbyte**)slots, null);
+            Assert.Equal("", Text(slots, 0));
+        }
+
         // The handler that BelroVikInit adds to the domain's AssemblyResolve event is raised as the runtime raises it.
         [Fact]
         public void BelroVikInit_resolves_the_library_from_the_bridge_folder()
