@@ -145,6 +145,18 @@ namespace Scientific.Tests.RotorPart
             Assert.Equal(diameter, caseData.RD);
         }
 
+        [Theory]
+        // "W*" names the face velocity in m/s in place of Bvel (3.0)
+        [InlineData("W*3.0", "1200")]
+        [InlineData("W*2.5", "1400")]
+        public void VelocitySize_ChoosesTheSizeFromTheGivenVelocity(string request, string size)
+        {
+            var data = ProductDataProvider.GetProductDataStatic(DataFile);
+            var caseInput = ProductDataProvider.GetProductDataCaseInputFromUserInput(UserInput(size: request), 5000, "ALU12");
+
+            Assert.Equal(size, ProductDataProvider.GetProductDataCase(data, caseInput).RS);
+        }
+
         [Fact]
         public void RotorWeight_SegmentedAndUnsegmentedTables()
         {
