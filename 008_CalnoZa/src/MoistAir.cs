@@ -397,7 +397,7 @@ namespace CalnoZa
         private static double GetAbsoluteHumidity(double dbt, double wbt, double ws)
         {
             double ktanto, den;
-            if (dbt > 0)
+            if (wbt >= 0)
             {
                 ktanto = (2501 - (2.326 * wbt)) * ws - (1.006 * (dbt - wbt));
                 den = 2501 + (1.86 * dbt) - (4.186 * wbt);
