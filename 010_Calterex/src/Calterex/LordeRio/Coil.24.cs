@@ -420,8 +420,11 @@ namespace Calterex.LordeRio
                 double lpu;
                 if (coil.tubePattern == defs.TubePattern.inline)
                 {
-                    we = 1.28 * (coil.XL / coil.tubeDiameterExternal) *
+                    if (coil.XT >= coil.XL)
+                        we = 1.28 * (coil.XL / coil.tubeDiameterExternal) *
                                  Power(coil.XT / coil.XL - 0.2, .5);// We
+                    else
+                        we = 1.28 * (coil.XT / coil.tubeDiameterExternal) * Power(coil.XL / coil.XT - 0.2, .5);
                 }
                 else
                 {
