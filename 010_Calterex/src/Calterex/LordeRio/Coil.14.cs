@@ -588,11 +588,10 @@ namespace Calterex.LordeRio
                             double tempDiff = estimationInfo.TfluidInlet - fluid.i.T;
                             double massFlowDiff = estimationInfo.massFlow - fluid.mf;
                             double swapValue = fluid.i.T;
-                            // Later passes fit T ∝ mf^p through the last two points. Example:
-                            // flows 2 and 1 with temperatures 80 and 40 give p = 1. Temperatures
-                            // must stay positive and the two flows must differ.
-                            double powerFactor = Math.Log(estimationInfo.TfluidInlet / fluid.i.T) / Math.Log(estimationInfo.massFlow / fluid.mf);
-                            fluid.i.T = fluid.i.T * Power(massFlow_Input / fluid.mf, powerFactor);
+                            // Later passes fit T ∝ mf^p through the last two points, T in kelvin so
+                            // that both are positive. The two flows must differ.
+                            double powerFactor = Math.Log((estimationInfo.TfluidInlet + 273.15) / fluid.i.T_K) / Math.Log(estimationInfo.massFlow / fluid.mf);
+                            fluid.i.T = fluid.i.T_K * Power(massFlow_Input / fluid.mf, powerFactor) - 273.15;
 
                             estimationInfo.TfluidInlet = swapValue;
                             estimationInfo.massFlow = fluid.mf;
