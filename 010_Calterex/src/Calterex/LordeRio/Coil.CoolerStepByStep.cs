@@ -561,12 +561,12 @@ namespace Calterex.LordeRio
                     coil.mCondensate = totalInformation.condensingFlow;
                     double liquidTemAverage = (pointInformation[0].fluid.T_K + pointInformation[NrOfIntervals].fluid.T_K) / 2;
                     double liquidDensity = mixtures.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, liquidTemAverage, FluidMixtures.Variable.rho);
-                    double kinematicViscosity = mixtures.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, liquidTemAverage, FluidMixtures.Variable.Vs);
+                    double dynamicViscosity = mixtures.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, liquidTemAverage, FluidMixtures.Variable.Vs);
 
 
                     fluid.vf = fluid.mf / fluid.i.rho;
                     coil.tubeFluidVelocityLiquid = fluid.vf / (coil.circuitCount * ((pi * Power(coil.tubeDiameterInternal, 2)) / 4));
-                    fluid.Re = (4 * fluid.mf) / coil.circuitCount / (pi * coil.tubeDiameterInternal * kinematicViscosity);
+                    fluid.Re = (4 * fluid.mf) / coil.circuitCount / (pi * coil.tubeDiameterInternal * dynamicViscosity);
 
                     GetManifoldProperties(fluid, coil, coil);
 

@@ -401,17 +401,17 @@ namespace Calterex.LordeRio
                 double rho = refpropData.rho*(1 + actualAirMX);
                 double ki = refpropData.k;
                     if (interval[x-1].condensation){
-                    double som1, som2, kk;
-                    som1 = point[x-1].air.w - point[x].air.w;
+                    double condensedMassFraction, condensedVolumeFraction, kk;
+                    condensedMassFraction = point[x-1].air.w - point[x].air.w;
                     // With condensation, Cp, viscosity, density and conductivity are mixed by the
                     // condensed mass fraction per interval.
-                    qsens = qsens * (1 - som1) + Cp_f * som1;
-                    mui = mui * (1 - som1) + visc_f * som1;
-                    som2 = som1 / rho_f / ((1 - som1) / rho + som1 / rho_f);
-                    rho = ((1 - som2) * point[x].air.rho + som2 * rho_f);
+                    qsens = qsens * (1 - condensedMassFraction) + Cp_f * condensedMassFraction;
+                    mui = mui * (1 - condensedMassFraction) + visc_f * condensedMassFraction;
+                    condensedVolumeFraction = condensedMassFraction / rho_f / ((1 - condensedMassFraction) / rho + condensedMassFraction / rho_f);
+                    rho = ((1 - condensedVolumeFraction) * point[x].air.rho + condensedVolumeFraction * rho_f);
                     kk = 1;
                     // Conductivity blending factor rises with condensed mass and saturates at 4%.
-                    fi_ = kk * 0.04 * (1 - Math.Exp(-som1 / 0.004));
+                    fi_ = kk * 0.04 * (1 - Math.Exp(-condensedMassFraction / 0.004));
                     ki = (1 - fi_) * ki + k_f * fi_;
                     };
                         double w_akt = air.mf * (1 + actualAirMX) / rho;
@@ -832,12 +832,12 @@ namespace Calterex.LordeRio
                 }
                 else
                 {
-                    double asdf;
-                    asdf = Math.Pow(Math.Pow(coil.XT / 2, 2) + Math.Pow(coil.XL, 2), 0.5);
+                    double diagonalDistance;
+                    diagonalDistance = Math.Pow(Math.Pow(coil.XT / 2, 2) + Math.Pow(coil.XL, 2), 0.5);
                     if (coil.XL >= coil.XT / 2)
-                        we = 1.27 * (coil.XT / coil.tubeDiameterExternal) * Power(asdf / coil.XT - 0.3, 0.5);
+                        we = 1.27 * (coil.XT / coil.tubeDiameterExternal) * Power(diagonalDistance / coil.XT - 0.3, 0.5);
                     else
-                        we = 1.27 * (2.0 * coil.XL / coil.tubeDiameterExternal) * Math.Pow(asdf / 2.0 / coil.XL - 0.3, 0.5);
+                        we = 1.27 * (2.0 * coil.XL / coil.tubeDiameterExternal) * Math.Pow(diagonalDistance / 2.0 / coil.XL - 0.3, 0.5);
                 }
             }
             m = coil.tubeDiameterExternal / 2 * (we - 1) * (1+ 0.35 * Math.Log(we));

@@ -396,13 +396,13 @@ namespace Calterex.LordeRio
                     hi = (point[0].fluid.T_K + point[NrOfIntervals].fluid.T_K) / 2;
 
                     double r1 = Mixture.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, hi, FluidMixtures.Variable.rho);
-                    double fluid_meta_data_kinematic_viscosity = Mixture.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, hi, FluidMixtures.Variable.Vs);
+                    double dynamicViscosity = Mixture.GetMixtureDataSingleVariable(fluid.ID, fluid.mixtureRatio, hi, FluidMixtures.Variable.Vs);
 
                     fluid.vf = fluid.mf / point[0].fluid.rho;
                     coil.tubeFluidVelocityLiquid = fluid.vf / (coil.circuitCount * pi * Power(coil.tubeDiameterInternal, 2) / 4d);
                     // Reynolds number per circuit: 4·m/(π·d·μ) with the flow split evenly over the
                     // circuits.
-                    fluid.Re = 4 * fluid.mf / coil.circuitCount / (pi * coil.tubeDiameterInternal * fluid_meta_data_kinematic_viscosity);
+                    fluid.Re = 4 * fluid.mf / coil.circuitCount / (pi * coil.tubeDiameterInternal * dynamicViscosity);
 
                     GetManifoldProperties(fluid, coil, coil);
 
@@ -421,11 +421,11 @@ namespace Calterex.LordeRio
                         // Tubes and circuits are spread as evenly as possible over the manifold
                         // sets, and the last sets take the remainder. For example, 10 tubes in 3
                         // sets gives 3, 3, 4.
-                        double DaniHranjena = Math.Floor(Convert.ToDouble(coil.tubeCount) / coil.manifoldSetCount);
-                        TubesArrayManifold[g] = (int)DaniHranjena;
+                        double tubesPerManifoldSet = Math.Floor(coil.tubeCount / coil.manifoldSetCount);
+                        TubesArrayManifold[g] = (int)tubesPerManifoldSet;
                         if (g + 1 > coil.manifoldSetCount - divisionRemainderTubes) TubesArrayManifold[g] = TubesArrayManifold[g] + 1;
-                        double DaniHranjena1 = Math.Floor(Convert.ToDouble(coil.circuitCount) / coil.manifoldSetCount);
-                        circuits[g] = (int)DaniHranjena1;
+                        double circuitsPerManifoldSet = Math.Floor(coil.circuitCount / coil.manifoldSetCount);
+                        circuits[g] = (int)circuitsPerManifoldSet;
                         if (g + 1 > coil.manifoldSetCount - divisionRemainderCircuit) circuits[g] = circuits[g] + 1;
                     }
 
@@ -445,8 +445,8 @@ namespace Calterex.LordeRio
 
                     for (int g = 0; g < coil.manifoldSetCount; g++)
                     {
-                        percentOfTubes_number = TubesArrayManifold[g] / (double)coil.tubeCount;
-                        percentOfCircuits_number = circuits[g] / (double)coil.circuitCount;
+                        percentOfTubes_number = TubesArrayManifold[g] / coil.tubeCount;
+                        percentOfCircuits_number = circuits[g] / coil.circuitCount;
 
                         // Each manifold set gets a share of mass flow equal to its share of tubes.
                         fluidSelectedManifold.mf = fluid.mf * percentOfTubes_number;
@@ -627,7 +627,7 @@ namespace Calterex.LordeRio
 
             double fi, fi1, l;
             double ln, ll;
-            double Ren, Nu3, freeFlowAreaRatio, Nf, alf, CGamma, ov, misn;
+            double Ren, Nu3, freeFlowAreaRatio, Nf, alf, CGamma, ov, bareTubeArea;
 
             ln = coil.XT / coil.tubeDiameterExternal; ll = coil.XL / coil.tubeDiameterExternal;
             freeFlowAreaRatio = 0; fi = 0; fi1 = 0;
@@ -708,8 +708,8 @@ namespace Calterex.LordeRio
                     else
                         ov = 0.38;
                 }
-                misn = pi * coil.tubeDiameterExternal * coil.tubeLengthTotal;
-                Nu3 = ov * Power(Ren, 0.6) * Power(coil.externalAreaTotal / misn, -0.15) * Power(Prvazdu, 1d / 3);
+                bareTubeArea = pi * coil.tubeDiameterExternal * coil.tubeLengthTotal;
+                Nu3 = ov * Power(Ren, 0.6) * Power(coil.externalAreaTotal / bareTubeArea, -0.15) * Power(Prvazdu, 1d / 3);
                 interval[i - 1].hAir2 = a2 * Nu3 * k / (coil.tubeDiameterExternal);
 
                 // Correction of the coefficient for fin efficiency
