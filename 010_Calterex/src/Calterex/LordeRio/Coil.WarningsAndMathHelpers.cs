@@ -128,66 +128,66 @@ namespace Calterex.LordeRio
 				// The table holds each geometry's largest fin distance in mm, like maxFD in
 				// GetFinDistanceValues. Combinations not listed below leave it at -1, which skips
 				// the check.
-				double minFinDistance = -1;
+				double maxFinDistance = -1;
 
 				GetGeometryProperties(coil.geometryID, out gSize, out tDiameter, out fType, out tType);
 
 				if((gSize == GeometrySize.M25x19) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 4;
+					maxFinDistance = 4;
 				}
 				else if((gSize == GeometrySize.F25x22) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 5.5;
+					maxFinDistance = 5.5;
 				}
 				else if((gSize == GeometrySize.F25x22) && (tDiameter == TubeDiameter._5x16inch))
 				{
-					minFinDistance = 4.2;
+					maxFinDistance = 4.2;
 				}
 				else if((gSize == GeometrySize.M25x22) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 4.5;
+					maxFinDistance = 4.5;
 				}
 				else if((gSize == GeometrySize.M25x12) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 2.7;
+					maxFinDistance = 2.7;
 				}
 				else if((gSize == GeometrySize.M25x25) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 4;
+					maxFinDistance = 4;
 				}
 				else if((gSize == GeometrySize.F32x28) && (tDiameter == TubeDiameter._3x8inch))
 				{
-					minFinDistance = 8;
+					maxFinDistance = 8;
 				}
 				else if((gSize == GeometrySize.F32x28) && ((tDiameter == TubeDiameter._1x2inch) || (tDiameter == TubeDiameter._12mm)) && fType != FinType.TES)
 				{
-					minFinDistance = 6;
+					maxFinDistance = 6;
 				}
 				else if((gSize == GeometrySize.F32x28) && ((tDiameter == TubeDiameter._1x2inch) || (tDiameter == TubeDiameter._12mm)) && fType == FinType.TES)
 				{
-					minFinDistance = 6;
+					maxFinDistance = 6;
 				}
 				else if(((gSize == GeometrySize.F38x33)) && ((tDiameter == TubeDiameter._5x8inch) || (tDiameter == TubeDiameter._1x2inch) || (tDiameter == TubeDiameter._12mm) || (tDiameter == TubeDiameter._15mm)))
 				{
-					minFinDistance = 8;
+					maxFinDistance = 8;
 				}
 				else if(((gSize == GeometrySize.F38x33) || (gSize == GeometrySize.F38x66)) && ((tDiameter == TubeDiameter._5x8inch) || (tDiameter == TubeDiameter._15mm)))
 				{
-					minFinDistance = 12;
+					maxFinDistance = 12;
 				}
 				else if((gSize == GeometrySize.M40x35) && ((tDiameter == TubeDiameter._5x8inch) || (tDiameter == TubeDiameter._15mm)))
 				{
-					minFinDistance = 8;
+					maxFinDistance = 8;
 				}
 				else if((gSize == GeometrySize.M40x35) && ((tDiameter == TubeDiameter._1x2inch) || (tDiameter == TubeDiameter._12mm)))
 				{
-					minFinDistance = 12;
+					maxFinDistance = 12;
 				}
 
 				// Both sides are in metres: the table value is given in mm and divided by 1000.
 				// Warns when the coil fin distance is larger than the table value.
-				if(minFinDistance != -1 && (minFinDistance / 1000 - coil.finDistance) < -1.0e-9)
+				if(maxFinDistance != -1 && (maxFinDistance / 1000 - coil.finDistance) < -1.0e-9)
 				{
 					AccumulateWarningMessages(9, Language.GetMessage(Language.Message.WarningFinDistance, LanguageID), ref WarningNumbers, ref WarningDescription);
 				}
