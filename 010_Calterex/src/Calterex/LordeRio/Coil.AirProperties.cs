@@ -265,9 +265,9 @@ namespace Calterex.LordeRio
 			// In case of SBS are over-written with the values of the
 			// coil 1.
 
-			if (AirDatabaseCacheGeometryID != coil.geometryID ||
-				AirDatabaseCacheFinDistance != coil.finDistance ||
-				AirDatabaseCacheCoilType != coil.type)
+			if (AirPressureDropCacheGeometryID != coil.geometryID ||
+				AirPressureDropCacheFinDistance != coil.finDistance ||
+				AirPressureDropCacheCoilType != coil.type)
 			{
 				// Values are formatted with InvariantCulture so the filter always uses a decimal
 				// point. Lengths are converted from metres to millimetres and rounded to 3 places,
@@ -291,9 +291,9 @@ namespace Calterex.LordeRio
 
 				// The cache is keyed only on geometry ID, fin distance and coil type. A call that
 				// repeats these three skips the lookup and reuses the stored factors.
-				AirDatabaseCacheGeometryID = coil.geometryID;
-				AirDatabaseCacheFinDistance = coil.finDistance;
-				AirDatabaseCacheCoilType = coil.type;
+				AirPressureDropCacheGeometryID = coil.geometryID;
+				AirPressureDropCacheFinDistance = coil.finDistance;
+				AirPressureDropCacheCoilType = coil.type;
 				AirDatabaseCache.pressureDropReynoldsPower = air.pressureDropReynoldsPower;
 				AirDatabaseCache.pressureDropWetPower = air.pressureDropWetPower;
 				AirDatabaseCache.pressureDropReynoldsConstant = air.pressureDropReynoldsConstant;
@@ -312,8 +312,8 @@ namespace Calterex.LordeRio
 
 			// This second cache is keyed on geometry ID and coil type only, so a change in fin
 			// distance alone does not reload the heat-transfer factors.
-			if (AirDatabaseCacheGeometryID2 != coil.geometryID ||
-				AirDatabaseCacheCoilType2 != coil.type)
+			if (AirResistanceCacheGeometryID != coil.geometryID ||
+				AirResistanceCacheCoilType != coil.type)
 			{
 				DataRow[] foundRowsH = null;
 
@@ -395,8 +395,8 @@ namespace Calterex.LordeRio
 					air.resistanceCorrectionC = Convert.ToDouble(foundRowsCorrection[0]["C"]);
 				}
 
-				AirDatabaseCacheGeometryID2 = coil.geometryID;
-				AirDatabaseCacheCoilType2 = coil.type;
+				AirResistanceCacheGeometryID = coil.geometryID;
+				AirResistanceCacheCoilType = coil.type;
 
 				AirDatabaseCache.resistanceDryCoefficient = air.resistanceDryCoefficient;
 				AirDatabaseCache.resistancePartialCoefficient = air.resistancePartialCoefficient;

@@ -37,11 +37,11 @@ namespace Calterex.LordeRio
         RefPropCacheAir RefPropCacheAirOutlet = new RefPropCacheAir();             // Dynamic object for the cached air variables outlet
         RefPropCacheAir RefPropCacheAirMean = new RefPropCacheAir();               // Dynamic object for the cached air variables
         defs.Air AirDatabaseCache = new defs.Air();                 // Dynamic object for the cached air geometry data
-        int AirDatabaseCacheGeometryID = 0;                                 // Last geometry id
-        double AirDatabaseCacheFinDistance = 0;                             // Last fin distance
-        defs.CoilType AirDatabaseCacheCoilType = defs.CoilType.Unknown;                     // Last coil type
-        int AirDatabaseCacheGeometryID2 = 0;                                // Last geometry id
-        defs.CoilType AirDatabaseCacheCoilType2 = defs.CoilType.Unknown;                    // Last coil type
+        int AirPressureDropCacheGeometryID = 0;                                 // Last geometry id
+        double AirPressureDropCacheFinDistance = 0;                             // Last fin distance
+        defs.CoilType AirPressureDropCacheCoilType = defs.CoilType.Unknown;                     // Last coil type
+        int AirResistanceCacheGeometryID = 0;                                // Last geometry id
+        defs.CoilType AirResistanceCacheCoilType = defs.CoilType.Unknown;                    // Last coil type
         private defs.FluidInOutlet RefPropCacheWaterInlet = new defs.FluidInOutlet();                  // Dynamic object for the preprosessed Water side records Inlet
         private defs.FluidInOutlet RefPropCacheWaterOutlet = new defs.FluidInOutlet();                 // Dynamic object for the preprosessed Water side records Outlet
         private defs.FluidInOutlet RefPropCacheShunt = new defs.FluidInOutlet();                       // Dynamic object for the preprosessed Water side records Shunt
