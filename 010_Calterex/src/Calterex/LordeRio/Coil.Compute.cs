@@ -155,7 +155,7 @@ namespace Calterex.LordeRio
                 {                     
                     if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1 || input.ModeFluidFlow == 2)
                     {
-                        if (input.ModeLoad == 1)
+                        if (input.ModeLoad == InputModeLoad.Partload)
                             HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                         else if (input.ModeLoad == 0)
                             HeaterStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
@@ -163,7 +163,7 @@ namespace Calterex.LordeRio
                     else
                     {
                         //--Heater with Fluid Flow
-                        if (input.ModeLoad == 1)
+                        if (input.ModeLoad == InputModeLoad.Partload)
                             HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, input.PartloadAirTemperatureOutlet);
                         else if (input.ModeLoad == 0)
                             HeaterFluidFlowOutletTempSBS(oneCoil.air, oneCoil.fluid, oneCoil.coil, null);
@@ -183,21 +183,21 @@ namespace Calterex.LordeRio
                 {
                     if (input.ModeFluidFlow == 0 || input.ModeFluidFlow == 1)
                     {
-                        if (input.ModeLoad == 1)
+                        if (input.ModeLoad == InputModeLoad.Partload)
                             CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                         else if (input.ModeLoad == 0)
                             CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                     }
                     else if (input.ModeFluidFlow == 2)
                     {
-                        if (input.ModeLoad == 1)
+                        if (input.ModeLoad == InputModeLoad.Partload)
                             CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                         else if (input.ModeLoad == 0)
                             CoolerFluidInletAndOutletTemperatureSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null);
                     }
                     else //--DEBUG: input.ModeFluidFlow > 2
                     {
-                        if (input.ModeLoad == 1)
+                        if (input.ModeLoad == InputModeLoad.Partload)
                             CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet, ref previousData);
                         else if (input.ModeLoad == 0)
                             CoolerFluidFlowOutletTempSBS(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, null, ref previousData);
@@ -218,7 +218,7 @@ namespace Calterex.LordeRio
                 if (pwd == 1040)
                 {
                     // --REFACTOR: Calls correct calculation method based on partload status
-                    if (input.ModeLoad == 1)
+                    if (input.ModeLoad == InputModeLoad.Partload)
                     {
                         //--Partloads exists, call our special functionality of evaporator sbs
                         EvapWithoutFlowStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
@@ -237,7 +237,7 @@ namespace Calterex.LordeRio
             {
                 if (pwd == 1040)
                 {
-                    if (input.ModeLoad == 1)
+                    if (input.ModeLoad == InputModeLoad.Partload)
                     {
                         CondenserFluidOutletTemperatureStepByStep(ref oneCoil.air, ref oneCoil.fluid, ref oneCoil.coil, input.PartloadAirTemperatureOutlet);
                     }
@@ -251,16 +251,16 @@ namespace Calterex.LordeRio
             }
 
             //--If this error has come, it is supposed to be returned.
-            if (oneCoil.coil.SurfaceReserveErrorType == 1)
+            if (oneCoil.coil.SurfaceReserveErrorType == defs.SurfaceReserveError.TooBigSurface)
                 throw new CalterexException(Language.Message.CoilSurfaceAreaTooLarge, 2000);
 
-            if (oneCoil.coil.SurfaceReserveErrorType == 2)
+            if (oneCoil.coil.SurfaceReserveErrorType == defs.SurfaceReserveError.TooSmallSurface)
                 throw new CalterexException(Language.Message.CoilSurfaceAreaTooSmall, 2000);
 
-            if (oneCoil.coil.SurfaceReserveErrorType == 3)
+            if (oneCoil.coil.SurfaceReserveErrorType == defs.SurfaceReserveError.NotConverged)
                 throw new CalterexException(Language.Message.CalculationNotConverged, 2000);
 
-            if (oneCoil.coil.SurfaceReserveErrorType == 4)
+            if (oneCoil.coil.SurfaceReserveErrorType == defs.SurfaceReserveError.PresddurDropTooBigInTube)
                 throw new CalterexException(Language.Message.FluidPressureDropTooMuch,2000);
 
             //Get ManifoldProperties
@@ -302,7 +302,7 @@ namespace Calterex.LordeRio
             // Part-load results are calculated here only for heaters and coolers in normal
             // mode; the step-by-step routines and the evaporator and condenser paths take the
             // part-load outlet temperature directly.
-            if (input.ModeLoad == 1 
+            if (input.ModeLoad == InputModeLoad.Partload 
                 && (oneCoil.coil.type == defs.CoilType.Heater || oneCoil.coil.type == defs.CoilType.Cooler)
                 && pwd != 1040)
             {

@@ -138,7 +138,7 @@ namespace Calterex.LordeRio
         }
 
         /// <summary>
-        /// CoilInput.ModeLoad as DetermineAirProperties reads it.
+        /// CoilInput.ModeLoad (copied to defs.Air.ModeLoad by DetermineAirProperties): 1 is part load.
         /// </summary>
         private static class InputModeLoad
         {

@@ -219,12 +219,12 @@ namespace Calterex.LordeRio
                         if (fluid.CalculationMode == defs.CalculationMode.In_OutTemperature)
                         {
                             if (air.ModeLoad == 0) CoolerFluidInletAndOutletTemperatureSBS(ref air, ref fluid, ref coil, null);
-                            else if (air.ModeLoad == 1) CoolerFluidInletAndOutletTemperatureSBS(ref air, ref fluid, ref coil, air.o.T);
+                            else if (air.ModeLoad == InputModeLoad.Partload) CoolerFluidInletAndOutletTemperatureSBS(ref air, ref fluid, ref coil, air.o.T);
                         }
                         else
                         {
                             if (air.ModeLoad == 0) CoolerFluidFlowInletTempSBS(ref air, ref fluid, ref coil, null, ref previousData);
-                            else if (air.ModeLoad == 1) CoolerFluidFlowInletTempSBS(ref air, ref fluid, ref coil, air.o.T, ref previousData);
+                            else if (air.ModeLoad == InputModeLoad.Partload) CoolerFluidFlowInletTempSBS(ref air, ref fluid, ref coil, air.o.T, ref previousData);
                         }
                     }
                     else
@@ -245,7 +245,7 @@ namespace Calterex.LordeRio
                     if (UseStepByStep)
                     {
                         if (air.ModeLoad == 0) EvapWithoutFlowStepByStep(ref air, ref fluid, ref coil, null);
-                        else if (air.ModeLoad == 1) EvapWithoutFlowStepByStep(ref air, ref fluid, ref coil, air.o.T);
+                        else if (air.ModeLoad == InputModeLoad.Partload) EvapWithoutFlowStepByStep(ref air, ref fluid, ref coil, air.o.T);
                     }
                     else
                         EvaporatorNoFluidFlow(air, fluid, coil, true);
@@ -256,7 +256,7 @@ namespace Calterex.LordeRio
                     if (UseStepByStep)
                     {
                         if (air.ModeLoad == 0) HeaterStepByStep(ref air, ref fluid, ref coil, null);
-                        else if (air.ModeLoad == 1) HeaterStepByStep(ref air, ref fluid, ref coil, air.o.T);
+                        else if (air.ModeLoad == InputModeLoad.Partload) HeaterStepByStep(ref air, ref fluid, ref coil, air.o.T);
                         dPCoil = air.dP;
                     }
                     else
@@ -273,7 +273,7 @@ namespace Calterex.LordeRio
                     if (UseStepByStep)
                     {
                         if (air.ModeLoad == 0) CondenserFluidOutletTemperatureStepByStep(ref air, ref fluid, ref coil, null);
-                        else if (air.ModeLoad == 1) CondenserFluidOutletTemperatureStepByStep(ref air, ref fluid, ref coil, air.o.T);
+                        else if (air.ModeLoad == InputModeLoad.Partload) CondenserFluidOutletTemperatureStepByStep(ref air, ref fluid, ref coil, air.o.T);
                     }
                     else
                         CondenserWithoutFlow(air, fluid, coil);
