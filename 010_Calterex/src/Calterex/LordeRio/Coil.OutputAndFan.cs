@@ -528,16 +528,14 @@ namespace Calterex.LordeRio
                     }
                     //ApexAngle
                     double ApexAngle = Math.Acos(coil.tubeGrooved.apexCos) * 180 / pi;
-                    //ApexFreeAngle
-                    double ApexFreeAngle = ApexAngle;
                     //fieldFreeBase
-                    double fieldFreeBase = tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexFreeAngle * pi / 360);
+                    double fieldFreeBase = tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexAngle * pi / 360);
                     //fieldApex
-                    double fieldApex = tubeSectionFreeBase + coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexFreeAngle * pi / 360);
+                    double fieldApex = tubeSectionFreeBase + coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexAngle * pi / 360);
                     //fieldRing
                     double fieldRing = (Power(1000.0, 2) * Power(coil.tubeDiameterInternal + tubeDiameterBase, 2.0) * pi / 16);
                     //grooveLength
-                    double grooveLength = (2 * coil.tubeGrooved.grooveHeight * 1000 / Math.Cos(ApexFreeAngle * pi / 360) + tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexFreeAngle * pi / 360)) * coil.tubeGrooved.grooveCount;
+                    double grooveLength = (2 * coil.tubeGrooved.grooveHeight * 1000 / Math.Cos(ApexAngle * pi / 360) + tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexAngle * pi / 360)) * coil.tubeGrooved.grooveCount;
                     //supperficialArea (internal exchange surface)
                     double internalAreaTemp = 0;
                     if (coil.tubeDiameterInternal == tubeDiameterBase)
@@ -546,7 +544,7 @@ namespace Calterex.LordeRio
                     }
                     else
                     {
-                        internalAreaTemp = grooveLength + coil.tubeGrooved.grooveCount * (tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexFreeAngle * pi / 360));
+                        internalAreaTemp = grooveLength + coil.tubeGrooved.grooveCount * (tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000 * Math.Tan(ApexAngle * pi / 360));
                     }
                     if (coil.type == defs.CoilType.Condenser)
                     {
