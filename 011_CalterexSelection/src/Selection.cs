@@ -1121,34 +1121,31 @@ namespace Calterex.Selection
 
                 AutoScroll = true;
 
-                FlowLayoutPanel panel1 = new FlowLayoutPanel() { };
-                this.Controls.Add(panel1);
-                panel1.Name = "flwMain";
-                panel1.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
-                panel1.Dock = System.Windows.Forms.DockStyle.Fill;
-                panel1.WrapContents = true;
-                panel1.AutoScroll = true;
-                panel1.Margin = new System.Windows.Forms.Padding(0);
-                panel1.Padding = new System.Windows.Forms.Padding(0);
-                flwMain = panel1;
+                flwMain = new FlowLayoutPanel() { };
+                this.Controls.Add(flwMain);
+                flwMain.Name = "flwMain";
+                flwMain.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+                flwMain.Dock = System.Windows.Forms.DockStyle.Fill;
+                flwMain.WrapContents = true;
+                flwMain.AutoScroll = true;
+                flwMain.Margin = new System.Windows.Forms.Padding(0);
+                flwMain.Padding = new System.Windows.Forms.Padding(0);
 
-                TextBox textBox1 = new TextBox() { WordWrap = true, Multiline = true, ReadOnly = true };
-                textBox1.Name = "txtStringInput";
-                textBox1.Visible = false;
-                textBox1.Width = panel1.Width - 3;
-                textBox1.Margin = new System.Windows.Forms.Padding(0);
-                textBox1.Padding = new System.Windows.Forms.Padding(0);
-                panel1.Controls.Add(textBox1);
-                txtStringInput = textBox1;
+                txtStringInput = new TextBox() { WordWrap = true, Multiline = true, ReadOnly = true };
+                txtStringInput.Name = "txtStringInput";
+                txtStringInput.Visible = false;
+                txtStringInput.Width = flwMain.Width - 3;
+                txtStringInput.Margin = new System.Windows.Forms.Padding(0);
+                txtStringInput.Padding = new System.Windows.Forms.Padding(0);
+                flwMain.Controls.Add(txtStringInput);
 
-                Label label1 = new Label();
-                label1.Name = "lblInformation";
-                label1.Visible = false;
-                label1.AutoSize = true;
-                label1.Margin = new System.Windows.Forms.Padding(0);
-                label1.Padding = new System.Windows.Forms.Padding(0);
-                panel1.Controls.Add(label1);
-                lblInformation = label1;
+                lblInformation = new Label();
+                lblInformation.Name = "lblInformation";
+                lblInformation.Visible = false;
+                lblInformation.AutoSize = true;
+                lblInformation.Margin = new System.Windows.Forms.Padding(0);
+                lblInformation.Padding = new System.Windows.Forms.Padding(0);
+                flwMain.Controls.Add(lblInformation);
 
                 RefreshConfigFileInformation();
             }
