@@ -17,80 +17,80 @@ namespace Calterex.LordeRio
                 double surfaceTension = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).SurfaceTension;
                 double cp = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).Cp;
                 double h = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).H;
-                double num = mu * cp / k;
+                double liquidPrandtl = mu * cp / k;
                 bool flag = coil.tubeGrooved == null;
                 if (flag)
                 {
                     coil.tubeGrooved = new defs.GroovedTubes();
                 }
                 double helix = coil.tubeGrooved.helix;
-                double num2 = Math.Acos(coil.tubeGrooved.apexCos) * 180.0 / this.pi;
-                // num3 is taken from the stored inner diameter before the next line recomputes it
-                // from the outer diameter and wall thickness, while num4 and everything after use
-                // the recomputed value. Moving these two lines changes num3.
-                double num3 = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
+                double apexAngle = Math.Acos(coil.tubeGrooved.apexCos) * 180.0 / this.pi;
+                // storedTubeDiameterBase is taken from the stored inner diameter before the next
+                // line recomputes it from the outer diameter and wall thickness, while
+                // tubeDiameterBase and everything after use the recomputed value. Moving these two
+                // lines changes storedTubeDiameterBase.
+                double storedTubeDiameterBase = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
                 coil.tubeDiameterInternal = coil.tubeDiameterExternal - 2.0 * coil.tubeThickness;
-                double num4 = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
-                double num5 = 0.0;
+                double tubeDiameterBase = coil.tubeDiameterInternal - 2.0 * coil.tubeGrooved.grooveHeight;
+                double tubeSectionFreeBase = 0.0;
                 // With zero groove height the root diameter equals the inner diameter, so the half
-                // groove pitch num5 is held at zero instead of being computed from the groove
-                // count.
-                bool flag2 = num4 == coil.tubeDiameterInternal;
+                // groove pitch tubeSectionFreeBase is held at zero instead of being computed from
+                // the groove count.
+                bool flag2 = tubeDiameterBase == coil.tubeDiameterInternal;
                 if (flag2)
                 {
-                    num5 = 0.0;
+                    tubeSectionFreeBase = 0.0;
                 }
                 else
                 {
                     // Half the groove pitch in mm, taken at the mean of the inner and root
                     // diameters: (D + d) * 1000 * (pi / grooveCount) / 4.
-                    num5 = (coil.tubeDiameterInternal + num4) * 1000.0 * (this.pi / (double)coil.tubeGrooved.grooveCount) / 4.0;
+                    tubeSectionFreeBase = (coil.tubeDiameterInternal + tubeDiameterBase) * 1000.0 * (this.pi / (double)coil.tubeGrooved.grooveCount) / 4.0;
                 }
-                double num6 = num5 - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0);
-                double num7 = num5 + coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0);
+                double fieldFreeBase = tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0);
+                double fieldApex = tubeSectionFreeBase + coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0);
                 // Flow area in mm² from the mean diameter, pi * ((D + d) / 2)² / 4 written as pi *
                 // (D + d)² / 16. For D = 0.009 m and d = 0.0086 m the sum is 17.6 mm, giving about
                 // 60.8 mm².
-                double num8 = this.Power(1000.0, 2) * this.Power(coil.tubeDiameterInternal + num4, 2) * this.pi / 16.0;
+                double fieldRing = this.Power(1000.0, 2) * this.Power(coil.tubeDiameterInternal + tubeDiameterBase, 2) * this.pi / 16.0;
                 // Wetted length, in mm, of the grooved part of the perimeter, summed over all
                 // grooves. It also serves as the fin area share in the fin efficiency correction
                 // further down.
-                double num9 = ((2.0 * coil.tubeGrooved.grooveHeight * 1000.0 / Math.Cos(num2 * this.pi / 180.0 / 2.0) + num5) - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0)) * (double)coil.tubeGrooved.grooveCount;
-                double num10 = 0.0;
-                bool flag3 = coil.tubeDiameterInternal == num4;
+                double grooveLength = ((2.0 * coil.tubeGrooved.grooveHeight * 1000.0 / Math.Cos(apexAngle * this.pi / 180.0 / 2.0) + tubeSectionFreeBase) - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0)) * (double)coil.tubeGrooved.grooveCount;
+                double wettedPerimeter = 0.0;
+                bool flag3 = coil.tubeDiameterInternal == tubeDiameterBase;
                 if (flag3)
                 {
-                    num10 = this.pi * coil.tubeDiameterInternal;
+                    wettedPerimeter = this.pi * coil.tubeDiameterInternal;
                 }
                 else
                 {
-                    num10 = num9 + (double)coil.tubeGrooved.grooveCount * (num5 - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(num2 * this.pi / 180.0 / 2.0));
+                    wettedPerimeter = grooveLength + (double)coil.tubeGrooved.grooveCount * (tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0));
                 }
                 // Hydraulic diameter 4A / P. A and P are in mm units, so dividing by 1000 returns
                 // metres. A smooth tube takes the geometric inner diameter instead.
-                double num11 = 4.0 * num8 / num10 / 1000.0;
+                double hydraulicDiameter = 4.0 * fieldRing / wettedPerimeter / 1000.0;
                 bool flag4 = coil.tubeGrooved.grooveHeight == 0.0;
                 if (flag4)
                 {
-                    num11 = coil.tubeDiameterInternal;
+                    hydraulicDiameter = coil.tubeDiameterInternal;
                 }
-                // Converts mm² to m² and multiplies by the circuit count, so num13 is the mass
+                // Converts mm² to m² and multiplies by the circuit count, so massFlux is the mass
                 // flux in kg/(m²·s) over all parallel circuits.
-                double num12 = num8 * (double)coil.circuitCount / this.Power(10.0, 6);
-                double num13 = fluid.mf / num12;
-                double num14 = fluid.o.H - fluid.i.H;
+                double totalFlowArea = fieldRing * (double)coil.circuitCount / this.Power(10.0, 6);
+                double massFlux = fluid.mf / totalFlowArea;
+                double enthalpyDifference = fluid.o.H - fluid.i.H;
                 // Capillary length sqrt(2σ / (g Δρ)), built from the liquid density rho and the
                 // vapour density fluid.d.rho.
-                double num15 = 2.0 * surfaceTension / (this.GravityConstant * (rho - fluid.d.rho));
-                num15 = this.Power(num15, 0.5);
-                double num16 = 0.511 * num15;
-                double num17 = 0.56 * this.Power(9.81 / num16, 0.5);
-                double num18 = coil.externalAreaTotal / coil.areaRatio;
+                double capillaryLength = 2.0 * surfaceTension / (this.GravityConstant * (rho - fluid.d.rho));
+                capillaryLength = this.Power(capillaryLength, 0.5);
+                double bubbleDepartureDiameter = 0.511 * capillaryLength;
+                double bubbleFrequency = 0.56 * this.Power(9.81 / bubbleDepartureDiameter, 0.5);
+                double internalAreaTotal = coil.externalAreaTotal / coil.areaRatio;
                 double qflux = coil.Qflux;
                 // The vapour quality is always read from point 15, whatever the interval. The
                 // point array must therefore hold at least 16 entries.
                 double vaporQuality = point[15].vaporQuality;
-                double num19 = vaporQuality;
                 // A zero stored heat flux would zero every qflux power term below, so 1000 W/m² is
                 // used as the starting flux.
                 bool flag5 = qflux == 0.0;
@@ -100,95 +100,96 @@ namespace Calterex.LordeRio
                 }
                 // Wall roughness in metres by material ID. Any ID other than 1, 2 or 6 leaves the
                 // roughness at zero.
-                double num20 = 0.0;
+                double wallRoughness = 0.0;
                 bool flag6 = coil.tubeMaterialID == 2;
                 if (flag6)
                 {
-                    num20 = 0.002 * this.Power(10.0, -3);
-                    num20 = 1.5000000000000005E-06;
+                    wallRoughness = 0.002 * this.Power(10.0, -3);
+                    wallRoughness = 1.5000000000000005E-06;
                 }
                 bool flag7 = coil.tubeMaterialID == 1;
                 if (flag7)
                 {
-                    num20 = 0.04 * this.Power(10.0, -3);
+                    wallRoughness = 0.04 * this.Power(10.0, -3);
                 }
                 bool flag8 = coil.tubeMaterialID == 6;
                 if (flag8)
                 {
-                    num20 = 0.08 * this.Power(10.0, -3);
+                    wallRoughness = 0.08 * this.Power(10.0, -3);
                 }
                 bool flag9 = !coil.tubeIsGrooved;
                 if (flag9)
                 {
-                    double num21 = Math.Acos(coil.tubeGrooved.helixCos);
-                    num20 += coil.tubeGrooved.grooveHeight * 1000.0 * this.Power(Math.Acos(coil.tubeGrooved.helixCos), 4);
-                    double num22 = 2.059 * this.Power(k, 0.6) * this.Power(num14, 0.133) * this.Power(num20, 0.133) * this.Power(fluid.d.rho, 0.133);
-                    double num23 = this.Power(this.GravityConstant, 0.2) * this.Power(fluid.r.Tevaporation_K, 0.4) * this.Power(surfaceTension, 0.3) * this.Power(num17, 0.266) * this.Power(num16, 0.399) * this.Power(rho, 0.233);
-                    double num24 = num22 / num23;
+                    double helixAngleRadians = Math.Acos(coil.tubeGrooved.helixCos);
+                    wallRoughness += coil.tubeGrooved.grooveHeight * 1000.0 * this.Power(Math.Acos(coil.tubeGrooved.helixCos), 4);
+                    double boilingNumerator = 2.059 * this.Power(k, 0.6) * this.Power(enthalpyDifference, 0.133) * this.Power(wallRoughness, 0.133) * this.Power(fluid.d.rho, 0.133);
+                    double boilingDenominator = this.Power(this.GravityConstant, 0.2) * this.Power(fluid.r.Tevaporation_K, 0.4) * this.Power(surfaceTension, 0.3) * this.Power(bubbleFrequency, 0.266) * this.Power(bubbleDepartureDiameter, 0.399) * this.Power(rho, 0.233);
+                    double boilingCoefficient = boilingNumerator / boilingDenominator;
                     // The boiling term is weighted by (1 - quality)^0.1, so it drops to zero at
                     // quality 1. Max() then keeps whichever of the boiling and convective
                     // estimates is larger.
-                    double hFluid = 0.9 * this.Power(1.0 - num19, 0.1) * num24 * this.Power(num13, 0.1) * this.Power(qflux, 0.7) / this.Power(num11, 0.5);
-                    double num25 = 0.0115 * k * this.Power(rho, 0.06);
-                    double num26 = this.Power(this.GravityConstant, 0.3) * this.Power(fluid.d.rho, 0.66) * this.Power(mu, 0.575) * this.Power(fluid.d.mu, 0.225);
-                    double num27 = num25 / num26;
-                    double num28 = 0.9 * this.Power(1.0 - num19, 0.1) * num27 * this.Power(num13, 1.4) / this.Power(num11, 0.5);
-                    interval[i - 1].hFluid = Math.Max(num28, hFluid);
+                    double hBoilingSmooth = 0.9 * this.Power(1.0 - vaporQuality, 0.1) * boilingCoefficient * this.Power(massFlux, 0.1) * this.Power(qflux, 0.7) / this.Power(hydraulicDiameter, 0.5);
+                    double convectiveNumerator = 0.0115 * k * this.Power(rho, 0.06);
+                    double convectiveDenominator = this.Power(this.GravityConstant, 0.3) * this.Power(fluid.d.rho, 0.66) * this.Power(mu, 0.575) * this.Power(fluid.d.mu, 0.225);
+                    double convectiveCoefficient = convectiveNumerator / convectiveDenominator;
+                    double hConvectiveSmooth = 0.9 * this.Power(1.0 - vaporQuality, 0.1) * convectiveCoefficient * this.Power(massFlux, 1.4) / this.Power(hydraulicDiameter, 0.5);
+                    interval[i - 1].hFluid = Math.Max(hConvectiveSmooth, hBoilingSmooth);
                 }
                 bool tubeIsGrooved = coil.tubeIsGrooved;
                 if (tubeIsGrooved)
                 {
                     // Dimensionless groups for the grooved tube, all based on the pre-recompute
-                    // diameter num3.
-                    double num29 = this.GravityConstant * rho * coil.tubeGrooved.grooveHeight * this.pi * num3 / (8.0 * surfaceTension * (double)coil.tubeGrooved.grooveCount);
-                    double num30 = this.Power(num13, 2) / (this.Power(fluid.d.rho, 2) * this.GravityConstant * num3);
+                    // diameter storedTubeDiameterBase.
+                    double bondNumber = this.GravityConstant * rho * coil.tubeGrooved.grooveHeight * this.pi * storedTubeDiameterBase / (8.0 * surfaceTension * (double)coil.tubeGrooved.grooveCount);
+                    double froudeNumber = this.Power(massFlux, 2) / (this.Power(fluid.d.rho, 2) * this.GravityConstant * storedTubeDiameterBase);
                     // Area enhancement of the grooved wall over a smooth one, divided by
                     // cos(helix) to account for the longer helical path.
-                    double num31 = (2.0 * coil.tubeGrooved.grooveHeight * (double)coil.tubeGrooved.grooveCount * (1.0 - Math.Sin(num2 / 2.0 * this.pi / 180.0)) / (this.pi * num3 * Math.Cos(num2 / 2.0 * this.pi / 180.0)) + 1.0) / Math.Cos(helix * this.pi / 180.0);
-                    double num33 = 1.36;
-                    double num34 = 0.36;
-                    double num35 = 0.38;
-                    double num36 = 2.14;
-                    double num37 = -0.15;
-                    double num38 = 0.59;
-                    double num39 = 0.36;
-                    double num40 = this.Power(0.01 / num3, num35);
-                    double num41 = this.Power(0.01 / num3, num38);
-                    double num42 = this.Power(100.0 / num13, num39);
-                    double num43 = 0.023 * this.Power(num13 * num3 / mu, 0.8) * this.Power(num, 0.4) * this.Power(1.0 - num19 + 2.63 * num19 * this.Power(rho / fluid.d.rho, 0.5), 0.8);
-                    double num44 = k / num3 * num43 * this.Power(num31, num36) * this.Power(num29 * num30, num37) * num41 * num42;
+                    double areaEnhancement = (2.0 * coil.tubeGrooved.grooveHeight * (double)coil.tubeGrooved.grooveCount * (1.0 - Math.Sin(apexAngle / 2.0 * this.pi / 180.0)) / (this.pi * storedTubeDiameterBase * Math.Cos(apexAngle / 2.0 * this.pi / 180.0)) + 1.0) / Math.Cos(helix * this.pi / 180.0);
+                    double xttCoefficient = 1.36;
+                    double xttExponent = 0.36;
+                    double nucleateDiameterExponent = 0.38;
+                    double areaExponent = 2.14;
+                    double bondFroudeExponent = -0.15;
+                    double convectiveDiameterExponent = 0.59;
+                    double massFluxExponent = 0.36;
+                    double nucleateDiameterFactor = this.Power(0.01 / storedTubeDiameterBase, nucleateDiameterExponent);
+                    double convectiveDiameterFactor = this.Power(0.01 / storedTubeDiameterBase, convectiveDiameterExponent);
+                    double massFluxFactor = this.Power(100.0 / massFlux, massFluxExponent);
+                    double baseNusselt = 0.023 * this.Power(massFlux * storedTubeDiameterBase / mu, 0.8) * this.Power(liquidPrandtl, 0.4) * this.Power(1.0 - vaporQuality + 2.63 * vaporQuality * this.Power(rho / fluid.d.rho, 0.5), 0.8);
+                    double hConvectiveGrooved = k / storedTubeDiameterBase * baseNusselt * this.Power(areaEnhancement, areaExponent) * this.Power(bondNumber * froudeNumber, bondFroudeExponent) * convectiveDiameterFactor * massFluxFactor;
                     // Martinelli-type parameter. A quality of exactly 0 or 1 makes (1 - x) / x
                     // zero or infinite, so the two-phase points must lie strictly between.
-                    double num45 = this.Power((1.0 - num19) / num19, 0.9) * this.Power(fluid.d.rho / rho, 0.5) * this.Power(mu / fluid.d.mu, 0.1);
-                    double num46 = num33 * this.Power(num45, num34);
-                    double num47 = fluid.MassMolar;
+                    double martinelliParameter = this.Power((1.0 - vaporQuality) / vaporQuality, 0.9) * this.Power(fluid.d.rho / rho, 0.5) * this.Power(mu / fluid.d.mu, 0.1);
+                    double nucleateFactor = xttCoefficient * this.Power(martinelliParameter, xttExponent);
+                    double molarMass = fluid.MassMolar;
                     // Reduced pressure. It must stay below 1, because -log10 of it is raised to a
                     // negative power.
-                    double num48 = fluid.d.P / fluid.r.Pcritical;
-                    double num49 = 55.0 * this.Power(num48, 0.12) * this.Power(-Math.Log10(num48), -0.55) * this.Power(num47, -0.5) * this.Power(qflux, 0.67) * num46 * num40;
-                    // Cube-root superposition of the nucleate term num49 and the convective term
-                    // num44: (a³ + b³)^(1/3).
-                    interval[i - 1].hFluid = this.Power(this.Power(num49, 3) + this.Power(num44, 3), 0.3333333333333333);
+                    double reducedPressure = fluid.d.P / fluid.r.Pcritical;
+                    double hNucleateGrooved = 55.0 * this.Power(reducedPressure, 0.12) * this.Power(-Math.Log10(reducedPressure), -0.55) * this.Power(molarMass, -0.5) * this.Power(qflux, 0.67) * nucleateFactor * nucleateDiameterFactor;
+                    // Cube-root superposition of the nucleate term hNucleateGrooved and the
+                    // convective term hConvectiveGrooved: (a³ + b³)^(1/3).
+                    interval[i - 1].hFluid = this.Power(this.Power(hNucleateGrooved, 3) + this.Power(hConvectiveGrooved, 3), 0.3333333333333333);
                 }
                 // Effective groove fin thickness in metres, weighted three quarters toward the
-                // wider end num7.
-                double num50 = (num7 * 3.0 / 4.0 + num6 / 4.0) / 1000.0;
+                // wider end fieldApex.
+                double effectiveFinThickness = (fieldApex * 3.0 / 4.0 + fieldFreeBase / 4.0) / 1000.0;
                 // Fin parameter m·L = L * sqrt(2h / (k_tube * L)). It needs a nonzero tube
                 // conductivity.
-                double num51 = num50 * this.Power(2.0 * interval[i - 1].hFluid / (coil.tubeK * num50), 0.5);
-                double num52 = 1.0;
+                double finParameter = effectiveFinThickness * this.Power(2.0 * interval[i - 1].hFluid / (coil.tubeK * effectiveFinThickness), 0.5);
+                double finEfficiency = 1.0;
                 bool flag11 = coil.tubeGrooved.grooveHeight != 0.0;
                 if (flag11)
                 {
-                    // Fin efficiency tanh(mL) / mL. Only the grooved share num9 / num10 of the
-                    // perimeter is derated by it.
-                    num52 = Math.Tanh(num51) / num51;
-                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - num52) * num9 / num10);
+                    // Fin efficiency tanh(mL) / mL. Only the grooved share grooveLength /
+                    // wettedPerimeter of the perimeter is derated by it.
+                    finEfficiency = Math.Tanh(finParameter) / finParameter;
+                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - finEfficiency) * grooveLength / wettedPerimeter);
                 }
                 else
                 {
-                    // In this branch num52 stays 1, so the coefficient passes through unchanged.
-                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - num52) * num9 / num10);
+                    // In this branch finEfficiency stays 1, so the coefficient passes through
+                    // unchanged.
+                    interval[i - 1].hFluid = interval[i - 1].hFluid * (1.0 - (1.0 - finEfficiency) * grooveLength / wettedPerimeter);
                 }
                 // Stored as the area ratio over h, which is the refrigerant-side resistance
                 // referred to the outer area.
