@@ -18,8 +18,7 @@ namespace Calterex.LordeRio
                 double cp = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).Cp;
                 double h = this.RefpropObject.PressurePhase(fluid.ID, fluid.d.P, 1).H;
                 double liquidPrandtl = mu * cp / k;
-                bool flag = coil.tubeGrooved == null;
-                if (flag)
+                if (coil.tubeGrooved == null)
                 {
                     coil.tubeGrooved = new defs.GroovedTubes();
                 }
@@ -36,8 +35,7 @@ namespace Calterex.LordeRio
                 // With zero groove height the root diameter equals the inner diameter, so the half
                 // groove pitch tubeSectionFreeBase is held at zero instead of being computed from
                 // the groove count.
-                bool flag2 = tubeDiameterBase == coil.tubeDiameterInternal;
-                if (flag2)
+                if (tubeDiameterBase == coil.tubeDiameterInternal)
                 {
                     tubeSectionFreeBase = 0.0;
                 }
@@ -45,7 +43,7 @@ namespace Calterex.LordeRio
                 {
                     // Half the groove pitch in mm, taken at the mean of the inner and root
                     // diameters: (D + d) * 1000 * (pi / grooveCount) / 4.
-                    tubeSectionFreeBase = (coil.tubeDiameterInternal + tubeDiameterBase) * 1000.0 * (this.pi / (double)coil.tubeGrooved.grooveCount) / 4.0;
+                    tubeSectionFreeBase = (coil.tubeDiameterInternal + tubeDiameterBase) * 1000.0 * (this.pi / coil.tubeGrooved.grooveCount) / 4.0;
                 }
                 double fieldFreeBase = tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0);
                 double fieldApex = tubeSectionFreeBase + coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0);
@@ -56,28 +54,26 @@ namespace Calterex.LordeRio
                 // Wetted length, in mm, of the grooved part of the perimeter, summed over all
                 // grooves. It also serves as the fin area share in the fin efficiency correction
                 // further down.
-                double grooveLength = ((2.0 * coil.tubeGrooved.grooveHeight * 1000.0 / Math.Cos(apexAngle * this.pi / 180.0 / 2.0) + tubeSectionFreeBase) - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0)) * (double)coil.tubeGrooved.grooveCount;
+                double grooveLength = ((2.0 * coil.tubeGrooved.grooveHeight * 1000.0 / Math.Cos(apexAngle * this.pi / 180.0 / 2.0) + tubeSectionFreeBase) - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0)) * coil.tubeGrooved.grooveCount;
                 double wettedPerimeter = 0.0;
-                bool flag3 = coil.tubeDiameterInternal == tubeDiameterBase;
-                if (flag3)
+                if (coil.tubeDiameterInternal == tubeDiameterBase)
                 {
                     wettedPerimeter = this.pi * coil.tubeDiameterInternal;
                 }
                 else
                 {
-                    wettedPerimeter = grooveLength + (double)coil.tubeGrooved.grooveCount * (tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0));
+                    wettedPerimeter = grooveLength + coil.tubeGrooved.grooveCount * (tubeSectionFreeBase - coil.tubeGrooved.grooveHeight * 1000.0 * Math.Tan(apexAngle * this.pi / 180.0 / 2.0));
                 }
                 // Hydraulic diameter 4A / P. A and P are in mm units, so dividing by 1000 returns
                 // metres. A smooth tube takes the geometric inner diameter instead.
                 double hydraulicDiameter = 4.0 * fieldRing / wettedPerimeter / 1000.0;
-                bool flag4 = coil.tubeGrooved.grooveHeight == 0.0;
-                if (flag4)
+                if (coil.tubeGrooved.grooveHeight == 0.0)
                 {
                     hydraulicDiameter = coil.tubeDiameterInternal;
                 }
                 // Converts mm² to m² and multiplies by the circuit count, so massFlux is the mass
                 // flux in kg/(m²·s) over all parallel circuits.
-                double totalFlowArea = fieldRing * (double)coil.circuitCount / this.Power(10.0, 6);
+                double totalFlowArea = fieldRing * coil.circuitCount / this.Power(10.0, 6);
                 double massFlux = fluid.mf / totalFlowArea;
                 double enthalpyDifference = fluid.o.H - fluid.i.H;
                 // Capillary length sqrt(2σ / (g Δρ)), built from the liquid density rho and the
@@ -93,32 +89,27 @@ namespace Calterex.LordeRio
                 double vaporQuality = point[15].vaporQuality;
                 // A zero stored heat flux would zero every qflux power term below, so 1000 W/m² is
                 // used as the starting flux.
-                bool flag5 = qflux == 0.0;
-                if (flag5)
+                if (qflux == 0.0)
                 {
                     qflux = 1000.0;
                 }
                 // Wall roughness in metres by material ID. Any ID other than 1, 2 or 6 leaves the
                 // roughness at zero.
                 double wallRoughness = 0.0;
-                bool flag6 = coil.tubeMaterialID == 2;
-                if (flag6)
+                if (coil.tubeMaterialID == 2)
                 {
                     wallRoughness = 0.002 * this.Power(10.0, -3);
                     wallRoughness = 1.5000000000000005E-06;
                 }
-                bool flag7 = coil.tubeMaterialID == 1;
-                if (flag7)
+                if (coil.tubeMaterialID == 1)
                 {
                     wallRoughness = 0.04 * this.Power(10.0, -3);
                 }
-                bool flag8 = coil.tubeMaterialID == 6;
-                if (flag8)
+                if (coil.tubeMaterialID == 6)
                 {
                     wallRoughness = 0.08 * this.Power(10.0, -3);
                 }
-                bool flag9 = !coil.tubeIsGrooved;
-                if (flag9)
+                if (!coil.tubeIsGrooved)
                 {
                     double helixAngleRadians = Math.Acos(coil.tubeGrooved.helixCos);
                     wallRoughness += coil.tubeGrooved.grooveHeight * 1000.0 * this.Power(Math.Acos(coil.tubeGrooved.helixCos), 4);
@@ -135,16 +126,15 @@ namespace Calterex.LordeRio
                     double hConvectiveSmooth = 0.9 * this.Power(1.0 - vaporQuality, 0.1) * convectiveCoefficient * this.Power(massFlux, 1.4) / this.Power(hydraulicDiameter, 0.5);
                     interval[i - 1].hFluid = Math.Max(hConvectiveSmooth, hBoilingSmooth);
                 }
-                bool tubeIsGrooved = coil.tubeIsGrooved;
-                if (tubeIsGrooved)
+                if (coil.tubeIsGrooved)
                 {
                     // Dimensionless groups for the grooved tube, all based on the pre-recompute
                     // diameter storedTubeDiameterBase.
-                    double bondNumber = this.GravityConstant * rho * coil.tubeGrooved.grooveHeight * this.pi * storedTubeDiameterBase / (8.0 * surfaceTension * (double)coil.tubeGrooved.grooveCount);
+                    double bondNumber = this.GravityConstant * rho * coil.tubeGrooved.grooveHeight * this.pi * storedTubeDiameterBase / (8.0 * surfaceTension * coil.tubeGrooved.grooveCount);
                     double froudeNumber = this.Power(massFlux, 2) / (this.Power(fluid.d.rho, 2) * this.GravityConstant * storedTubeDiameterBase);
                     // Area enhancement of the grooved wall over a smooth one, divided by
                     // cos(helix) to account for the longer helical path.
-                    double areaEnhancement = (2.0 * coil.tubeGrooved.grooveHeight * (double)coil.tubeGrooved.grooveCount * (1.0 - Math.Sin(apexAngle / 2.0 * this.pi / 180.0)) / (this.pi * storedTubeDiameterBase * Math.Cos(apexAngle / 2.0 * this.pi / 180.0)) + 1.0) / Math.Cos(helix * this.pi / 180.0);
+                    double areaEnhancement = (2.0 * coil.tubeGrooved.grooveHeight * coil.tubeGrooved.grooveCount * (1.0 - Math.Sin(apexAngle / 2.0 * this.pi / 180.0)) / (this.pi * storedTubeDiameterBase * Math.Cos(apexAngle / 2.0 * this.pi / 180.0)) + 1.0) / Math.Cos(helix * this.pi / 180.0);
                     double xttCoefficient = 1.36;
                     double xttExponent = 0.36;
                     double nucleateDiameterExponent = 0.38;
@@ -177,8 +167,7 @@ namespace Calterex.LordeRio
                 // conductivity.
                 double finParameter = effectiveFinThickness * this.Power(2.0 * interval[i - 1].hFluid / (coil.tubeK * effectiveFinThickness), 0.5);
                 double finEfficiency = 1.0;
-                bool flag11 = coil.tubeGrooved.grooveHeight != 0.0;
-                if (flag11)
+                if (coil.tubeGrooved.grooveHeight != 0.0)
                 {
                     // Fin efficiency tanh(mL) / mL. Only the grooved share grooveLength /
                     // wettedPerimeter of the perimeter is derated by it.
@@ -230,8 +219,7 @@ namespace Calterex.LordeRio
                 double num3 = 0.0;
                 // Equal end differences make the log mean 0/0, so its limit, the common
                 // difference, is used instead.
-                bool flag = num == num2;
-                if (flag)
+                if (num == num2)
                 {
                     num3 = num;
                 }
@@ -246,8 +234,7 @@ namespace Calterex.LordeRio
                 double num4 = (point[i - 1].air.T - point[i].air.T) / (point[i - 1].air.T - point[i].fluid.T);
                 double num5 = (point[i].fluid.T - point[i - 1].fluid.T) / (point[i - 1].air.T - point[i].fluid.T);
                 double num6 = 0.0;
-                bool flag2 = point[i - 1].air.T == point[i].air.T;
-                if (flag2)
+                if (point[i - 1].air.T == point[i].air.T)
                 {
                     num6 = 1.0;
                 }
@@ -258,8 +245,7 @@ namespace Calterex.LordeRio
                     num6 = Math.Max(1.0 - num5 / num4 * Math.Log(1.0 / (1.0 - num4)), Math.Pow(10.0, -300));
                 }
                 double num7 = 0.0;
-                bool flag3 = point[i - 1].air.T == point[i].air.T;
-                if (flag3)
+                if (point[i - 1].air.T == point[i].air.T)
                 {
                     num7 = 1.0;
                 }
@@ -269,8 +255,7 @@ namespace Calterex.LordeRio
                 }
                 // When the fluid temperature changes across the interval, as in superheat, the
                 // corrected difference replaces the plain log mean.
-                bool flag4 = point[i - 1].fluid.T != point[i].fluid.T;
-                if (flag4)
+                if (point[i - 1].fluid.T != point[i].fluid.T)
                 {
                     num3 = num7 * (point[i - 1].air.T - point[i].fluid.T);
                 }
@@ -347,8 +332,7 @@ namespace Calterex.LordeRio
                 this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.SH);
                 IterationCounter++;
                 double num4 = partLoadCalculation ? 1E-05 : 0.001;
-                bool flag = Math.Abs(previousEstimationData.kge - total.SH.kgeTotal) < num4;
-                if (flag)
+                if (Math.Abs(previousEstimationData.kge - total.SH.kgeTotal) < num4)
                 {
                     break;
                 }
@@ -373,8 +357,7 @@ namespace Calterex.LordeRio
                 this.StepByStepCoolingGradientCalculation(NrOfIntervals, point, interval, coil);
                 this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.TP);
                 double num2 = partLoadCalculation ? 1E-05 : 0.001;
-                bool flag = Math.Abs(previousEstimationData.kge - total.TP.kgeTotal) < num2;
-                if (flag)
+                if (Math.Abs(previousEstimationData.kge - total.TP.kgeTotal) < num2)
                 {
                     break;
                 }
@@ -402,13 +385,11 @@ namespace Calterex.LordeRio
             bool flag = false;
             // An air outlet at or below the fluid temperature is impossible for cooling. It is
             // recorded as the new lower bound, and the guess is moved to a midpoint.
-            bool flag2 = point[num].air.T <= point[num].fluid.T;
-            if (flag2)
+            if (point[num].air.T <= point[num].fluid.T)
             {
                 flag = true;
                 previous.Tmin = point[num].air.T;
-                bool flag3 = point[num].fluid.T < previous.Tmax;
-                if (flag3)
+                if (point[num].fluid.T < previous.Tmax)
                 {
                     point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
                 }
@@ -418,27 +399,23 @@ namespace Calterex.LordeRio
                 }
                 point[num].fluid.T = fluid.r.Tevaporation;
             }
-            bool flag4 = !flag;
-            if (flag4)
+            if (!flag)
             {
                 // A surface reserve beyond ±5 % narrows the bracket: a surplus lowers Tmax, a
                 // shortage raises Tmin.
-                bool flag5 = surfaceReserve > 0.05 && point[num].air.T < previous.Tmax && point[num].air.T > previous.Tmin;
-                if (flag5)
+                if (surfaceReserve > 0.05 && point[num].air.T < previous.Tmax && point[num].air.T > previous.Tmin)
                 {
                     previous.Tmax = point[num].air.T;
                 }
                 else
                 {
-                    bool flag6 = surfaceReserve < -0.05 && point[num].air.T > previous.Tmin && point[num].air.T < previous.Tmax;
-                    if (flag6)
+                    if (surfaceReserve < -0.05 && point[num].air.T > previous.Tmin && point[num].air.T < previous.Tmax)
                     {
                         previous.Tmin = point[num].air.T;
                     }
                 }
                 bool flag7 = false;
-                bool checkForTheoMaxMin = control.CheckForTheoMaxMin;
-                if (checkForTheoMaxMin)
+                if (control.CheckForTheoMaxMin)
                 {
                     double num2 = control.MaxT_Theoretical - control.MinT_Theoretical;
                     // Flags a guess lying within 5 % of the theoretical span of either theoretical
@@ -450,12 +427,10 @@ namespace Calterex.LordeRio
                     // With a positive reserve on two consecutive passes near the minimum, the
                     // guess jumps just above the theoretical minimum. flag7 then skips all later
                     // adjustments.
-                    bool flag8 = control.AirOutTempNearTheoMin && control.PositiveSR && control.CheckForTheoMaxMin;
-                    if (flag8)
+                    if (control.AirOutTempNearTheoMin && control.PositiveSR && control.CheckForTheoMaxMin)
                     {
                         previous.T = point[NrOfIntervals].air.T;
-                        bool flag9 = control.MinT_Theoretical > fluid.i.T;
-                        if (flag9)
+                        if (control.MinT_Theoretical > fluid.i.T)
                         {
                             point[NrOfIntervals].air.T = control.MinT_Theoretical + 0.01;
                         }
@@ -467,8 +442,7 @@ namespace Calterex.LordeRio
                     }
                     else
                     {
-                        bool flag10 = control.AirOutTempNearTheoMax && control.NegativeSR && control.CheckForTheoMaxMin;
-                        if (flag10)
+                        if (control.AirOutTempNearTheoMax && control.NegativeSR && control.CheckForTheoMaxMin)
                         {
                             previous.T = point[NrOfIntervals].air.T;
                             point[NrOfIntervals].air.T = control.MaxT_Theoretical - 0.1;
@@ -476,27 +450,23 @@ namespace Calterex.LordeRio
                         }
                     }
                 }
-                bool flag11 = previous.T != point[num].air.T && !flag7;
-                if (flag11)
+                if (previous.T != point[num].air.T && !flag7)
                 {
                     // Near convergence (|reserve| ≤ 0.1) with the reserve moving against the
                     // temperature step, a damped step one third of the way toward Tmax is taken
                     // instead of the secant step.
-                    bool flag12 = (surfaceReserve <= 0.1 && surfaceReserve >= -0.1) && ((previous.T > point[num].air.T && previous.surfaceReserve < surfaceReserve) || (previous.T < point[num].air.T && previous.surfaceReserve > surfaceReserve));
-                    if (flag12)
+                    if ((surfaceReserve <= 0.1 && surfaceReserve >= -0.1) && ((previous.T > point[num].air.T && previous.surfaceReserve < surfaceReserve) || (previous.T < point[num].air.T && previous.surfaceReserve > surfaceReserve)))
                     {
                         double t = point[num].air.T;
                         point[num].air.T = 0.3333333333333333 * previous.Tmax + 0.6666666666666666 * point[num].air.T;
                         previous.T = t;
-                        bool flag13 = surfaceReserve < 0.0 && t > previous.Tmin;
-                        if (flag13)
+                        if (surfaceReserve < 0.0 && t > previous.Tmin)
                         {
                             previous.Tmin = t;
                         }
                         else
                         {
-                            bool flag14 = surfaceReserve > 0.0 && t < previous.Tmax;
-                            if (flag14)
+                            if (surfaceReserve > 0.0 && t < previous.Tmax)
                             {
                                 previous.Tmax = t;
                             }
@@ -515,8 +485,7 @@ namespace Calterex.LordeRio
                 }
                 else
                 {
-                    bool flag15 = !flag7;
-                    if (flag15)
+                    if (!flag7)
                     {
                         previous.T = point[num].air.T;
                         // Without a usable previous guess there is no slope, so the guess is
@@ -526,18 +495,15 @@ namespace Calterex.LordeRio
                 }
                 // These guards keep the guess inside the bracket, above the fluid temperature and
                 // below the air inlet temperature.
-                bool flag16 = (point[num].air.T > previous.Tmax || point[num].air.T < previous.Tmin) && !flag7;
-                if (flag16)
+                if ((point[num].air.T > previous.Tmax || point[num].air.T < previous.Tmin) && !flag7)
                 {
                     point[num].air.T = (previous.Tmin + previous.Tmax) / 2.0;
                 }
-                bool flag17 = point[num].air.T < point[num].fluid.T && !flag7;
-                if (flag17)
+                if (point[num].air.T < point[num].fluid.T && !flag7)
                 {
                     point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
                 }
-                bool flag18 = (point[num].air.T < point[num].fluid.T || point[num].air.T > point[0].air.T) && !flag7;
-                if (flag18)
+                if ((point[num].air.T < point[num].fluid.T || point[num].air.T > point[0].air.T) && !flag7)
                 {
                     point[num].air.T = (point[0].air.T + point[num].fluid.T) / 2.0;
                 }
@@ -580,8 +546,7 @@ namespace Calterex.LordeRio
                 double num15 = (point[v - 1].air.w + point[v].air.w) / 2.0;
                 double num16 = num12;
                 // Keeps the property lookup for ID 0 just above 0 °C.
-                bool flag4 = num12 < 273.18;
-                if (flag4)
+                if (num12 < 273.18)
                 {
                     num16 = 273.5;
                 }
@@ -600,8 +565,7 @@ namespace Calterex.LordeRio
                 double num26 = result4.rho;
                 double num27 = result4.k;
 
-                bool condensation1 = interval[v - 1].condensation;
-                if (condensation1)
+                if (interval[v - 1].condensation)
                 {
                     double num28 = point[v - 1].air.w - point[v].air.w;
                     // On condensing intervals cp, viscosity, density and conductivity are blended
@@ -621,8 +585,7 @@ namespace Calterex.LordeRio
                 // The Reynolds number uses the outer tube diameter and the velocity in the minimum
                 // free-flow area.
                 num11 = num32 * num26 * coil.tubeDiameterExternal / (num4 * num25);
-                bool flag6 = coil.tubePattern == TubePattern.inline;
-                if (flag6)
+                if (coil.tubePattern == TubePattern.inline)
                 {
                     double num33 = this.Power(1.0 - 0.94 / num6, 0.6);
                     double num34 = this.Power(num5 - 0.85, 1.3);
@@ -630,7 +593,7 @@ namespace Calterex.LordeRio
                     k = 280.0 * this.pi * (0.75 + this.Power(this.Power(num6, 0.5) - 0.6, 2)) / (this.Power(num5, 1.6) * (4.0 * num5 * num6 - this.pi));
                     num9 = 0.03 * (num5 - 1.0) * (num6 - 1.0) + (0.22 + 1.2 * (num33 / num34)) * num35;
                     num7 = k / num11;
-                    num10 = num9 / this.Power(num11, 0.1 * num6 / num5) + 1.0 / (num5 * num5) * (1.0 / (double)coil.rowCount - 0.1);
+                    num10 = num9 / this.Power(num11, 0.1 * num6 / num5) + 1.0 / (num5 * num5) * (1.0 / coil.rowCount - 0.1);
                     num8 = num7 + num10 * (1.0 - Math.Exp(-((num11 + 1000.0) / 2000.0)));
                 }
                 else
@@ -640,11 +603,11 @@ namespace Calterex.LordeRio
                     double num37 = 0.4 * this.Power(num6 / num5 - 1.0, 3);
                     double num38 = 0.01 * this.Power(num5 / num6 - 1.0, 3);
                     num9 = 2.5 + num36 + num37 - num38;
-                    num10 = num9 / this.Power(num11, 0.25) + 1.0 / (num5 * num5) * (1.0 / (double)coil.rowCount - 0.1);
+                    num10 = num9 / this.Power(num11, 0.25) + 1.0 / (num5 * num5) * (1.0 / coil.rowCount - 0.1);
                     num7 = k / num11;
                     num8 = num7 + num10 * (1.0 - Math.Exp(-(num11 + 200.0) / 1000.0));
                 }
-                interval[v - 1].dPAirTube = num8 * (double)coil.rowCount * num26 * this.Power(num32, 2) / (num4 * num4 * 2.0);
+                interval[v - 1].dPAirTube = num8 * coil.rowCount * num26 * this.Power(num32, 2) / (num4 * num4 * 2.0);
                 double num39 = 1.8 * (coil.finDistance - coil.finThickness) + 0.1 * coil.tubeDiameterExternal;
                 double num40 = (coil.finDistance - coil.finThickness) / (coil.XT - coil.tubeDiameterExternal);
                 double num41 = 0.84 + 0.66 * Math.Exp(-num40 / 0.33);
@@ -660,8 +623,7 @@ namespace Calterex.LordeRio
                 {
                     double num48 = 2.51 / (num42 * this.Power(num46, 0.5)) + num43 / (3.71 * num39);
                     num46 = this.Power(-2.0 * Math.Log10(num48), -2);
-                    bool flag7 = Math.Abs(num47 - num46) < 0.001;
-                    if (flag7)
+                    if (Math.Abs(num47 - num46) < 0.001)
                     {
                         break;
                     }
@@ -672,8 +634,7 @@ namespace Calterex.LordeRio
                 double num49 = Math.Max(num46, num44);
                 double num50 = Math.Max(num49, num45);
                 double num51 = 0.0;
-                bool flag8 = coil.tubePattern == TubePattern.inline;
-                if (flag8)
+                if (coil.tubePattern == TubePattern.inline)
                 {
                     num51 = 0.25 + num50 * coil.XL / num39;
                 }
@@ -681,11 +642,10 @@ namespace Calterex.LordeRio
                 {
                     num51 = 0.25 + 2.0 / this.Power(3.0, 0.5) * (coil.XL * num50) / num39;
                 }
-                interval[v - 1].dPAirFin = num3 * num51 * (double)coil.rowCount * num26 * (this.Power(num32, 2.0) / (num4 * num4 * 2.0));
+                interval[v - 1].dPAirFin = num3 * num51 * coil.rowCount * num26 * (this.Power(num32, 2.0) / (num4 * num4 * 2.0));
                 interval[v - 1].dPair = interval[v - 1].dPAirFin + interval[v - 1].dPAirTube;
                 interval[v - 1].dPAirDry = interval[v - 1].dPair;
-                bool condensation2 = interval[v - 1].condensation;
-                if (condensation2)
+                if (interval[v - 1].condensation)
                 {
                     double hairInlet = AirCalculations.H(point[v - 1].air.T_K, point[v - 1].air.w);
                     double num52 = AirCalculations.H(point[v - 1].air.T_K, point[v].air.w);
