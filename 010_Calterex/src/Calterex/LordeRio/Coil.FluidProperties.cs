@@ -253,28 +253,28 @@ namespace Calterex.LordeRio {
         /// </summary>
         private double WaterResistance(double MassFlow, double Re, Fluid fluid, CoilDefinition coil, ref bool ForceLuminair) {
             double TubeWaterVelocity = MassFlow / fluid.i.rho / coil.circuitCount / (pi * Power(coil.tubeDiameterInternal, 2.0) / 4.0);
-            double num;
+            double nusselt;
             double TubeLiquidCoefficient = fluid.i.Pr;
             // Friction factor for smooth tubes in turbulent flow, used by the Nusselt correlation
             // below. Re must be above 1, or log10 goes to zero or negative.
             double TubeFrictionFactor = Power(Math.Log10(Re) * 1.82 - 1.64, -2);
             // This is the turbulent Nusselt numerator. It turns negative below Re 1000, so the Max
             // calls then fall back to the laminar forms.
-            double num3 = (TubeFrictionFactor / 8.0) * (Re - 1000.0) * TubeLiquidCoefficient;
-            double num4 = 1.0 + 12.7 * (Power(TubeLiquidCoefficient, 0.6666666666666666) - 1.0) * Power(TubeFrictionFactor / 8.0, 0.5);
+            double gnielinskiNumerator = (TubeFrictionFactor / 8.0) * (Re - 1000.0) * TubeLiquidCoefficient;
+            double gnielinskiDenominator = 1.0 + 12.7 * (Power(TubeLiquidCoefficient, 0.6666666666666666) - 1.0) * Power(TubeFrictionFactor / 8.0, 0.5);
             // Laminar developing-flow Nusselt number that approaches 3.66 for long tubes.
-            double num5 = Power(Power(3.66, 3.0) + Power(1.61, 3.0) * Re * TubeLiquidCoefficient * (coil.tubeDiameterInternal / coil.length), 0.3333333333333333);
-            double num6 = 0.664 * Power(TubeLiquidCoefficient, 0.3333333333333333) * Power(Re * (coil.tubeDiameterInternal / coil.length), 0.5);
+            double laminarDevelopingNusselt = Power(Power(3.66, 3.0) + Power(1.61, 3.0) * Re * TubeLiquidCoefficient * (coil.tubeDiameterInternal / coil.length), 0.3333333333333333);
+            double boundaryLayerNusselt = 0.664 * Power(TubeLiquidCoefficient, 0.3333333333333333) * Power(Re * (coil.tubeDiameterInternal / coil.length), 0.5);
             // The largest of the turbulent, laminar-developing and boundary-layer estimates is
             // used, which gives a continuous result across regimes.
-            double num7 = Math.Max(num3 / num4, num5);
-            num = Math.Max(num7, num6);
+            double gnielinskiOrDevelopingNusselt = Math.Max(gnielinskiNumerator / gnielinskiDenominator, laminarDevelopingNusselt);
+            nusselt = Math.Max(gnielinskiOrDevelopingNusselt, boundaryLayerNusselt);
 
-            double num8 = num / (Re * fluid.i.Pr);
-            double num9 = num8 * Power(fluid.i.Pr, 0.6666666666666666);
+            double stantonNumber = nusselt / (Re * fluid.i.Pr);
+            double colburnFactor = stantonNumber * Power(fluid.i.Pr, 0.6666666666666666);
             // h = Nu·k/d, scaled by the coil's geometry factor.
-            double num10 = num * fluid.i.k / coil.tubeDiameterInternal * coil.geometryBIYFactor;
-            return 1.0 / (num10 * pi * coil.tubeDiameterInternal * coil.tubeLengthTotal);
+            double heatTransferCoefficient = nusselt * fluid.i.k / coil.tubeDiameterInternal * coil.geometryBIYFactor;
+            return 1.0 / (heatTransferCoefficient * pi * coil.tubeDiameterInternal * coil.tubeLengthTotal);
         }
         private double CalculateFluidReynoldsNumber(double massFlow, double viscosity, CoilDefinition coil) {
             return massFlow / (coil.circuitCount * pi * Power(coil.tubeDiameterInternal, 2.0) / 4.0) * coil.tubeDiameterInternal / viscosity;
