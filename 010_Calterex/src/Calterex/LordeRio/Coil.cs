@@ -214,54 +214,54 @@ namespace Calterex.LordeRio
             point[0].TfluidCorrected = point[0].fluid.T;
             for (int i = 1; i < NrOfIntervals + 1; i++)
             {
-                double num = point[i - 1].air.T - point[i - 1].fluid.T;
-                double num2 = point[i].air.T - point[i].fluid.T;
-                double num3 = 0.0;
+                double startDifference = point[i - 1].air.T - point[i - 1].fluid.T;
+                double endDifference = point[i].air.T - point[i].fluid.T;
+                double meanDifference = 0.0;
                 // Equal end differences make the log mean 0/0, so its limit, the common
                 // difference, is used instead.
-                if (num == num2)
+                if (startDifference == endDifference)
                 {
-                    num3 = num;
+                    meanDifference = startDifference;
                 }
                 else
                 {
                     // Log mean temperature difference. Both end differences must share the same
                     // sign and be nonzero, or Math.Log fails.
-                    num3 = (num - num2) / Math.Log(num / num2);
+                    meanDifference = (startDifference - endDifference) / Math.Log(startDifference / endDifference);
                 }
-                // num4 is the air temperature change and num5 the fluid temperature rise, each
-                // scaled by the air inlet minus fluid outlet difference.
-                double num4 = (point[i - 1].air.T - point[i].air.T) / (point[i - 1].air.T - point[i].fluid.T);
-                double num5 = (point[i].fluid.T - point[i - 1].fluid.T) / (point[i - 1].air.T - point[i].fluid.T);
-                double num6 = 0.0;
+                // airChangeRatio is the air temperature change and fluidRiseRatio the fluid
+                // temperature rise, each scaled by the air inlet minus fluid outlet difference.
+                double airChangeRatio = (point[i - 1].air.T - point[i].air.T) / (point[i - 1].air.T - point[i].fluid.T);
+                double fluidRiseRatio = (point[i].fluid.T - point[i - 1].fluid.T) / (point[i - 1].air.T - point[i].fluid.T);
+                double logArgument = 0.0;
                 if (point[i - 1].air.T == point[i].air.T)
                 {
-                    num6 = 1.0;
+                    logArgument = 1.0;
                 }
                 else
                 {
-                    // Clamped at 1e-300 so that Log(1 / num6) below stays finite when the
-                    // correction drives the argument to zero or below.
-                    num6 = Math.Max(1.0 - num5 / num4 * Math.Log(1.0 / (1.0 - num4)), Math.Pow(10.0, -300));
+                    // Clamped at 1e-300 so that Log(1 / logArgument) below stays finite when
+                    // the correction drives the argument to zero or below.
+                    logArgument = Math.Max(1.0 - fluidRiseRatio / airChangeRatio * Math.Log(1.0 / (1.0 - airChangeRatio)), Math.Pow(10.0, -300));
                 }
-                double num7 = 0.0;
+                double correctionFactor = 0.0;
                 if (point[i - 1].air.T == point[i].air.T)
                 {
-                    num7 = 1.0;
+                    correctionFactor = 1.0;
                 }
                 else
                 {
-                    num7 = num5 / Math.Log(1.0 / num6);
+                    correctionFactor = fluidRiseRatio / Math.Log(1.0 / logArgument);
                 }
                 // When the fluid temperature changes across the interval, as in superheat, the
                 // corrected difference replaces the plain log mean.
                 if (point[i - 1].fluid.T != point[i].fluid.T)
                 {
-                    num3 = num7 * (point[i - 1].air.T - point[i].fluid.T);
+                    meanDifference = correctionFactor * (point[i - 1].air.T - point[i].fluid.T);
                 }
                 // total.dtm ends up holding the last interval's value, not a mean.
-                total.dtm = num3;
-                interval[i - 1].dtmx = num3;
+                total.dtm = meanDifference;
+                interval[i - 1].dtmx = meanDifference;
                 // Required area A = Q / (U * ΔT). U and dtmx must be nonzero.
                 interval[i - 1].area = interval[i - 1].qtotal / (interval[i - 1].U * interval[i - 1].dtmx);
             }
