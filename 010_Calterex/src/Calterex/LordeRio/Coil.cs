@@ -281,15 +281,14 @@ namespace Calterex.LordeRio
         {
             // Part-load runs allow up to 10 passes with a tolerance of 1e-5; otherwise up to 2
             // passes with 1e-3.
-            int num = partLoadCalculation ? 10 : 2;
-            for (int i = 0; i < num; i++)
+            int maxPasses = partLoadCalculation ? 10 : 2;
+            for (int i = 0; i < maxPasses; i++)
             {
-                int num2 = NrOfIntervals;
-                RefpropInterpolation.Result result = this.RefpropObject.TemperaturePressure(1, point[0].air.T_K, air.Patmosphere);
+                RefpropInterpolation.Result airProperties = this.RefpropObject.TemperaturePressure(1, point[0].air.T_K, air.Patmosphere);
                 // The air inlet state is reloaded on each pass, so point 0 always starts from the
                 // inlet conditions.
                 point[0].air.T = air.i.T;
-                double num3 = AirCalculations.Pws(point[0].air.T_K);
+                double vapourSaturationPressure = AirCalculations.Pws(point[0].air.T_K);
                 point[0].air.phi = air.i.phi;
                 point[0].air.w = air.i.w;
                 point[0].air.rho = air.i.rhoMixture;
@@ -300,21 +299,21 @@ namespace Calterex.LordeRio
                 point[0].air.Pr = point[0].air.mu * point[0].air.Cp / point[0].air.k;
                 point[0].air.H = air.i.H;
                 point[0].air.vf = air.i.vf;
-                RefpropInterpolation.Result result2 = this.RefpropObject.TemperaturePressure(fluid.ID, point[0].fluid.T_K, fluid.d.P);
-                point[0].fluid.rho = result2.rho;
-                point[0].fluid.Pr = result2.Pr;
-                point[0].fluid.mu = result2.mu;
-                point[0].fluid.k = result2.k;
-                point[0].fluid.Cp = result2.Cp;
-                point[0].fluid.H = result2.H;
+                RefpropInterpolation.Result fluidInletProperties = this.RefpropObject.TemperaturePressure(fluid.ID, point[0].fluid.T_K, fluid.d.P);
+                point[0].fluid.rho = fluidInletProperties.rho;
+                point[0].fluid.Pr = fluidInletProperties.Pr;
+                point[0].fluid.mu = fluidInletProperties.mu;
+                point[0].fluid.k = fluidInletProperties.k;
+                point[0].fluid.Cp = fluidInletProperties.Cp;
+                point[0].fluid.H = fluidInletProperties.H;
                 // The last point is pinned to the saturated vapour properties, because the
                 // superheat zone ends where boiling begins.
-                point[num2].fluid.rho = fluid.d.rho;
-                point[num2].fluid.mu = fluid.d.mu;
-                point[num2].fluid.k = fluid.d.k;
-                point[num2].fluid.H = fluid.d.H;
-                point[num2].fluid.Cp = fluid.d.Cp;
-                point[num2].fluid.Pr = fluid.d.Pr;
+                point[NrOfIntervals].fluid.rho = fluid.d.rho;
+                point[NrOfIntervals].fluid.mu = fluid.d.mu;
+                point[NrOfIntervals].fluid.k = fluid.d.k;
+                point[NrOfIntervals].fluid.H = fluid.d.H;
+                point[NrOfIntervals].fluid.Cp = fluid.d.Cp;
+                point[NrOfIntervals].fluid.Pr = fluid.d.Pr;
                 // The previous kge is captured before the recalculation, so the check below
                 // compares consecutive passes.
                 previousEstimationData.kge = total.SH.kgeTotal;
@@ -331,8 +330,8 @@ namespace Calterex.LordeRio
                 this.StepByStepCoolingGradientCalculation(NrOfIntervals, point, interval, coil);
                 this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.SH);
                 IterationCounter++;
-                double num4 = partLoadCalculation ? 1E-05 : 0.001;
-                if (Math.Abs(previousEstimationData.kge - total.SH.kgeTotal) < num4)
+                double tolerance = partLoadCalculation ? 1E-05 : 0.001;
+                if (Math.Abs(previousEstimationData.kge - total.SH.kgeTotal) < tolerance)
                 {
                     break;
                 }
@@ -340,8 +339,8 @@ namespace Calterex.LordeRio
         }
         private void TwoPhaseIteration(int iterationCount, int IterationCounter, EstimationInformation previousEstimationData, int NrOfIntervals, defs.Coil coil, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Fluid fluid, TotalInformationEvaporator total, bool partLoadCalculation)
         {
-            int num = partLoadCalculation ? 10 : 2;
-            for (int i = 0; i < num; i++)
+            int maxPasses = partLoadCalculation ? 10 : 2;
+            for (int i = 0; i < maxPasses; i++)
             {
                 previousEstimationData.kge = total.TP.kgeTotal;
                 // The boiling zone's point 0 is the saturated vapour end, with quality 1.
@@ -356,8 +355,8 @@ namespace Calterex.LordeRio
                 this.StepByStepOverallHeatTransferCoefficient(NrOfIntervals, point, interval, coil);
                 this.StepByStepCoolingGradientCalculation(NrOfIntervals, point, interval, coil);
                 this.EvapTotalValuesAndLMTD(NrOfIntervals, point, interval, air, fluid, coil, total.TP);
-                double num2 = partLoadCalculation ? 1E-05 : 0.001;
-                if (Math.Abs(previousEstimationData.kge - total.TP.kgeTotal) < num2)
+                double tolerance = partLoadCalculation ? 1E-05 : 0.001;
+                if (Math.Abs(previousEstimationData.kge - total.TP.kgeTotal) < tolerance)
                 {
                     break;
                 }
