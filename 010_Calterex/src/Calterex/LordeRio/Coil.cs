@@ -366,66 +366,65 @@ namespace Calterex.LordeRio
         {
             // The first guess assumes half of the maximum air-side capacity. For mf = 2 kg/s, cp =
             // 1.006 kJ/(kg·K) and a 10 K difference, that is 10.06.
-            double num = 0.5 * air.mf * air.i.Cp * (air.i.T - fluid.i.T);
-            fluidMassFlow = num / (fluid.o.H - fluid.i.H);
-            airOutletTemperature = -num / (air.mf * air.i.Cp) + air.i.T;
-            double num2 = fluid.o.H - fluid.d.H;
-            double num3 = fluid.o.H - fluid.i.H;
-            double num4 = num2 / num3;
+            double estimatedCapacity = 0.5 * air.mf * air.i.Cp * (air.i.T - fluid.i.T);
+            fluidMassFlow = estimatedCapacity / (fluid.o.H - fluid.i.H);
+            airOutletTemperature = -estimatedCapacity / (air.mf * air.i.Cp) + air.i.T;
+            double superheatEnthalpyRise = fluid.o.H - fluid.d.H;
+            double totalEnthalpyRise = fluid.o.H - fluid.i.H;
+            double superheatShare = superheatEnthalpyRise / totalEnthalpyRise;
             // The superheat-zone air outlet is interpolated by the superheat share of the
             // refrigerant enthalpy rise.
-            airShOutletTemperature = air.i.T - (air.i.T - airOutletTemperature) * num4;
+            airShOutletTemperature = air.i.T - (air.i.T - airOutletTemperature) * superheatShare;
             // The fluid outlet temperature is returned as -1 and is not predicted here.
             fluidOutletTemperature = -1.0;
         }
         private void EvapEstimateAirOutletTemperature(int iterationCount, int NrOfIntervals, double surfaceReserve, PointInformation[] point, defs.Air air, defs.Fluid fluid, defs.Coil coil, TotalInformationEvaporator totals, EstimationInformation previous, TemperatureControl control, double TemperatureLoss)
         {
-            int num = NrOfIntervals;
-            bool flag = false;
+            bool outletAtOrBelowFluid = false;
             // An air outlet at or below the fluid temperature is impossible for cooling. It is
             // recorded as the new lower bound, and the guess is moved to a midpoint.
-            if (point[num].air.T <= point[num].fluid.T)
+            if (point[NrOfIntervals].air.T <= point[NrOfIntervals].fluid.T)
             {
-                flag = true;
-                previous.Tmin = point[num].air.T;
-                if (point[num].fluid.T < previous.Tmax)
+                outletAtOrBelowFluid = true;
+                previous.Tmin = point[NrOfIntervals].air.T;
+                if (point[NrOfIntervals].fluid.T < previous.Tmax)
                 {
-                    point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
+                    point[NrOfIntervals].air.T = (point[NrOfIntervals].fluid.T + previous.Tmax) / 2.0;
                 }
                 else
                 {
-                    point[num].air.T = (previous.Tmin + previous.Tmax) / 2.0;
+                    point[NrOfIntervals].air.T = (previous.Tmin + previous.Tmax) / 2.0;
                 }
-                point[num].fluid.T = fluid.r.Tevaporation;
+                point[NrOfIntervals].fluid.T = fluid.r.Tevaporation;
             }
-            if (!flag)
+            if (!outletAtOrBelowFluid)
             {
                 // A surface reserve beyond ±5 % narrows the bracket: a surplus lowers Tmax, a
                 // shortage raises Tmin.
-                if (surfaceReserve > 0.05 && point[num].air.T < previous.Tmax && point[num].air.T > previous.Tmin)
+                if (surfaceReserve > 0.05 && point[NrOfIntervals].air.T < previous.Tmax && point[NrOfIntervals].air.T > previous.Tmin)
                 {
-                    previous.Tmax = point[num].air.T;
+                    previous.Tmax = point[NrOfIntervals].air.T;
                 }
                 else
                 {
-                    if (surfaceReserve < -0.05 && point[num].air.T > previous.Tmin && point[num].air.T < previous.Tmax)
+                    if (surfaceReserve < -0.05 && point[NrOfIntervals].air.T > previous.Tmin && point[NrOfIntervals].air.T < previous.Tmax)
                     {
-                        previous.Tmin = point[num].air.T;
+                        previous.Tmin = point[NrOfIntervals].air.T;
                     }
                 }
-                bool flag7 = false;
+                bool pinnedNearTheoreticalLimit = false;
                 if (control.CheckForTheoMaxMin)
                 {
-                    double num2 = control.MaxT_Theoretical - control.MinT_Theoretical;
+                    double theoreticalSpan = control.MaxT_Theoretical - control.MinT_Theoretical;
                     // Flags a guess lying within 5 % of the theoretical span of either theoretical
                     // limit.
-                    control.AirOutTempNearTheoMax = (point[NrOfIntervals].air.T > control.MaxT_Theoretical - num2 * 0.05);
-                    control.AirOutTempNearTheoMin = (point[NrOfIntervals].air.T < control.MinT_Theoretical + num2 * 0.05);
+                    control.AirOutTempNearTheoMax = (point[NrOfIntervals].air.T > control.MaxT_Theoretical - theoreticalSpan * 0.05);
+                    control.AirOutTempNearTheoMin = (point[NrOfIntervals].air.T < control.MinT_Theoretical + theoreticalSpan * 0.05);
                     control.PositiveSR = (previous.surfaceReserve > 0.0 && surfaceReserve > 0.0);
                     control.NegativeSR = (previous.surfaceReserve < 0.0 && surfaceReserve < 0.0);
                     // With a positive reserve on two consecutive passes near the minimum, the
-                    // guess jumps just above the theoretical minimum. flag7 then skips all later
-                    // adjustments.
+                    // guess jumps just above the theoretical minimum. pinnedNearTheoreticalLimit
+                    // then skips all later adjustments.
                     if (control.AirOutTempNearTheoMin && control.PositiveSR && control.CheckForTheoMaxMin)
                     {
                         previous.T = point[NrOfIntervals].air.T;
@@ -437,7 +436,7 @@ namespace Calterex.LordeRio
                         {
                             point[NrOfIntervals].air.T = control.MinT_Theoretical + 0.1;
                         }
-                        flag7 = true;
+                        pinnedNearTheoreticalLimit = true;
                     }
                     else
                     {
@@ -445,70 +444,70 @@ namespace Calterex.LordeRio
                         {
                             previous.T = point[NrOfIntervals].air.T;
                             point[NrOfIntervals].air.T = control.MaxT_Theoretical - 0.1;
-                            flag7 = true;
+                            pinnedNearTheoreticalLimit = true;
                         }
                     }
                 }
-                if (previous.T != point[num].air.T && !flag7)
+                if (previous.T != point[NrOfIntervals].air.T && !pinnedNearTheoreticalLimit)
                 {
                     // Near convergence (|reserve| ≤ 0.1) with the reserve moving against the
                     // temperature step, a damped step one third of the way toward Tmax is taken
                     // instead of the secant step.
-                    if ((surfaceReserve <= 0.1 && surfaceReserve >= -0.1) && ((previous.T > point[num].air.T && previous.surfaceReserve < surfaceReserve) || (previous.T < point[num].air.T && previous.surfaceReserve > surfaceReserve)))
+                    if ((surfaceReserve <= 0.1 && surfaceReserve >= -0.1) && ((previous.T > point[NrOfIntervals].air.T && previous.surfaceReserve < surfaceReserve) || (previous.T < point[NrOfIntervals].air.T && previous.surfaceReserve > surfaceReserve)))
                     {
-                        double t = point[num].air.T;
-                        point[num].air.T = 0.3333333333333333 * previous.Tmax + 0.6666666666666666 * point[num].air.T;
-                        previous.T = t;
-                        if (surfaceReserve < 0.0 && t > previous.Tmin)
+                        double currentGuess = point[NrOfIntervals].air.T;
+                        point[NrOfIntervals].air.T = 0.3333333333333333 * previous.Tmax + 0.6666666666666666 * point[NrOfIntervals].air.T;
+                        previous.T = currentGuess;
+                        if (surfaceReserve < 0.0 && currentGuess > previous.Tmin)
                         {
-                            previous.Tmin = t;
+                            previous.Tmin = currentGuess;
                         }
                         else
                         {
-                            if (surfaceReserve > 0.0 && t < previous.Tmax)
+                            if (surfaceReserve > 0.0 && currentGuess < previous.Tmax)
                             {
-                                previous.Tmax = t;
+                                previous.Tmax = currentGuess;
                             }
                         }
                     }
                     else
                     {
-                        double num3 = previous.surfaceReserve - surfaceReserve;
-                        double t = point[num].air.T;
-                        double num4 = previous.T - t;
+                        double surfaceReserveChange = previous.surfaceReserve - surfaceReserve;
+                        double currentGuess = point[NrOfIntervals].air.T;
+                        double temperatureChange = previous.T - currentGuess;
                         // Secant step toward zero surface reserve using the last two guesses. It
                         // needs the two reserves to differ.
-                        point[num].air.T = previous.T - previous.surfaceReserve * num4 / num3;
-                        previous.T = t;
+                        point[NrOfIntervals].air.T = previous.T - previous.surfaceReserve * temperatureChange / surfaceReserveChange;
+                        previous.T = currentGuess;
                     }
                 }
                 else
                 {
-                    if (!flag7)
+                    if (!pinnedNearTheoreticalLimit)
                     {
-                        previous.T = point[num].air.T;
+                        previous.T = point[NrOfIntervals].air.T;
                         // Without a usable previous guess there is no slope, so the guess is
                         // nudged up by 0.5 K.
-                        point[num].air.T += 0.5;
+                        point[NrOfIntervals].air.T += 0.5;
                     }
                 }
                 // These guards keep the guess inside the bracket, above the fluid temperature and
                 // below the air inlet temperature.
-                if ((point[num].air.T > previous.Tmax || point[num].air.T < previous.Tmin) && !flag7)
+                if ((point[NrOfIntervals].air.T > previous.Tmax || point[NrOfIntervals].air.T < previous.Tmin) && !pinnedNearTheoreticalLimit)
                 {
-                    point[num].air.T = (previous.Tmin + previous.Tmax) / 2.0;
+                    point[NrOfIntervals].air.T = (previous.Tmin + previous.Tmax) / 2.0;
                 }
-                if (point[num].air.T < point[num].fluid.T && !flag7)
+                if (point[NrOfIntervals].air.T < point[NrOfIntervals].fluid.T && !pinnedNearTheoreticalLimit)
                 {
-                    point[num].air.T = (point[num].fluid.T + previous.Tmax) / 2.0;
+                    point[NrOfIntervals].air.T = (point[NrOfIntervals].fluid.T + previous.Tmax) / 2.0;
                 }
-                if ((point[num].air.T < point[num].fluid.T || point[num].air.T > point[0].air.T) && !flag7)
+                if ((point[NrOfIntervals].air.T < point[NrOfIntervals].fluid.T || point[NrOfIntervals].air.T > point[0].air.T) && !pinnedNearTheoreticalLimit)
                 {
-                    point[num].air.T = (point[0].air.T + point[num].fluid.T) / 2.0;
+                    point[NrOfIntervals].air.T = (point[0].air.T + point[NrOfIntervals].fluid.T) / 2.0;
                 }
                 previous.surfaceReserve = surfaceReserve;
             }
-            flag = false;
+            outletAtOrBelowFluid = false;
         }
 
         private double StepByStepEvapAirSidePressureDrop(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Coil coil, TotalInformationEvaporator totals, bool DryConditions)
