@@ -512,147 +512,147 @@ namespace Calterex.LordeRio
 
         private double StepByStepEvapAirSidePressureDrop(int NrOfIntervals, PointInformation[] point, IntervalInformation[] interval, defs.Air air, defs.Coil coil, TotalInformationEvaporator totals, bool DryConditions)
         {
-            double num;
-            double num2;
-            double num3;
-            this.CorrugationFactors(coil, out num, out num2, out num3);
+            double areaCorrection;
+            double factorHeatTransfer;
+            double factorPressureDrop;
+            this.CorrugationFactors(coil, out areaCorrection, out factorHeatTransfer, out factorPressureDrop);
             // Free-flow ratio is the open fraction between tubes times the open fraction between
             // fins. For XT = 25 mm, D = 10 mm, fin pitch 3 mm and fin thickness 0.2 mm: 0.6 *
             // 0.933 ≈ 0.56.
-            double num4 = (coil.XT - coil.tubeDiameterExternal) / coil.XT * ((coil.finDistance - coil.finThickness) / coil.finDistance);
+            double freeFlowRatio = (coil.XT - coil.tubeDiameterExternal) / coil.XT * ((coil.finDistance - coil.finThickness) / coil.finDistance);
 
             point[0].air.vf = air.mf * (1.0 + point[0].air.w) / point[0].air.rho;
             point[0].air.v = point[0].air.vf / coil.faceAreaTotal;
-            double num5 = coil.XT / coil.tubeDiameterExternal;
-            double num6 = coil.XL / coil.tubeDiameterExternal;
+            double transversePitchRatio = coil.XT / coil.tubeDiameterExternal;
+            double longitudinalPitchRatio = coil.XL / coil.tubeDiameterExternal;
 
             // Initialize variables
-            double k = 0.0;
-            double num7 = 0.0;
-            double num8 = 0.0;
-            double num9 = 0.0;
-            double num10 = 0.0;
-            double num11 = 0.0;
+            double laminarCoefficient = 0.0;
+            double laminarTerm = 0.0;
+            double tubeBankResistance = 0.0;
+            double turbulentCoefficient = 0.0;
+            double turbulentTerm = 0.0;
+            double tubeReynolds = 0.0;
 
             int v = 1;
 
             while (v < NrOfIntervals + 1)
             {
-                double num12 = (point[v].air.T_K + point[v - 1].air.T_K) / 2.0;
-                double num13 = (point[v - 1].air.vf + point[v].air.vf) / 2.0;
-                double num14 = (point[v - 1].PrMix + point[v].PrMix) / 2.0;
-                double num15 = (point[v - 1].air.w + point[v].air.w) / 2.0;
-                double num16 = num12;
+                double meanAirTemperatureK = (point[v].air.T_K + point[v - 1].air.T_K) / 2.0;
+                double meanVolumeFlow = (point[v - 1].air.vf + point[v].air.vf) / 2.0;
+                double prandtl = (point[v - 1].PrMix + point[v].PrMix) / 2.0;
+                double meanHumidityRatio = (point[v - 1].air.w + point[v].air.w) / 2.0;
+                double waterLookupTemperatureK = meanAirTemperatureK;
                 // Keeps the property lookup for ID 0 just above 0 °C.
-                if (num12 < 273.18)
+                if (meanAirTemperatureK < 273.18)
                 {
-                    num16 = 273.5;
+                    waterLookupTemperatureK = 273.5;
                 }
 
-                RefpropInterpolation.Result result3 = this.RefpropObject.TemperaturePhase(0, num16, 1);
-                double cp = result3.Cp;
-                double k2 = result3.k;
-                double mu = result3.mu;
-                double rho = result3.rho;
+                RefpropInterpolation.Result waterProperties = this.RefpropObject.TemperaturePhase(0, waterLookupTemperatureK, 1);
+                double waterCp = waterProperties.Cp;
+                double waterConductivity = waterProperties.k;
+                double waterViscosity = waterProperties.mu;
+                double waterDensity = waterProperties.rho;
 
-                // Effective cp is taken as the enthalpy slope over the interval. Equal end
-                // temperatures would divide by zero.
-                double num24 = (point[v - 1].air.H - point[v].air.H) / (point[v - 1].air.T - point[v].air.T);
-                RefpropInterpolation.Result result4 = this.RefpropObject.TemperaturePressure(1, point[v].air.T_K, air.Patmosphere);
-                double num25 = result4.mu;
-                double num26 = result4.rho;
-                double num27 = result4.k;
+                // Effective cp (airCp) is taken as the enthalpy slope over the interval. Equal
+                // end temperatures would divide by zero.
+                double airCp = (point[v - 1].air.H - point[v].air.H) / (point[v - 1].air.T - point[v].air.T);
+                RefpropInterpolation.Result airProperties = this.RefpropObject.TemperaturePressure(1, point[v].air.T_K, air.Patmosphere);
+                double airViscosity = airProperties.mu;
+                double airDensity = airProperties.rho;
+                double airConductivity = airProperties.k;
 
                 if (interval[v - 1].condensation)
                 {
-                    double num28 = point[v - 1].air.w - point[v].air.w;
+                    double moistureRemoved = point[v - 1].air.w - point[v].air.w;
                     // On condensing intervals cp, viscosity, density and conductivity are blended
                     // toward the condensate values by the moisture removed.
-                    num24 = num24 * (1.0 - num28) + cp * num28;
-                    num25 = num25 * (1.0 - num28) + mu * num28;
-                    double num29 = num28 / rho / ((1.0 - num28) / num26 + num28 / rho);
-                    num26 = (1.0 - num29) * point[v].air.rho + num29 * rho;
-                    double num30 = 1.0;
-                    double num31 = num30 * 0.04 * (1.0 - Math.Exp(-num28 / 0.004));
-                    num27 = num27 * (1.0 - num31) + k2 * num31;
+                    airCp = airCp * (1.0 - moistureRemoved) + waterCp * moistureRemoved;
+                    airViscosity = airViscosity * (1.0 - moistureRemoved) + waterViscosity * moistureRemoved;
+                    double condensateVolumeFraction = moistureRemoved / waterDensity / ((1.0 - moistureRemoved) / airDensity + moistureRemoved / waterDensity);
+                    airDensity = (1.0 - condensateVolumeFraction) * point[v].air.rho + condensateVolumeFraction * waterDensity;
+                    double conductivityBlendScale = 1.0;
+                    double conductivityBlendFraction = conductivityBlendScale * 0.04 * (1.0 - Math.Exp(-moistureRemoved / 0.004));
+                    airConductivity = airConductivity * (1.0 - conductivityBlendFraction) + waterConductivity * conductivityBlendFraction;
                 }
 
-                num14 = num25 * num24 / num27;
+                prandtl = airViscosity * airCp / airConductivity;
                 point[v - 1].air.v = point[v - 1].air.vf / coil.faceAreaTotal;
-                double num32 = num13 / coil.faceAreaTotal;
+                double faceVelocity = meanVolumeFlow / coil.faceAreaTotal;
                 // The Reynolds number uses the outer tube diameter and the velocity in the minimum
                 // free-flow area.
-                num11 = num32 * num26 * coil.tubeDiameterExternal / (num4 * num25);
+                tubeReynolds = faceVelocity * airDensity * coil.tubeDiameterExternal / (freeFlowRatio * airViscosity);
                 if (coil.tubePattern == TubePattern.inline)
                 {
-                    double num33 = this.Power(1.0 - 0.94 / num6, 0.6);
-                    double num34 = this.Power(num5 - 0.85, 1.3);
-                    double num35 = this.Power(10.0, 0.47 * (num6 / num5 - 1.5));
-                    k = 280.0 * this.pi * (0.75 + this.Power(this.Power(num6, 0.5) - 0.6, 2)) / (this.Power(num5, 1.6) * (4.0 * num5 * num6 - this.pi));
-                    num9 = 0.03 * (num5 - 1.0) * (num6 - 1.0) + (0.22 + 1.2 * (num33 / num34)) * num35;
-                    num7 = k / num11;
-                    num10 = num9 / this.Power(num11, 0.1 * num6 / num5) + 1.0 / (num5 * num5) * (1.0 / coil.rowCount - 0.1);
-                    num8 = num7 + num10 * (1.0 - Math.Exp(-((num11 + 1000.0) / 2000.0)));
+                    double inlineLongitudinalFactor = this.Power(1.0 - 0.94 / longitudinalPitchRatio, 0.6);
+                    double inlineTransverseFactor = this.Power(transversePitchRatio - 0.85, 1.3);
+                    double inlinePitchRatioFactor = this.Power(10.0, 0.47 * (longitudinalPitchRatio / transversePitchRatio - 1.5));
+                    laminarCoefficient = 280.0 * this.pi * (0.75 + this.Power(this.Power(longitudinalPitchRatio, 0.5) - 0.6, 2)) / (this.Power(transversePitchRatio, 1.6) * (4.0 * transversePitchRatio * longitudinalPitchRatio - this.pi));
+                    turbulentCoefficient = 0.03 * (transversePitchRatio - 1.0) * (longitudinalPitchRatio - 1.0) + (0.22 + 1.2 * (inlineLongitudinalFactor / inlineTransverseFactor)) * inlinePitchRatioFactor;
+                    laminarTerm = laminarCoefficient / tubeReynolds;
+                    turbulentTerm = turbulentCoefficient / this.Power(tubeReynolds, 0.1 * longitudinalPitchRatio / transversePitchRatio) + 1.0 / (transversePitchRatio * transversePitchRatio) * (1.0 / coil.rowCount - 0.1);
+                    tubeBankResistance = laminarTerm + turbulentTerm * (1.0 - Math.Exp(-((tubeReynolds + 1000.0) / 2000.0)));
                 }
                 else
                 {
-                    k = 280.0 * this.pi * (0.75 + this.Power(this.Power(num6, 0.5) - 0.6, 2)) / (this.Power(num5, 1.6) * (4.0 * num5 * num6 - this.pi));
-                    double num36 = 1.2 / this.Power(num5 - 0.85, 1.08);
-                    double num37 = 0.4 * this.Power(num6 / num5 - 1.0, 3);
-                    double num38 = 0.01 * this.Power(num5 / num6 - 1.0, 3);
-                    num9 = 2.5 + num36 + num37 - num38;
-                    num10 = num9 / this.Power(num11, 0.25) + 1.0 / (num5 * num5) * (1.0 / coil.rowCount - 0.1);
-                    num7 = k / num11;
-                    num8 = num7 + num10 * (1.0 - Math.Exp(-(num11 + 200.0) / 1000.0));
+                    laminarCoefficient = 280.0 * this.pi * (0.75 + this.Power(this.Power(longitudinalPitchRatio, 0.5) - 0.6, 2)) / (this.Power(transversePitchRatio, 1.6) * (4.0 * transversePitchRatio * longitudinalPitchRatio - this.pi));
+                    double staggeredTransverseTerm = 1.2 / this.Power(transversePitchRatio - 0.85, 1.08);
+                    double staggeredLongitudinalTerm = 0.4 * this.Power(longitudinalPitchRatio / transversePitchRatio - 1.0, 3);
+                    double staggeredTransverseCorrection = 0.01 * this.Power(transversePitchRatio / longitudinalPitchRatio - 1.0, 3);
+                    turbulentCoefficient = 2.5 + staggeredTransverseTerm + staggeredLongitudinalTerm - staggeredTransverseCorrection;
+                    turbulentTerm = turbulentCoefficient / this.Power(tubeReynolds, 0.25) + 1.0 / (transversePitchRatio * transversePitchRatio) * (1.0 / coil.rowCount - 0.1);
+                    laminarTerm = laminarCoefficient / tubeReynolds;
+                    tubeBankResistance = laminarTerm + turbulentTerm * (1.0 - Math.Exp(-(tubeReynolds + 200.0) / 1000.0));
                 }
-                interval[v - 1].dPAirTube = num8 * coil.rowCount * num26 * this.Power(num32, 2) / (num4 * num4 * 2.0);
-                double num39 = 1.8 * (coil.finDistance - coil.finThickness) + 0.1 * coil.tubeDiameterExternal;
-                double num40 = (coil.finDistance - coil.finThickness) / (coil.XT - coil.tubeDiameterExternal);
-                double num41 = 0.84 + 0.66 * Math.Exp(-num40 / 0.33);
-                double num42 = num32 * num39 * num26 / (num25 * num4);
-                double num43 = this.Power(10.0, -3) * 0.078;
-                double num44 = num41 * 64.0 / num42;
-                double num45 = this.Power(2.0 * Math.Log10(num39 / num43) + 1.14, -2.0);
-                double num46 = 0.03;
-                double num47 = 0.03;
+                interval[v - 1].dPAirTube = tubeBankResistance * coil.rowCount * airDensity * this.Power(faceVelocity, 2) / (freeFlowRatio * freeFlowRatio * 2.0);
+                double finChannelDiameter = 1.8 * (coil.finDistance - coil.finThickness) + 0.1 * coil.tubeDiameterExternal;
+                double finToTubeGapRatio = (coil.finDistance - coil.finThickness) / (coil.XT - coil.tubeDiameterExternal);
+                double laminarShapeFactor = 0.84 + 0.66 * Math.Exp(-finToTubeGapRatio / 0.33);
+                double finChannelReynolds = faceVelocity * finChannelDiameter * airDensity / (airViscosity * freeFlowRatio);
+                double surfaceRoughness = this.Power(10.0, -3) * 0.078;
+                double laminarFriction = laminarShapeFactor * 64.0 / finChannelReynolds;
+                double roughWallFriction = this.Power(2.0 * Math.Log10(finChannelDiameter / surfaceRoughness) + 1.14, -2.0);
+                double colebrookFriction = 0.03;
+                double previousColebrookFriction = 0.03;
                 // Colebrook friction factor by fixed-point iteration from f = 0.03. It stops on a
                 // change below 0.001 or after 100 passes.
                 for (int i = 0; i < 100; i++)
                 {
-                    double num48 = 2.51 / (num42 * this.Power(num46, 0.5)) + num43 / (3.71 * num39);
-                    num46 = this.Power(-2.0 * Math.Log10(num48), -2);
-                    if (Math.Abs(num47 - num46) < 0.001)
+                    double colebrookArgument = 2.51 / (finChannelReynolds * this.Power(colebrookFriction, 0.5)) + surfaceRoughness / (3.71 * finChannelDiameter);
+                    colebrookFriction = this.Power(-2.0 * Math.Log10(colebrookArgument), -2);
+                    if (Math.Abs(previousColebrookFriction - colebrookFriction) < 0.001)
                     {
                         break;
                     }
-                    num47 = num46;
+                    previousColebrookFriction = colebrookFriction;
                 }
                 // The fin-channel friction takes the largest of the turbulent, laminar 64/Re and
                 // fully rough values.
-                double num49 = Math.Max(num46, num44);
-                double num50 = Math.Max(num49, num45);
-                double num51 = 0.0;
+                double laminarOrColebrookFriction = Math.Max(colebrookFriction, laminarFriction);
+                double finChannelFriction = Math.Max(laminarOrColebrookFriction, roughWallFriction);
+                double finChannelResistance = 0.0;
                 if (coil.tubePattern == TubePattern.inline)
                 {
-                    num51 = 0.25 + num50 * coil.XL / num39;
+                    finChannelResistance = 0.25 + finChannelFriction * coil.XL / finChannelDiameter;
                 }
                 else
                 {
-                    num51 = 0.25 + 2.0 / this.Power(3.0, 0.5) * (coil.XL * num50) / num39;
+                    finChannelResistance = 0.25 + 2.0 / this.Power(3.0, 0.5) * (coil.XL * finChannelFriction) / finChannelDiameter;
                 }
-                interval[v - 1].dPAirFin = num3 * num51 * coil.rowCount * num26 * (this.Power(num32, 2.0) / (num4 * num4 * 2.0));
+                interval[v - 1].dPAirFin = factorPressureDrop * finChannelResistance * coil.rowCount * airDensity * (this.Power(faceVelocity, 2.0) / (freeFlowRatio * freeFlowRatio * 2.0));
                 interval[v - 1].dPair = interval[v - 1].dPAirFin + interval[v - 1].dPAirTube;
                 interval[v - 1].dPAirDry = interval[v - 1].dPair;
                 if (interval[v - 1].condensation)
                 {
                     double hairInlet = AirCalculations.H(point[v - 1].air.T_K, point[v - 1].air.w);
-                    double num52 = AirCalculations.H(point[v - 1].air.T_K, point[v].air.w);
-                    double num53 = AirCalculations.H(point[v].air.T_K, point[v].air.w);
-                    double num54 = num52 - num53;
-                    double num55 = hairInlet - num53;
+                    double hairInletAtOutletMoisture = AirCalculations.H(point[v - 1].air.T_K, point[v].air.w);
+                    double hairOutlet = AirCalculations.H(point[v].air.T_K, point[v].air.w);
+                    double sensibleEnthalpyDrop = hairInletAtOutletMoisture - hairOutlet;
+                    double totalEnthalpyDrop = hairInlet - hairOutlet;
                     // A wet interval scales the dry drop by (total over sensible enthalpy
                     // drop)^0.33. The dry value is kept in dPAirDry.
-                    interval[v - 1].dPair = interval[v - 1].dPair * this.Power(num55 / num54, 0.33);
+                    interval[v - 1].dPair = interval[v - 1].dPair * this.Power(totalEnthalpyDrop / sensibleEnthalpyDrop, 0.33);
                 }
                 v++;
             }
@@ -666,13 +666,12 @@ namespace Calterex.LordeRio
                 totals.dPAirDryArea += interval[v].dPAirDry * interval[v].area;
                 v++;
             }
-            double num56 = totals.dPAirTubeArea / totals.requiredSurface;
-            double num57 = totals.dPAirFinArea / totals.requiredSurface;
-            double num58 = totals.dPAirDryArea / totals.requiredSurface;
-            double num59 = totals.dPAirArea / totals.requiredSurface;
-            bool flag15 = DryConditions;
+            double meanTubePressureDrop = totals.dPAirTubeArea / totals.requiredSurface;
+            double meanFinPressureDrop = totals.dPAirFinArea / totals.requiredSurface;
+            double meanDryPressureDrop = totals.dPAirDryArea / totals.requiredSurface;
+            double meanPressureDrop = totals.dPAirArea / totals.requiredSurface;
             double result;
-            if (flag15)
+            if (DryConditions)
             {
                 // Area-weighted mean over the required surface: the dry drop when DryConditions is
                 // set, otherwise the wet-corrected drop.
