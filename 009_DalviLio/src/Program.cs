@@ -610,11 +610,6 @@ namespace DalviLio
 
         private static SteamCalcDataIn CreateSteamCalcDataInObjectCommon(DiphusairDataInBase myDataIn, SteamCalculator c, DiphusairDataOutBase dOut)
         {
-            // Pad thickness is fixed at 75 for all steam types.
-            SteamCalcDataIn dataInForCalc = SteamCalculator.CreateSteamCalcDataInByRhInAndRhOut(
-                myDataIn.HumidifierModel, 75, myDataIn.Altitude, myDataIn.Airflow, myDataIn.AvailableWidth, myDataIn.AvailableHeight,
-                myDataIn.InletDryBulbTemp, myDataIn.InletRelativeHumidity, myDataIn.TargetRelativeHumidity, myDataIn.MaxAbsorptionDistance);
-
             #region InletHumidity Version 3.16
 
             //Since version 3.16 i can calculate the RH from AH in 
@@ -625,12 +620,9 @@ namespace DalviLio
                     double rhValue = c.GetRelativeHumidity(myDataIn.InletDryBulbTemp, myDataIn.InletAbsoluteHumidity, myDataIn.Altitude);
                     // When UseInletAbsoluteHumidity is set, the supplied inlet RH is overwritten
                     // by one computed from dry-bulb, absolute humidity and altitude, rounded to
-                    // one decimal, e.g. 43.27 becomes 43.3. dataInForCalc was already created with
-                    // the old RH, so it is created again here with this value.
+                    // one decimal, e.g. 43.27 becomes 43.3. dataInForCalc is created below, with
+                    // this value.
                     myDataIn.InletRelativeHumidity = Math.Round(rhValue, 1);
-                    dataInForCalc = SteamCalculator.CreateSteamCalcDataInByRhInAndRhOut(
-                        myDataIn.HumidifierModel, 75, myDataIn.Altitude, myDataIn.Airflow, myDataIn.AvailableWidth, myDataIn.AvailableHeight,
-                        myDataIn.InletDryBulbTemp, myDataIn.InletRelativeHumidity, myDataIn.TargetRelativeHumidity, myDataIn.MaxAbsorptionDistance);
                 }
                 catch (Exception)
                 {
@@ -639,6 +631,11 @@ namespace DalviLio
             }
 
             #endregion
+
+            // Pad thickness is fixed at 75 for all steam types.
+            SteamCalcDataIn dataInForCalc = SteamCalculator.CreateSteamCalcDataInByRhInAndRhOut(
+                myDataIn.HumidifierModel, 75, myDataIn.Altitude, myDataIn.Airflow, myDataIn.AvailableWidth, myDataIn.AvailableHeight,
+                myDataIn.InletDryBulbTemp, myDataIn.InletRelativeHumidity, myDataIn.TargetRelativeHumidity, myDataIn.MaxAbsorptionDistance);
 
             // An error here can only come from the absolute-humidity conversion above.
             if (dOut.HasError())
