@@ -320,17 +320,8 @@ namespace Calterex.LordeRio
                 coil.tubeBendCoefficient = Convert.ToDouble(_DataRow[0]["BendCoefficient"]);
                 coil.VallavioCertified = ((coil.type == defs.CoilType.Heater) || (coil.type == defs.CoilType.Cooler)) &&
                     (Convert.ToInt32(_DataRow[0]["IsVallavio"]) == 1);
-                // A missing IsGrooved column or a DBNull value ends up here and is treated as a
-                // smooth tube.
-                try
-                {
-                    if ((coil.type == defs.CoilType.Condenser) || (coil.type == defs.CoilType.Evaporator))
-                        coil.tubeIsGrooved = Convert.ToBoolean(_DataRow[0]["IsGrooved"]);
-                }
-                catch
-                {
-                    coil.tubeIsGrooved = false;
-                }
+                if ((coil.type == defs.CoilType.Condenser) || (coil.type == defs.CoilType.Evaporator))
+                    coil.tubeIsGrooved = ReadIsGrooved(_DataRow[0]);
                 coil.XT = Convert.ToDouble(_DataRow[0]["BST"]) / 1000; // BST[geometry.ID]
                 coil.XL = Convert.ToDouble(_DataRow[0]["BSL"]) / 1000; // BSL[geometry.ID]
                 coil.LR = Convert.ToDouble(_DataRow[0]["LR"]) / 1000; // LR[geometry.ID]
@@ -523,6 +514,7 @@ namespace Calterex.LordeRio
             mans.Add(new ManifoldData(139.7, 5.0));
             return mans;
         }
+        // A missing IsGrooved column or a DBNull value is treated as a smooth tube.
         private static bool ReadIsGrooved(DataRow row)
         {
             try
