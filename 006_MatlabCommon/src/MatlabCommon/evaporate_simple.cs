@@ -26,8 +26,7 @@ namespace MatlabCommon
             ret.T = t_h_x_p.Fkt(h, ret.x, p);
             ret.xadd = wmass;
             ret.xnotadd = 0;
-            // ff is taken at the input state, not at the result state.
-            ret.ff = phi_t_x_p.Fkt(T, x, p);
+            ret.ff = phi_t_x_p.Fkt(ret.T, ret.x, p);
 
             return ret;
         }
