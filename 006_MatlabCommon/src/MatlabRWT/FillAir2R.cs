@@ -51,14 +51,14 @@ namespace MatlabRWT
             double coldOutletHumidity = Math.Min(pw, targetHumidity);
             double maxMoistureFlow = result.mdot[kaltindex] * (coldOutletHumidity - result.x[kaltindex]);
 
-            // This caps moisture transfer at what the cold stream can hold; once capped the two
-            // flows are equal, so the condensate term written next evaluates to zero.
+            // This caps moisture transfer at what the cold stream can hold; the excess is stored
+            // as condensate before the flow is capped.
             if (moistureFlow > maxMoistureFlow)
             {
+                result.xliquid[2] = (moistureFlow - maxMoistureFlow) / result.mdot[1];
                 moistureFlow = maxMoistureFlow;
                 targetHumidity = moistureFlow / result.mdot[kaltindex] + result.x[kaltindex];
                 coldOutletHumidity = Math.Min(pw, targetHumidity);
-                result.xliquid[2] = (moistureFlow - maxMoistureFlow) / result.mdot[1];
             }
 
                 result.x[warmindex + 1] = result.x[warmindex] - moistureFlow / result.mdot[warmindex];
