@@ -495,6 +495,14 @@ namespace Scientific.Tests.Calterex
             Assert.Equal(water.GetMixtureDataAllVariables(0, 0, 423.15).Viscosity, water.GetMixtureDataSingleVariable(0, 0, 423.15, FluidMixtures.Variable.Vs), 12);
         }
 
+        // Pr asked alone, between table points (22.5 °C): the same Cp·μ/k as the full read gives.
+        [Fact]
+        public void Water_SinglePrandtlNumber()
+        {
+            FluidMixtures water = new FluidMixtures();
+            Assert.Equal(water.GetMixtureDataAllVariables(0, 0, 295.65).Pr, water.GetMixtureDataSingleVariable(0, 0, 295.65, FluidMixtures.Variable.Pr), 9);
+        }
+
         static object Refprop(string method, params object[] args)
         {
             Type type = typeof(Coil).Assembly.GetType("Calterex.LordeRio.RefpropInterpolation");

@@ -496,6 +496,8 @@ namespace Calterex.LordeRio
             }
             else
             {
+                // The tables hold no Pr: it is Cp·μ/k of the interpolated values, as in GetMixtureDataAllVariables.
+                if (variable == Variable.Pr) return GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15, Variable.Cp) * (GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15, Variable.Vs) / GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15, Variable.K));
                 int idx = -1;
                 // Flat index of the lower-left grid cell. Example: PercStart 10, PercStep 10, 11
                 // temperature points from -10 in steps of 5, ratio 25 and T 12 °C give
@@ -592,7 +594,7 @@ namespace Calterex.LordeRio
 
                 // Four cases follow: bilinear interpolation when neither axis matches, linear
                 // interpolation along one axis when the other matches, or the stored value when
-                // both match. Pr always falls through with -1 in this path.
+                // both match. Pr is handled above.
                 if (!SameWithDataBaseTemp && !SameWithDatabasePercentage)
                 {
                     switch (variable)
