@@ -67,12 +67,23 @@ namespace Scientific.Tests.Calterex
         [InlineData("RowCount", 25.0, "\"RowCount\" should have a value lower or equal to 20")]
         [InlineData("CircuitCount", 0.0, "\"CircuitCount\" should have a value higher or equal to 1")]
         [InlineData("FinThickness", 0.17, "\"FinThickness\" has an invalid value")]
+        [InlineData("FinMaterial", null, "\"FinMaterial\" cannot be NULL")]
         public void RejectsBadOrder(string name, object value, string message)
         {
             OrderData data = HeaterOrder();
             typeof(OrderData).GetProperty(name).SetValue(data, value);
             Exception ex = Assert.ThrowsAny<Exception>(() => new Order().Validate(data));
             Assert.Contains(message, ex.Message);
+        }
+
+        // A special order (OrderType 1) needs a parameter only when its requirement holds: the
+        // circuits of manifold 1 when a set count (0 to 4) is given.
+        [Theory]
+        [InlineData("CircuitCountManifold1", null, null, false)]
+        public void RequiresParameterWhenItsConditionsHold(string name, double? setCount, double? equalToFirst, bool required)
+        {
+            OrderData data = new OrderData { OrderType = 1, ManifoldSetsCount = setCount, ManifoldsAreEqualToFirst = equalToFirst };
+            Assert.Equal(required, new Order().ValidateIfParameterRequired(data, Order.OrderParameters.Find(p => p.Name == name)));
         }
 
         // CopyToCoilInput builds the geometry name from geometry, tube diameter, fin type and tube

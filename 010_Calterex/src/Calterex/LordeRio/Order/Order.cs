@@ -448,7 +448,8 @@ namespace Calterex.LordeRio.Order
                         throw new Exception("The number of intermediate plates is too low, you need at least " + Math.Ceiling(Convert.ToDouble(data.LengthFinned) / 1250) + " intermediate plates");
                     if (ParameterIsRequired)
                     {
-                        double? ValueOfData = Convert.ToDouble(data.GetType().GetProperty(OrderParameters[i].Name).GetValue(data, null));
+                        object Value = data.GetType().GetProperty(OrderParameters[i].Name).GetValue(data, null);
+                        double? ValueOfData = Value == null ? (double?)null : Convert.ToDouble(Value);
                         if (ValueOfData == null)
                             throw new Exception("The order parameter \"" + OrderParameters[i].Name + "\" cannot be NULL");
 
@@ -516,7 +517,8 @@ namespace Calterex.LordeRio.Order
                 double? OrderDataValue = null;
                 try
                 {
-                    OrderDataValue = Convert.ToDouble(data.GetType().GetProperty(requirementsParameter.Requirements[i].Parameter.Name).GetValue(data, null));
+                    object Value = data.GetType().GetProperty(requirementsParameter.Requirements[i].Parameter.Name).GetValue(data, null);
+                    if (Value != null) OrderDataValue = Convert.ToDouble(Value);
                 }
                 catch { }
 
