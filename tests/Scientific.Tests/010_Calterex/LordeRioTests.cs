@@ -76,10 +76,13 @@ namespace Scientific.Tests.Calterex
             Assert.Contains(message, ex.Message);
         }
 
-        // A special order (OrderType 1) needs a parameter only when its requirement holds: the
-        // circuits of manifold 1 when a set count (0 to 4) is given.
+        // A special order (OrderType 1) needs a parameter only when every condition of its
+        // requirement holds: the circuits of manifold 1 when a set count (0 to 4) is given, the
+        // inlet type of manifold 2 with two sets or more that are not equal to the first (2).
         [Theory]
         [InlineData("CircuitCountManifold1", null, null, false)]
+        [InlineData("Manifold2InletType", 2.0, 2.0, true)]
+        [InlineData("Manifold2InletType", 2.0, 1.0, false)]
         public void RequiresParameterWhenItsConditionsHold(string name, double? setCount, double? equalToFirst, bool required)
         {
             OrderData data = new OrderData { OrderType = 1, ManifoldSetsCount = setCount, ManifoldsAreEqualToFirst = equalToFirst };

@@ -511,7 +511,6 @@ namespace Calterex.LordeRio.Order
             if (requirementsParameter.Requirements == null)
                 return true;
 
-            bool NoRequirements = true;
             for (int i = 0; i < requirementsParameter.Requirements.Count; i++)
             {
                 double? OrderDataValue = null;
@@ -534,7 +533,6 @@ namespace Calterex.LordeRio.Order
 
                 if (!ParameterIsRequired)
                     continue;
-                NoRequirements = false;
 
                 //Check if one of the parents requires it
                 if (!ValidateIfParameterRequired(data, requirementsParameter.Requirements[i].Parameter))
@@ -551,12 +549,10 @@ namespace Calterex.LordeRio.Order
                         break;
                     }
                 }
-                return InValueArray;
+                if (!InValueArray)
+                    return false;
             }
-            if (NoRequirements)
-                return true;
-            else
-                return false;
+            return true;
         }
 
         /// <summary>
