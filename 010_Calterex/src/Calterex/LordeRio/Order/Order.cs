@@ -1187,9 +1187,9 @@ namespace Calterex.LordeRio.Order
                     rowGeneral["ID"] = (ii + 1);
                     for (int jj = 0; jj < PropertyInformation.Length; jj++)
                     {
-                        if (i == 0)
+                        if (i == 0 && orderDataInternal[ii].coilInput != null)
                             rowGeneral[PropertyInformation[jj].Name] = Convert.ToDouble(orderDataInternal[ii].coilInput.GetType().GetProperty(PropertyInformation[jj].Name).GetValue(orderDataInternal[ii].coilInput, null)).ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        else if (orderDataInternal[ii].coilOutput.GetType().GetProperty(PropertyInformation[jj].Name).GetValue(orderDataInternal[ii].coilOutput, null) != null)
+                        else if (i == 1 && orderDataInternal[ii].coilOutput != null && orderDataInternal[ii].coilOutput.GetType().GetProperty(PropertyInformation[jj].Name).GetValue(orderDataInternal[ii].coilOutput, null) != null)
                         {
                             try
                             {
