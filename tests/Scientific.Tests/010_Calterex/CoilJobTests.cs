@@ -186,6 +186,21 @@ namespace Scientific.Tests.Calterex
             Assert.True(o.FldPressureDrop > 0 && o.AirPressureDrop > 0);
         }
 
+        // The step-by-step evaporator divided into 10 or 20 steps instead of the default 15: the
+        // refrigerant inlet stays the last point, and the result moves only with the division.
+        [Theory]
+        [InlineData(10)]
+        [InlineData(20)]
+        public void Evaporator_StepCount(int steps)
+        {
+            CoilInput input = Evaporator();
+            input.StepCount = steps;
+            CoilOutput o = CoilEngine.Compute(input, 1040);
+
+            Near(CoilEngine.Compute(Evaporator(), 1040).Capacity, o.Capacity, 0.01);
+            Near(o.Capacity, o.FldMassFlow / 3600 * (o.FldEnthalpyOutlet - o.FldEnthalpyInlet), 0.01);
+        }
+
         // Ammonia enters 20 K superheated, condenses at 40 °C and leaves 3 K subcooled; the air
         // warms by what the refrigerant gives off.
         [Theory]

@@ -84,9 +84,9 @@ namespace Calterex.LordeRio
                 double bubbleFrequency = 0.56 * this.Power(9.81 / bubbleDepartureDiameter, 0.5);
                 double internalAreaTotal = coil.externalAreaTotal / coil.areaRatio;
                 double qflux = coil.Qflux;
-                // The vapour quality is always read from point 15, whatever the interval. The
-                // point array must therefore hold at least 16 entries.
-                double vaporQuality = point[15].vaporQuality;
+                // The vapour quality is always read from the last point, the refrigerant inlet,
+                // whatever the interval.
+                double vaporQuality = point[NrOfIntervals].vaporQuality;
                 // A zero stored heat flux would zero every qflux power term below, so 1000 W/m² is
                 // used as the starting flux.
                 if (qflux == 0.0)

@@ -722,10 +722,10 @@ namespace Calterex.LordeRio
 
                 if (i > 0)
                 {
-                    if (i > 0 && i != 15) // observations are based on the 15th row which is why it is skipped, 15 is state beyond flash gas region
+                    if (i > 0 && i != NrOfIntervals) // observations are based on the last row which is why it is skipped, the last point is state beyond flash gas region
                     {
                         // Energy balance: the enthalpy falls by the interval duty per kg of
-                        // refrigerant. Index 15 keeps its enthalpy unchanged.
+                        // refrigerant. The last index keeps its enthalpy unchanged.
                         point[i].fluid.H = point[i - 1].fluid.H - interval[i - 1].qtotal / fluid.mf;
                     }
 
