@@ -644,9 +644,9 @@ namespace Calterex.LordeRio
                     point[i].air.velocity = air.mf / (point[i].air.rho / (1 + point[i].air.w) * coil.faceAreaTotal);
                     point[i].air.vf = point[i].air.velocity * coil.faceAreaTotal;
 
-                    // At index 15 the dew-point properties are used instead of a
-                    // pressure–temperature lookup.
-                    if (i != 15)
+                    // At the last index, the saturated end, the dew-point properties are used
+                    // instead of a pressure–temperature lookup.
+                    if (i != NrOfIntervals)
                     {
                         RefpropInterpolation.Result res_fluid = RefpropObject.TemperaturePressure(fluid.ID, point[i].fluid.T_K, fluid.d.P);
 
