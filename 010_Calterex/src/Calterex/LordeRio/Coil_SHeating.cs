@@ -380,8 +380,8 @@ namespace Calterex.LordeRio
                     Math.Abs(coil.surfaceReserve) < 0.005 || monitorUpdate == true || TEVcount >= maxTEVcounter - 1)
                 {
                     // On the last pass the closest state found is restored, not the last one
-                    // computed.
-                    if (TEVcount >= maxTEVcounter - 1)
+                    // computed. When no pass stored a state, the last one stays.
+                    if (TEVcount >= maxTEVcounter - 1 && previousdata3.air != null)
                     {
                         air = previousdata3.air.Copy();
                         coil = previousdata3.coil.Copy();
