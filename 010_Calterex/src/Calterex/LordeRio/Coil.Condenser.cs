@@ -540,7 +540,7 @@ namespace Calterex.LordeRio
 				double Fr1, Fr2;
 				if (We > 0 && We < 0.7)
 				{
-					Fr1 = 9.652 - 1.564 * Power(We, 2);
+					Fr1 = 4.172 + 5.48 * We - 1.564 * Power(We, 2);
 					Fr2 = 1.773 - 0.169 * We;
 				}
 				else
