@@ -484,7 +484,7 @@ namespace VeltaVex.Reporting.Dxf
             if (Path.GetExtension(fontName) == ".shx")
                 return 1.25;
             var font = new Font(fontName, 12);
-            var space = StandardWidth(" ", font);
+            double space = TextRenderer.MeasureText(" ", font).Width;
             var width = TextRenderer.MeasureText("W", font).Width;
             return space / width;
         }

@@ -140,6 +140,25 @@ namespace Scientific.Tests.Dxf
             }
         }
 
+        // Run: a space was measured as an 'N', so a line of short words that fits its column was
+        // counted as two lines.
+        [Fact]
+        public void GenerateMtextTable_CountsShortWordsThatFitTheColumnAsOneLine()
+        {
+            using (var builder = SavedDxf.NewBuilder())
+            {
+                const string letters = "a b c d e f g h i j k l m n o p";
+                builder.AddTableItem(AddCells(builder, "CELL", letters, letters, letters));
+                builder.AddTableItem(AddCells(builder, "CELL", "x", "1", "m"));
+                builder.GenerateMtextTable();
+                var texts = SavedDxf.Save(builder).OfType("MTEXT").ToList();
+
+                // three columns of 56; the letters measure about 46
+                Assert.Equal(56, texts[0].Num(41), 6);
+                Assert.Equal(2.5 * 5 / 3 + 2, texts[0].Num(20) - texts[3].Num(20), 6);
+            }
+        }
+
         // 17 rows fit one column; the header item opens the next column or page again.
         [Theory]
         [InlineData(1, 232, 2)]
