@@ -470,8 +470,8 @@ namespace VeltaVex.Reporting.Dxf
         }
         private static bool FontExists(string fontName)
         {
-            FontFamily ff = new FontFamily(fontName);
-            return ff.IsStyleAvailable(System.Drawing.FontStyle.Regular);
+            using (var fonts = new System.Drawing.Text.InstalledFontCollection())
+                return fonts.Families.Any(ff => ff.Name.Equals(fontName, StringComparison.OrdinalIgnoreCase) && ff.IsStyleAvailable(System.Drawing.FontStyle.Regular));
         }
         private static double StandardWidth(string value, Font font)
         {

@@ -159,6 +159,16 @@ namespace Scientific.Tests.Dxf
             }
         }
 
+        // Run: the check for an SHX font's TrueType namesake took any name (Mono substitutes a
+        // font; .NET throws), so a font that is not installed never fell back to Arial times 1.25.
+        [Fact]
+        public void RelativeTextWidth_MeasuresAnShxFontThatIsNotInstalledAsArial()
+        {
+            var generator = typeof(DxfReportBuilder).Assembly.GetType("VeltaVex.Reporting.Dxf.DxfReportGenerator");
+            var arial = (double)Reflect.Call(generator, "RelativeTextWidth", "Air flow", "Arial");
+            Assert.Equal(1.25 * arial, (double)Reflect.Call(generator, "RelativeTextWidth", "Air flow", "romans.shx"), 9);
+        }
+
         // 17 rows fit one column; the header item opens the next column or page again.
         [Theory]
         [InlineData(1, 232, 2)]
