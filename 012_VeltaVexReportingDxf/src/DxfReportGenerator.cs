@@ -673,6 +673,15 @@ namespace VeltaVex.Reporting.Dxf
                 AddExtremumValues(localMinMax.Item2.X, localMinMax.Item2.Y, localMinMax.Item2.Z);
             }
 
+            // A point of a nested block as its insert places it: scaled, turned by the rotation
+            // (degrees) and moved to the insert's position.
+            Vector3 Place(Insert insert, Vector3 point)
+            {
+                double x = point.X * insert.Scale.X, y = point.Y * insert.Scale.Y, angle = insert.Rotation * Math.PI / 180;
+                return new Vector3(insert.Position.X + x * Math.Cos(angle) - y * Math.Sin(angle),
+                    insert.Position.Y + x * Math.Sin(angle) + y * Math.Cos(angle), insert.Position.Z + point.Z * insert.Scale.Z);
+            }
+
             foreach (var dxfAttributeDefinition in block.AttributeDefinitions)
             {
                 if (filter != null && !filter(dxfAttributeDefinition.Value)) continue;
@@ -735,7 +744,12 @@ namespace VeltaVex.Reporting.Dxf
                         AddExtremumValues(mText.Position.X, mText.Position.Y, mText.Position.Z);
                         break;
                     case Insert insert:
-                        AddMinMax(GetBlockExtends(insert.Block, filter));
+                        // All four corners of the nested extents are placed, so that a turned
+                        // block keeps its bounds.
+                        var nested = GetBlockExtends(insert.Block, filter);
+                        AddMinMax((Place(insert, nested.Item1), Place(insert, nested.Item2)));
+                        AddMinMax((Place(insert, new Vector3(nested.Item1.X, nested.Item2.Y, nested.Item1.Z)),
+                            Place(insert, new Vector3(nested.Item2.X, nested.Item1.Y, nested.Item2.Z))));
                         break;
                 }
             }

@@ -8,7 +8,8 @@ namespace Scientific.Tests.Dxf
 {
     /// <summary>
     /// The frame template is 200 x 140 with its inner border (BORDERS layer) from (10, 20) to (190, 130); pages lie
-    /// 220 apart. ROW items are 40 x 10, START and END 15 x 10, BOX 100 x 60; LOGO spans 50 x 20.
+    /// 220 apart. ROW items are 40 x 10, START and END 15 x 10, BOX 100 x 60; LOGO spans 50 x 20; BADGE holds a LOGO
+    /// inserted at (20, 10), scale 2, turned 90 degrees, so it spans x -20 to 20, y 10 to 110.
     /// </summary>
     public class DxfReportBuilderTests
     {
@@ -215,6 +216,8 @@ namespace Scientific.Tests.Dxf
         [Theory]
         [InlineData("LOGO", "BOX", 2.0, 50, 50)]        // 100 / 50 against 60 / 20
         [InlineData("BOX", "ROW", 1 / 6.0, 31.6666666666667, 30)] // 40 / 100 against 10 / 60
+        // Run: the LOGO nested in BADGE (at 20, 10, scale 2, turned 90) counted as the bare 50 x 20 logo
+        [InlineData("BADGE", "BOX", 0.6, 100, 34)]      // 100 / 40 against 60 / 100
         public void GenerateFreeLayout_FitsToTheBoundary(string block, string boundary, double scale, double x, double y)
         {
             using (var builder = SavedDxf.NewBuilder())
