@@ -468,10 +468,11 @@ namespace VeltaVex.Reporting.Dxf
             var relativeWidth = value.Length * ((multiplyer * standardWidth) / lengthWidth);
             return relativeWidth;
         }
+        // The installed font families, read once: FontExists is asked for every word of an SHX text.
+        private static readonly Lazy<FontFamily[]> InstalledFamilies = new Lazy<FontFamily[]>(() => new System.Drawing.Text.InstalledFontCollection().Families);
         private static bool FontExists(string fontName)
         {
-            using (var fonts = new System.Drawing.Text.InstalledFontCollection())
-                return fonts.Families.Any(ff => ff.Name.Equals(fontName, StringComparison.OrdinalIgnoreCase) && ff.IsStyleAvailable(System.Drawing.FontStyle.Regular));
+            return InstalledFamilies.Value.Any(ff => ff.Name.Equals(fontName, StringComparison.OrdinalIgnoreCase) && ff.IsStyleAvailable(System.Drawing.FontStyle.Regular));
         }
         private static double StandardWidth(string value, Font font)
         {
