@@ -375,8 +375,8 @@ namespace Rotor.Internal
                 double centerAirTemperaturePreReforgennerationNew = 0;
 
                 // Computes the outlet states. It repeats only when the exhaust-side RH exceeds 85
-                // % while the humidity ratio is almost zero. In that case the humidity ratio is
-                // raised to 10 % of the temperature ratio and the pass runs again.
+                // % while the humidity ratio is almost zero and below 10 % of the temperature
+                // ratio. In that case it is raised to that 10 % and the pass runs again.
                 while (true)
                 {
                     var maximumLatentTemperatureRecoveryRatioOfExhaustAir = exhaustAirRotorAxialSpeed * c40;
@@ -406,7 +406,7 @@ namespace Rotor.Internal
                     SchnitTempAt21ne = maximumLatentTemperatureRecoveryRatioOfExhaustAir * (c9 - extractAirAbsoluteHumidity) + extractAirAbsoluteHumidity;
                     SchnitTempAt21er = HXCalc.Fr(rotorInput.OutdoorAirPressure, centerAirTemperaturePreReforgennerationNew, SchnitTempAt21ne);
 
-                    if (SchnitTempAt21er > 85 && exhaustAirRotorAxialSpeed < 0.001)
+                    if (SchnitTempAt21er > 85 && exhaustAirRotorAxialSpeed < 0.001 && exhaustAirRotorAxialSpeed < 0.1 * outdoorAirRotorAxialSpeed)
                     {
                         exhaustAirRotorAxialSpeed = 0.1 * outdoorAirRotorAxialSpeed;
                     }

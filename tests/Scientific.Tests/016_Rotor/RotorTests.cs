@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using Rotor.Basics;
 using Rotor.Definitions;
 using Rotor.Internal;
@@ -46,6 +47,19 @@ namespace Scientific.Tests.RotorPart
             Assert.InRange(supply.PressureDrop, 20, 250);
             Assert.True(result.CasePerformance.RecoveryTotal > result.CasePerformance.RecoverySensible);
             Assert.Equal(3, result.Purge.PurgeSectorAngle);
+        }
+
+        // Run: with the outdoor ratio limited below 0.01 (TM) and extract air above 85 %, a tenth of
+        // it never reached 0.001, so the outlet-state pass repeated for ever.
+        [Fact]
+        public void CalculateRotorPerformance_TinyRatioLimitsAndHumidExtractAir_Ends()
+        {
+            var definition = new RotorDefinition(1.2, "ALU12", 1013.25, 10, -350, -120, 0.005, 0.0005);
+            var run = Task.Run(() => RotorCalc.CalculateRotorPerformance(definition, UserInput(),
+                new AirVolumeFlowState(5000, -5, 80), new AirVolumeFlowState(5000, 22, 90)));
+
+            Assert.True(run.Wait(TimeSpan.FromSeconds(30)), "the calculation ends");
+            Assert.InRange(run.Result.CasePerformance.SupplyAir.TemperatureEfficiency, 0, 0.01);
         }
 
         [Fact]
