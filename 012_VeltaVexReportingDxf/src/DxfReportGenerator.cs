@@ -104,7 +104,7 @@ namespace VeltaVex.Reporting.Dxf
                 // The first item always opens a page. After that, a new page starts when the
                 // item's width would pass the right edge of the frame's inner border, measured
                 // from the current page origin.
-                if (isFirstPage || (offset.X + dimensions.X) > (GetPagePosition().X + baseFrameInnerExtends.Item2.X - baseFrameInnerExtends.Item1.X))
+                if (isFirstPage || (offset.X + dimensions.X) > (GetPagePosition().X + baseFrameInnerExtends.Item2.X))
                     StartNewPage(); //Start a new page if current one is being full
                 offset.Y = baseFrameInnerExtends.Item2.Y - blockExtends.Item2.Y;
                 // Blocks are placed by their base point, so the offset is moved past the block's

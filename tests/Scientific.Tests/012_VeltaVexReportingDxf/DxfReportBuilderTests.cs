@@ -92,6 +92,23 @@ namespace Scientific.Tests.Dxf
             }
         }
 
+        // Run: the right bound was the inner width from the page's left edge, not the inner border's
+        // right edge (190), so an END that ends at 185 opened a second page.
+        [Fact]
+        public void GenerateTableWithSingleRow_KeepsAnItemThatEndsInsideTheInnerBorder()
+        {
+            using (var builder = SavedDxf.NewBuilder())
+            {
+                AddItems(builder, "ROW", 4);
+                builder.AddTableItem(builder.AddReportItem(SavedDxf.Templates, "END"));
+                builder.GenerateTableWithSingleRow();
+                var dxf = SavedDxf.Save(builder);
+
+                Assert.Single(dxf.Inserts("FRAME"));
+                Assert.Equal(new[] { 170.0, 120 }, Position(dxf.Inserts("END").Single()));
+            }
+        }
+
         [Fact]
         public void GenerateMtextTable_DrawsCellsWithTextFrameAndFill()
         {
