@@ -212,13 +212,14 @@ namespace VeltaVex.Reporting.Dxf
             var smallColumns = SelectWideColumns(maximumColumnWidth);
             // The loop runs while some columns are capped at the current limit and width is still
             // left over. Each pass shares the width not used by narrow columns equally among the
-            // capped columns, then caps again against that new share.
-            while (smallColumns.Count() > 0 && columnWidth.Sum() < tableWidth)          //redistribution for columns that reached the width limit
+            // capped columns, then caps again against that new share. A sum short of the width by
+            // rounding alone, once every capped column took its full share, is no width left over.
+            while (smallColumns.Count() > 0 && columnWidth.Sum() < tableWidth - 1e-9)          //redistribution for columns that reached the width limit
             {
                 var total = tableWidth;                                                 //localize tableWidth and make it an updatable value 'total'
-                // Only columns below the original maximum count as used here. Capped columns are
+                // Every column that is no longer capped counts as used here. Capped columns are
                 // recomputed from their preferred width in this pass.
-                foreach (var value in columnWidth) if (value < maximumColumnWidth) total -= value; //substract already used width
+                for (int column = 0; column < columnWidth.Length; column++) if (!smallColumns.Contains(column)) total -= columnWidth[column]; //substract already used width
                 var changeColumnWidth = total / smallColumns.Count();                   //get a value that small columns could go thorugh
                 for (int weight = 0; weight < smallColumns.Count; weight++)             //go to all small columns
                 {

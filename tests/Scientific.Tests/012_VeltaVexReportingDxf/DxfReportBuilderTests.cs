@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using VeltaVex.Reporting.Dxf;
 using Xunit;
 
@@ -155,6 +156,26 @@ namespace Scientific.Tests.Dxf
                 Assert.Equal(Math.Round(lines), lines, 6);
                 var cell = dxf.OfType("LWPOLYLINE").First().Nums(20);
                 Assert.Equal(texts[0].Num(20) - texts[3].Num(20), cell[0] - cell[2], 6);
+            }
+        }
+
+        // Run: a column wider than the first share (41) but narrower than the second was not counted
+        // as used, so the wide columns took its width again and the row overran (1, 18, 60, 60);
+        // three wide columns whose equal shares fell short of the width by rounding were given their
+        // shares again for ever (9, 20, 24, 40).
+        [Theory]
+        [InlineData(1, 18, 60, 60)]
+        [InlineData(9, 20, 24, 40)]
+        public void GenerateMtextTable_RowFitsTheTableWidth(int first, int second, int third, int fourth)
+        {
+            using (var builder = SavedDxf.NewBuilder())
+            {
+                builder.AddTableItem(AddCells(builder, "CELL", new[] { first, second, third, fourth }.Select(n => new string('N', n)).ToArray()));
+                var run = Task.Run(() => builder.GenerateMtextTable());
+                Assert.True(run.Wait(TimeSpan.FromSeconds(30)), "the column widths are settled");
+
+                // 180 less 2 padding on both sides of 4 cells
+                Assert.Equal(164, SavedDxf.Save(builder).OfType("MTEXT").Sum(t => t.Num(41)), 6);
             }
         }
 
